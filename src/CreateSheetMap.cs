@@ -1,0 +1,1546 @@
+using System;
+using System.Collections.Generic;
+using GrxCAD.ApplicationServices;
+using GrxCAD.Colors;
+using GrxCAD.DatabaseServices;
+using GrxCAD.EditorInput;
+using GrxCAD.Geometry;
+using acadApp = GrxCAD.ApplicationServices.Application;
+
+namespace MireBex
+{
+    /// <summary>
+    /// Builds one finished drawing per selected sheet boundary. The corner fields and neighbour
+    /// numbers hold the state of the sheet being processed and are overwritten on each pass of the
+    /// loop in create.
+    /// </summary>
+    class CreateSheetMap
+    {
+        Point3d LB, LT, RB, RT; //图框的四个坐标点
+
+        string Number;//图幅编号
+        string Left_Number;//左侧图幅编号
+        string Right_Number;//右侧图幅编号
+        string Leftup_Number;//左上图幅编号
+        string Leftdown_Number;//左下图幅编号
+        string Rightup_Number;//右上图幅编号
+        string Rightdown_Number;//右下图幅编号
+        string Centrolup_Number;//上中图幅编号
+        string Centroldown_Number;//下中图幅编号
+
+        /// <summary>
+        /// Each entry holds four corners in the order LB, LT, RB, RT. The index reads in create
+        /// depend on that order.
+        /// </summary>
+        List<List<Point3d>> TKpts = new List<List<Point3d>>();//记录图框中四个坐标点
+        /// <summary>
+        /// Grid spacing in drawing units. The crosses sit at 1 to 4 times this value from LB, so a
+        /// sheet is five spacings wide. At 1:2000 this is 200 units, which makes a sheet 1000 units
+        /// wide.
+        /// </summary>
+        double dist = 200;//图框之间的距离
+
+        string layername = "9800";//图框图层名称
+        public void create()
+        {
+            // Only 1000 and 500 change the spacing. Any other scale keeps 200.
+            var scale = TKInfo.BLC;
+            if (scale == 1000)
+            {
+                dist = 100;
+            }
+            if (scale == 500)
+            {
+                dist = 50;
+            }
+            // Reads the selected boundaries from the drawing that is active now, before any new
+            // drawing is opened.
+            getinfo();
+            for (int i = 0; i < TKpts.Count; i++)
+            {
+                LB = TKpts[i][0];
+                LT = TKpts[i][1];
+                RB = TKpts[i][2];
+                RT = TKpts[i][3];
+                //获取相邻图幅编号
+                Point3d pt1 = new Point3d(LB.X - dist * 5 - 100, LB.Y - 100, 0);
+                // The inner corner of each window stays 50 units inside this sheet, so this
+                // sheet's own frame is not wholly enclosed.
+                Point3d pt2 = new Point3d(LT.X + 50, LT.Y + 50, 0);
+                Left_Number = GetNumber(pt1, pt2);
+                pt1 = new Point3d(RT.X + dist * 5 + 100, RT.Y + 100, 0);
+                pt2 = new Point3d(RB.X - 50, RB.Y - 50, 0);
+                Right_Number = GetNumber(pt1, pt2);
+                pt1 = new Point3d(LT.X - dist * 5 - 100, LT.Y + dist * 5 + 100, 0);
+                pt2 = new Point3d(LT.X + 50, LT.Y - 50, 0);
+                Leftup_Number = GetNumber(pt1, pt2);
+                pt1 = new Point3d(LB.X - dist * 5 - 100, LB.Y - dist * 5 - 100, 0);
+                pt2 = new Point3d(LB.X + 50, LB.Y + 50, 0);
+                Leftdown_Number = GetNumber(pt1, pt2);
+
+                pt1 = new Point3d(LT.X - 100, LT.Y - 100, 0);
+                pt2 = new Point3d(RT.X + 50, RT.Y + dist * 5 + 50, 0);
+                Centrolup_Number = GetNumber(pt1, pt2);
+                pt1 = new Point3d(LB.X - 100, LB.Y - dist * 5 - 100, 0);
+                pt2 = new Point3d(RB.X + 50, RB.Y + 50, 0);
+                Centroldown_Number = GetNumber(pt1, pt2);
+                pt1 = new Point3d(RT.X - 100, RT.Y - 100, 0);
+                pt2 = new Point3d(RT.X + dist * 5 + 50, RT.Y + dist * 5 + 50, 0);
+                Rightup_Number = GetNumber(pt1, pt2);
+                pt1 = new Point3d(RB.X - 100, RB.Y + 100, 0);
+                pt2 = new Point3d(RB.X + dist * 5 + 50, RB.Y - dist * 5 - 50, 0);
+                Rightdown_Number = GetNumber(pt1, pt2);
+
+                // This window encloses only this sheet's own frame, with 100 units of margin on
+                // each side.
+                pt1 = new Point3d(LB.X - 100, LB.Y - 100, 0);
+                pt2 = new Point3d(RT.X + 100, RT.Y + 100, 0);
+                // GetNumber selects in the active drawing, so every number must be read before
+                // docCollection.Add creates the new drawing.
+                Number = GetNumber(pt1, pt2);
+
+
+                string template = "acad.dwt"; //图纸模板
+                DocumentCollection docCollection = acadApp.DocumentManager;
+                // createTextStyle, draw and zoom all work on the working database, so they run
+                // only after this drawing has been added.
+                Document doc = docCollection.Add(template); //创建图形文件副本
+                Database acCurDb = doc.Database; //创建新图形文件副本的数据库对象
+                LayerControl layer = new LayerControl();
+                // The layer must exist before draw assigns it to entities.
+                if (!layer.haslayername(layername))
+                {
+                    colorgb colorGb = new colorgb(255, 0, 0);
+                    layer.creatlayer(layername, colorGb);
+                    layer.movelayertofront(layername);
+                }
+                else
+                    layer.movelayertofront(layername);
+                // Must run before draw, because gettextstyleID indexes the style table by name.
+                createTextStyle(); //创建样式
+                this.draw(); //绘制图框
+                this.zoom();
+                // Also saved inside draw under the same path. This later save keeps the view set
+                // by zoom. The file name is the sheet number, so two sheets with the same number
+                // write to the same file.
+                acCurDb.SaveAs(TKInfo.SV + "\\" + Number.ToString() + ".dwg", true, DwgVersion.AC1021, acCurDb.SecurityParameters);
+                doc.CloseAndDiscard();
+            }
+        }
+        //获取四个点位置
+        void getinfo()
+        {
+
+            Document doc = acadApp.DocumentManager.MdiActiveDocument; //获取当前激活的文档对象
+            Database db = HostApplicationServices.WorkingDatabase; //获取当前图形的数据库对象
+            using (Transaction trans = db.TransactionManager.StartTransaction()) //事物对象
+            {
+                DocumentLock docLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
+                BlockTable bt = trans.GetObject(db.BlockTableId, OpenMode.ForRead) as BlockTable; //获取块表对象
+                Editor ed = acadApp.DocumentManager.MdiActiveDocument.Editor;
+                TypedValue[] filList = new TypedValue[1]; //定义过滤器
+                filList.SetValue(new TypedValue((int)DxfCode.Start, "3dFace,LWPolyline"), 0); //设置过滤条件
+                SelectionFilter filter = new SelectionFilter(filList); //新建过滤条件
+                PromptSelectionResult selRes = ed.GetSelection(filter); //获取过滤条件结果集
+
+                if (selRes.Status == PromptStatus.OK) //如果选择条件成立
+                {
+                    SelectionSet set = selRes.Value; //定义选择集对象
+                    ObjectId[] ids = new ObjectId[set.Count]; //定义对象id数组
+                    ids = set.GetObjectIds(); //获取选择集内对象id数组
+
+                    for (int i = 0; i < ids.Length; i++) //遍历选择集内的对象
+                    {
+                        ObjectId objId = ids[i]; //获取对象id
+
+                        Entity entity = (Entity)trans.GetObject(objId, OpenMode.ForRead); //获取对象
+                        Point3dCollection pts = new Point3dCollection();
+                        if (entity is Face)//图框对象为三维面
+                        {
+                            Face face = entity as Face;
+                            face.GetStretchPoints(pts); //获取三维面顶点
+
+                        }
+                        else if (entity is Polyline)
+                        {
+                            Polyline polyline = entity as Polyline;
+                            polyline.GetStretchPoints(pts);
+                        }
+                        // All four corners start at the first vertex. Each corner moves to a later
+                        // vertex only when that vertex is at least as far out on both axes. For an
+                        // axis-aligned rectangle this lands on the true corners. The <= and >=
+                        // comparisons also accept a repeated closing vertex.
+                        LB = pts[0];
+                        LT = pts[0];
+                        RB = pts[0];
+                        RT = pts[0];
+                        //获取四个角坐标数值
+                        for (int j = 1; j < pts.Count; j++)
+                        {
+                            double x = pts[j].X;
+                            double y = pts[j].Y;
+                            if (x <= LB.X && y <= LB.Y)
+                            {
+                                LB = pts[j];
+                            }
+                            if (x <= LT.X && y >= LT.Y)
+                            {
+                                LT = pts[j];
+                            }
+                            if (x >= RB.X && y <= RB.Y)
+                            {
+                                RB = pts[j];
+                            }
+                            if (x >= RT.X && y >= RT.Y)
+                            {
+                                RT = pts[j];
+                            }
+                        }
+
+                        List<Point3d> list = new List<Point3d>();
+                        list.Add(LB);
+                        list.Add(LT);
+                        list.Add(RB);
+                        list.Add(RT);
+                        // Entries are appended to the field, so they accumulate across calls on
+                        // the same instance.
+                        TKpts.Add(list);
+                    }
+                }
+
+                trans.Commit();
+                docLock.Dispose();
+            }
+
+        }
+        //绘制图框
+
+        void draw()
+        {
+            var scale = TKInfo.BLC;
+            //十字线及图廓短线长度
+            double l_reg1 = 10;
+            //外图廓到内图廓距离
+            double l_len1 = 22;
+            //外图廓偏移
+            double l_len2 = 1;
+            //外图廓线宽
+            double l_wall1 = 2;
+            //坐标前缀文字高度
+            double l_out1 = 3;
+            //文字行间距
+            double l_out2 = 4;
+            //坐标文字高度
+            double l_city1 = 4.8;
+            //接图表文字高度
+            double l_grid1 = 5;
+            //注记文字高度
+            double l_grid2 = 6;
+            //坐标注记偏移
+            double l_title1 = 7;
+            //单位名称文字高度
+            double l_title2 = 8;
+            //图号文字高度
+            double l_title3 = 10;
+            //日期文字高度
+            double l_sm1 = 12;
+            //右下角文字宽度
+            double l_sm2 = 140;
+            //接图表宽度
+            double l_sm3 = 90;
+            //接图表高度
+            double l_sm4 = 48;
+            //斜线起点偏移
+            double l_sm5 = 1.625;
+            //斜线间距
+            double l_sm6 = Math.Sqrt(8);
+
+
+            // The base sizes are for 1:2000 and are scaled with the sheet size. For example,
+            // l_len1 is 22 at 1:2000, 11 at 1:1000 and 5.5 at 1:500.
+            if (scale == 1000)
+            {
+                l_reg1 /= 2;
+                l_len1 /= 2;
+                l_len2 /= 2;
+                l_wall1 /= 2;
+                l_out1 /= 2;
+                l_out2 /= 2;
+                l_city1 /= 2;
+                l_grid1 /= 2;
+                l_grid2 /= 2;
+                l_title1 /= 2;
+                l_title2 /= 2;
+                l_title3 /= 2;
+                l_sm1 /= 2;
+                l_sm2 /= 2;
+                l_sm3 /= 2;
+                l_sm4 /= 2;
+                l_sm5 /= 2;
+                l_sm6 /= 2;
+            }
+            if (scale == 500)
+            {
+                l_reg1 /= 4;
+                l_len1 /= 4;
+                l_len2 /= 4;
+                l_wall1 /= 4;
+                l_out1 /= 4;
+                l_out2 /= 4;
+                l_city1 /= 4;
+                l_grid1 /= 4;
+                l_grid2 /= 4;
+                l_title1 /= 4;
+                l_title2 /= 4;
+                l_title3 /= 4;
+                l_sm1 /= 4;
+                l_sm2 /= 4;
+                l_sm3 /= 4;
+                l_sm4 /= 4;
+                l_sm5 /= 4;
+                l_sm6 /= 4;
+            }
+            //获取文字样式
+            ObjectId textst_HZ = gettextstyleID("HZ");
+            ObjectId textst_st = gettextstyleID("st");
+            ObjectId textst_ht = gettextstyleID("ht");
+            ObjectId textst_standard = gettextstyleID("Standard");
+            ObjectId textst_12 = gettextstyleID("12");
+            ObjectId textst_123 = gettextstyleID("123");
+            //获取基础信息
+
+            Document doc = acadApp.DocumentManager.MdiActiveDocument; //获取当前激活的文档对象
+            Database db = HostApplicationServices.WorkingDatabase; //获取当前图形的数据库对象
+            Transaction trans = db.TransactionManager.StartTransaction(); //开启事物
+            DocumentLock docLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
+            BlockTable bt = trans.GetObject(db.BlockTableId, OpenMode.ForWrite) as BlockTable; //获取块表对象
+            BlockTableRecord btr = trans.GetObject(bt[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord; //获取块表记录
+            Editor ed = acadApp.DocumentManager.MdiActiveDocument.Editor;
+            try //异常处理
+            {
+                Point3dCollection pts = new Point3dCollection(); //坐标集合创建实例
+                // Each inner-frame edge is a separate two-point line, extended by l_len1 + l_len2
+                // at both ends so that it meets the outer frame.
+                pts.Add(new Point3d(LT.X, LT.Y + l_len1 + l_len2, 0)); //获取坐标值
+                pts.Add(new Point3d(LB.X, LB.Y - l_len1 - l_len2, 0));
+                Polyline2d poly = new Polyline2d(Poly2dType.SimplePoly, pts, 0, true, 0, 0, null); //多段线类创建实例
+                poly.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
+                poly.Layer = layername;//设置所属图层
+                poly.SetDatabaseDefaults(); //设置多段线为默认环境 
+                btr.AppendEntity(poly); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(poly, true); //将实体添加到数据库
+
+
+                // This line gets no layer assignment, unlike the other three edges.
+                Point3dCollection pts1 = new Point3dCollection(); //坐标集合创建实例
+                pts1.Add(new Point3d(LB.X - l_len1 - l_len2, LB.Y, 0)); //获取坐标值
+                pts1.Add(new Point3d(RB.X + l_len1 + l_len2, RB.Y, 0));
+                Polyline2d poly1 = new Polyline2d(Poly2dType.SimplePoly, pts1, 0, true, 0, 0, null); //多段线类创建实例
+                poly1.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
+                poly1.SetDatabaseDefaults(); //设置多段线为默认环境 
+                btr.AppendEntity(poly1); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(poly1, true); //将实体添加到数据库
+
+
+
+                Point3dCollection pts2 = new Point3dCollection(); //坐标集合创建实例
+                pts2.Add(new Point3d(RT.X, RT.Y + l_len1 + l_len2, 0)); //获取坐标值
+                pts2.Add(new Point3d(RB.X, RB.Y - l_len1 - l_len2, 0));
+                Polyline2d poly2 = new Polyline2d(Poly2dType.SimplePoly, pts2, 0, true, 0, 0, null); //多段线类创建实例
+                poly2.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
+                poly2.Layer = layername;//设置所属图层
+                poly2.SetDatabaseDefaults(); //设置多段线为默认环境 
+                btr.AppendEntity(poly2); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(poly2, true); //将实体添加到数据库
+
+
+                Point3dCollection pts3 = new Point3dCollection(); //坐标集合创建实例
+                pts3.Add(new Point3d(LT.X - l_len1 - l_len2, LT.Y, 0)); //获取坐标值
+                pts3.Add(new Point3d(RT.X + l_len1 + l_len2, RT.Y, 0));
+                Polyline2d poly3 = new Polyline2d(Poly2dType.SimplePoly, pts3, 0, true, 0, 0, null); //多段线类创建实例
+                poly3.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
+                poly3.Layer = layername;//设置所属图层
+                poly3.SetDatabaseDefaults(); //设置多段线为默认环境 
+                btr.AppendEntity(poly3); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(poly3, true); //将实体添加到数据库
+
+                // Outer frame: a closed loop offset by l_len1 + l_len2 and drawn with width
+                // l_wall1.
+                Point3dCollection pts4 = new Point3dCollection(); //坐标集合创建实例
+                pts4.Add(new Point3d(LT.X - l_len1 - l_len2, LT.Y + l_len1 + l_len2, 0)); //获取坐标值
+                pts4.Add(new Point3d(LB.X - l_len1 - l_len2, LB.Y - l_len1 - l_len2, 0));
+                pts4.Add(new Point3d(RB.X + l_len1 + l_len2, RB.Y - l_len1 - l_len2, 0));
+                pts4.Add(new Point3d(RT.X + l_len1 + l_len2, RT.Y + l_len1 + l_len2, 0));
+                pts4.Add(new Point3d(LT.X - l_len1 - l_len2, LT.Y + l_len1 + l_len2, 0));
+                Polyline2d poly4 = new Polyline2d(Poly2dType.SimplePoly, pts4, 0, true, l_wall1, l_wall1, null); //多段线类创建实例
+                poly4.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
+                poly4.Layer = layername;//设置所属图层
+                poly4.SetDatabaseDefaults(); //设置多段线为默认环境 
+                btr.AppendEntity(poly4); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(poly4, true); //将实体添加到数据库
+
+                //图框内格网十字线
+                for (int i = 1; i <= 4; i++)
+                {
+                    for (int j = 1; j <= 4; j++)
+                    {
+                        double x = LB.X + i * dist;
+                        double y = LB.Y + j * dist;
+                        Point3d p1 = new Point3d(x - l_reg1, y, 0);
+                        Point3d p2 = new Point3d(x + l_reg1, y, 0);
+                        Point3dCollection pts0 = new Point3dCollection(); //坐标集合创建实例
+                        pts0.Add(p1);
+                        pts0.Add(p2);
+                        Polyline2d poly0 = new Polyline2d(Poly2dType.SimplePoly, pts0, 0, false, 0, 0, null); //多段线类创建实例
+                        poly0.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
+                        poly0.Layer = layername;//设置所属图层
+                        poly0.SetDatabaseDefaults(); //设置多段线为默认环境 
+                        btr.AppendEntity(poly0); //将当前多段线写入块表记录
+                        trans.AddNewlyCreatedDBObject(poly0, true); //将实体添加到数据库
+
+                        p1 = new Point3d(x, y - l_reg1, 0);
+                        p2 = new Point3d(x, y + l_reg1, 0);
+                        pts0 = new Point3dCollection(); //坐标集合创建实例
+                        pts0.Add(p1);
+                        pts0.Add(p2);
+                        poly0 = new Polyline2d(Poly2dType.SimplePoly, pts0, 0, false, 0, 0, null); //多段线类创建实例
+                        poly0.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
+                        poly0.Layer = layername;//设置所属图层
+                        poly0.SetDatabaseDefaults(); //设置多段线为默认环境 
+                        btr.AppendEntity(poly0); //将当前多段线写入块表记录
+                        trans.AddNewlyCreatedDBObject(poly0, true); //将实体添加到数据库
+                    }
+                }
+                //图廓格网短线
+                for (int i = 1; i <= 4; i++)
+                {
+                    double x = LB.X;
+                    double y = LB.Y;
+                    Point3d p1 = new Point3d(x + i * dist, y + l_reg1, 0);
+                    Point3d p2 = new Point3d(x + i * dist, y, 0);
+                    Point3dCollection pts0 = new Point3dCollection(); //坐标集合创建实例
+                    pts0.Add(p1);
+                    pts0.Add(p2);
+                    Polyline2d poly0 = new Polyline2d(Poly2dType.SimplePoly, pts0, 0, false, 0, 0, null); //多段线类创建实例
+                    poly0.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
+                    poly0.Layer = layername;//设置所属图层
+                    poly0.SetDatabaseDefaults(); //设置多段线为默认环境 
+                    btr.AppendEntity(poly0); //将当前多段线写入块表记录
+                    trans.AddNewlyCreatedDBObject(poly0, true); //将实体添加到数据库
+
+                    x = LB.X;
+                    y = LT.Y;
+                    p1 = new Point3d(x + i * dist, y - l_reg1, 0);
+                    p2 = new Point3d(x + i * dist, y, 0);
+                    pts0 = new Point3dCollection(); //坐标集合创建实例
+                    pts0.Add(p1);
+                    pts0.Add(p2);
+                    poly0 = new Polyline2d(Poly2dType.SimplePoly, pts0, 0, false, 0, 0, null); //多段线类创建实例
+                    poly0.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
+                    poly0.Layer = layername;//设置所属图层
+                    poly0.SetDatabaseDefaults(); //设置多段线为默认环境 
+                    btr.AppendEntity(poly0); //将当前多段线写入块表记录
+                    trans.AddNewlyCreatedDBObject(poly0, true); //将实体添加到数据库
+
+                    x = LB.X;
+                    y = LB.Y;
+                    p1 = new Point3d(x, y + i * dist, 0);
+                    p2 = new Point3d(x + l_reg1, y + i * dist, 0);
+                    pts0 = new Point3dCollection(); //坐标集合创建实例
+                    pts0.Add(p1);
+                    pts0.Add(p2);
+                    poly0 = new Polyline2d(Poly2dType.SimplePoly, pts0, 0, false, 0, 0, null); //多段线类创建实例
+                    poly0.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
+                    poly0.Layer = layername;//设置所属图层
+                    poly0.SetDatabaseDefaults(); //设置多段线为默认环境 
+                    btr.AppendEntity(poly0); //将当前多段线写入块表记录
+                    trans.AddNewlyCreatedDBObject(poly0, true); //将实体添加到数据库
+
+                    x = RB.X;
+                    y = LB.Y;
+                    p1 = new Point3d(x, y + i * dist, 0);
+                    p2 = new Point3d(x - l_reg1, y + i * dist, 0);
+                    pts0 = new Point3dCollection(); //坐标集合创建实例
+                    pts0.Add(p1);
+                    pts0.Add(p2);
+                    poly0 = new Polyline2d(Poly2dType.SimplePoly, pts0, 0, false, 0, 0, null); //多段线类创建实例
+                    poly0.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
+                    poly0.Layer = layername;//设置所属图层
+                    poly0.SetDatabaseDefaults(); //设置多段线为默认环境 
+                    btr.AppendEntity(poly0); //将当前多段线写入块表记录
+                    trans.AddNewlyCreatedDBObject(poly0, true); //将实体添加到数据库
+                }
+
+
+                //作业人员
+                double x1 = RB.X;
+                double y1 = RB.Y;
+                // The credits block starts l_sm2 to the left of the bottom-right corner, below the
+                // outer frame.
+                x1 -= l_sm1 * 0.75 * 0 + l_sm2;
+                y1 = y1 - l_len1 - l_wall1 - l_grid2;
+                List<string> list = new List<string>();
+                string str = "";
+                str = "测图员 " + TKInfo.CTY;
+                list.Add(str);
+                // The second credit line is added only when TKInfo.TDY is set. When it is empty,
+                // the later lines move up one row.
+                if (!string.IsNullOrEmpty(TKInfo.TDY))
+                {
+                    str = "土调员 " + TKInfo.TDY;
+                    list.Add(str);
+                }
+                str = "数化员 " + TKInfo.SHY;
+                list.Add(str);
+                str = "检查员 " + TKInfo.JCY;
+                list.Add(str);
+                str = "复查员 ";
+                list.Add(str);
+                for (int i = 0; i < list.Count; i++)
+                {
+                    // Each line steps down by l_grid2 before it is drawn and by l_out2 after it.
+                    y1 -= l_grid2;
+                    //图框右下角文字
+                    DBText dbtext1 = new DBText();
+                    dbtext1.TextString = list[i];        //设置文字内容
+                    dbtext1.Position = new Point3d(x1, y1, 0);   //设置文字位置
+                    dbtext1.Height = l_grid2;         //设置文字高度
+                    dbtext1.Color = Color.FromColorIndex(ColorMethod.ByColor, 4);//设置多段线颜色
+                    dbtext1.Layer = layername;
+                    dbtext1.TextStyleId = textst_HZ;//设置文字样式
+                    dbtext1.SetDatabaseDefaults();
+                    btr.AppendEntity(dbtext1); //将当前多段线写入块表记录
+                    trans.AddNewlyCreatedDBObject(dbtext1, true); //将实体添加到数据库
+                    y1 -= l_out2;
+                }
+                // The scale text is centred on the sheet, below the outer frame.
+                x1 = (RB.X - LB.X) / 2 + LB.X;
+                y1 = (LB.Y - l_len1 - l_wall1 - l_title3 - l_title2);
+                //比例尺
+                DBText dbtext2 = new DBText();
+                dbtext2.TextString = "1:" + scale;      //设置文字内容
+                dbtext2.Position = new Point3d(x1, y1, 0);   //设置文字位置
+                dbtext2.Height = l_grid2;         //设置文字高度
+                dbtext2.Color = Color.FromColorIndex(ColorMethod.ByColor, 2);//设置多段线颜色
+                dbtext2.Layer = layername;
+                dbtext2.HorizontalMode = TextHorizontalMode.TextCenter;
+                dbtext2.AlignmentPoint = new Point3d(x1, y1, 0);
+                dbtext2.TextStyleId = textst_st;//设置文字样式
+                dbtext2.WidthFactor = 0.75;
+                dbtext2.SetDatabaseDefaults();
+                btr.AppendEntity(dbtext2); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(dbtext2, true); //将实体添加到数据库
+                //图号
+                x1 = (RB.X - LB.X) / 2 + LB.X;
+                y1 = (LT.Y + l_len1 + l_wall1 + l_title3);
+                DBText dbtext3 = new DBText();
+                // The sheet number in parentheses is centred above the frame. The title is placed
+                // one more l_title3 + l_grid2 higher.
+                dbtext3.TextString = "(" + Number.ToString() + ")";      //设置文字内容
+                dbtext3.Position = new Point3d(x1, y1, 0);   //设置文字位置
+                dbtext3.Height = l_title3;         //设置文字高度
+                dbtext3.Color = Color.FromColorIndex(ColorMethod.ByColor, 2);//设置多段线颜色
+                dbtext3.Layer = layername;
+                dbtext3.HorizontalMode = TextHorizontalMode.TextCenter;
+                dbtext3.AlignmentPoint = new Point3d(x1, y1, 0);
+                dbtext3.TextStyleId = textst_HZ;//设置文字样式
+                dbtext3.WidthFactor = 0.8;
+                dbtext3.SetDatabaseDefaults();
+                btr.AppendEntity(dbtext3); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(dbtext3, true); //将实体添加到数据库
+
+                //图名
+                x1 = (RB.X - LB.X) / 2 + LB.X;
+                y1 = (LT.Y + l_len1 + l_wall1 + l_title3 + l_title3 + l_grid2);
+                DBText dbtext4 = new DBText();
+                dbtext4.TextString = TKInfo.name;      //设置文字内容
+                dbtext4.Position = new Point3d(x1, y1, 0);   //设置文字位置
+                dbtext4.Height = l_title3;         //设置文字高度
+                dbtext4.Color = Color.FromColorIndex(ColorMethod.ByColor, 6);//设置多段线颜色
+                dbtext4.Layer = layername;
+                dbtext4.HorizontalMode = TextHorizontalMode.TextCenter;
+                dbtext4.AlignmentPoint = new Point3d(x1, y1, 0);
+                dbtext4.TextStyleId = textst_ht;//设置文字样式
+                dbtext4.WidthFactor = 1;
+                dbtext4.SetDatabaseDefaults();
+                btr.AppendEntity(dbtext4); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(dbtext4, true); //将实体添加到数据库
+
+                //日期
+                String year = DateTime.Now.Year.ToString()+ DateTime.Now.Month.ToString("00");
+                String leagth = dbtext4.TextString;
+                // Estimates half the title width as its character count times the date text
+                // height. For example, an 8-character title at l_sm1 = 12 places the date 48 units
+                // right of centre.
+                x1 = (RB.X - LB.X) / 2 + LB.X+ leagth.Length / 2.0* l_sm1 ;
+                y1 = (LT.Y + l_len1 + l_wall1 + l_title3 + l_title3 + l_grid2);
+                DBText dbtext5 = new DBText();
+                dbtext5.TextString ="(" + year+")";      //设置文字内容
+                dbtext5.Position = new Point3d(x1, y1, 0);   //设置文字位置
+                dbtext5.Height = l_sm1;         //设置文字高度
+                dbtext5.Color = Color.FromColorIndex(ColorMethod.ByColor, 2);//设置多段线颜色
+                dbtext5.Layer = layername;
+                dbtext5.HorizontalMode = TextHorizontalMode.TextLeft;
+                dbtext5.TextStyleId = textst_ht;//设置文字样式
+                dbtext5.SetDatabaseDefaults();
+                btr.AppendEntity(dbtext5); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(dbtext5, true); //将实体添加到数据库
+
+
+                //附注
+
+                String mystr = TKInfo.note;
+                char[] split = { '\r', '\n' };
+                // Splits on either character. A CRLF break yields an empty entry between the two
+                // lines, and that entry still takes a row and counts in the index checks below.
+                String[] list1 = mystr.Split(split);
+
+                x1 = LB.X;
+                y1 = (LB.Y - l_len1 - l_wall1 - l_grid2);
+                for (int i = 0; i < list1.Length; i++)
+                {
+                    x1 = LB.X;
+                    y1 -= l_grid2;
+                    // The third-from-last and second-from-last entries are always replaced by the
+                    // fixed text pairs below, whatever the note contains there. A note with fewer
+                    // than three entries never reaches the first of these branches.
+                    if (i == list1.Length - 3)
+                    {
+                        DBText dbtext6 = new DBText();
+                        dbtext6.TextString = "GB/T20257.1-2007";      //设置文字内容
+                        dbtext6.Position = new Point3d(x1, y1, 0);   //设置文字位置
+                        dbtext6.Height = l_grid2;         //设置文字高度
+                        dbtext6.Color = Color.FromColorIndex(ColorMethod.ByColor, 4);//设置多段线颜色
+                        dbtext6.Layer = layername;
+                        dbtext6.TextStyleId = textst_HZ;//设置文字样式
+                        dbtext6.WidthFactor = 0.8;
+                        dbtext6.SetDatabaseDefaults();
+                        btr.AppendEntity(dbtext6); //将当前多段线写入块表记录
+                        trans.AddNewlyCreatedDBObject(dbtext6, true); //将实体添加到数据库
+                        x1 += l_sm2 / 2;
+                        DBText dbtext7 = new DBText();
+                        dbtext7.TextString = "国家基本比例尺地图图式 第一部分:";      //设置文字内容
+                        dbtext7.Position = new Point3d(x1, y1, 0);   //设置文字位置
+                        dbtext7.Height = l_grid2;         //设置文字高度
+                        dbtext7.Color = Color.FromColorIndex(ColorMethod.ByColor, 4);//设置多段线颜色
+                        dbtext7.Layer = layername;
+                        dbtext7.TextStyleId = textst_HZ;//设置文字样式
+                        dbtext7.WidthFactor = 1;
+                        dbtext7.SetDatabaseDefaults();
+                        btr.AppendEntity(dbtext7); //将当前多段线写入块表记录
+                        trans.AddNewlyCreatedDBObject(dbtext7, true); //将实体添加到数据库
+                        y1 -= l_out2;
+                    }
+                    else if(i== list1.Length - 2)
+                    {
+                        DBText dbtext6 = new DBText();
+                        dbtext6.TextString = "1:500 1:1000 1:2000";      //设置文字内容
+                        dbtext6.Position = new Point3d(x1, y1, 0);   //设置文字位置
+                        dbtext6.Height = l_grid2;         //设置文字高度
+                        dbtext6.Color = Color.FromColorIndex(ColorMethod.ByColor, 4);//设置多段线颜色
+                        dbtext6.Layer = layername;
+                        dbtext6.TextStyleId = textst_HZ;//设置文字样式
+                        dbtext6.WidthFactor = 0.8;
+                        dbtext6.SetDatabaseDefaults();
+                        btr.AppendEntity(dbtext6); //将当前多段线写入块表记录
+                        trans.AddNewlyCreatedDBObject(dbtext6, true); //将实体添加到数据库
+                        x1 += l_sm3;
+                        DBText dbtext7 = new DBText();
+                        dbtext7.TextString = "地形图图式";      //设置文字内容
+                        dbtext7.Position = new Point3d(x1, y1, 0);   //设置文字位置
+                        dbtext7.Height = l_grid2;         //设置文字高度
+                        dbtext7.Color = Color.FromColorIndex(ColorMethod.ByColor, 4);//设置多段线颜色
+                        dbtext7.Layer = layername;
+                        dbtext7.TextStyleId = textst_HZ;//设置文字样式
+                        dbtext7.WidthFactor = 1;
+                        dbtext7.SetDatabaseDefaults();
+                        btr.AppendEntity(dbtext7); //将当前多段线写入块表记录
+                        trans.AddNewlyCreatedDBObject(dbtext7, true); //将实体添加到数据库
+                        y1 -= l_out2;
+                    }
+                    else
+                    {
+                        DBText dbtext6 = new DBText();
+                        dbtext6.TextString = list1[i];      //设置文字内容
+                        dbtext6.Position = new Point3d(x1, y1, 0);   //设置文字位置
+                        dbtext6.Height = l_grid2;         //设置文字高度
+                        dbtext6.Color = Color.FromColorIndex(ColorMethod.ByColor, 4);//设置多段线颜色
+                        dbtext6.Layer = layername;
+                        dbtext6.TextStyleId = textst_HZ;//设置文字样式
+                        dbtext6.WidthFactor = 1;
+                        dbtext6.SetDatabaseDefaults();
+                        btr.AppendEntity(dbtext6); //将当前多段线写入块表记录
+                        trans.AddNewlyCreatedDBObject(dbtext6, true); //将实体添加到数据库
+                        y1 -= l_out2;
+                    }
+                }
+                //单位名称竖排
+                String str1 = "示范图件制作单位";
+                x1 = LB.X - l_len1 - l_wall1 - l_grid2 - l_title2;
+                y1 = LB.Y;
+                // Drawn from the last character up to the first, with each character above the
+                // previous one, so the name reads top to bottom. Each step is l_title2 + l_wall1.
+                for (int i = str1.Length - 1; i >= 0; i--)
+                {
+                    DBText dbtext8 = new DBText();
+                    dbtext8.TextString = str1[i].ToString();      //设置文字内容
+                    dbtext8.Position = new Point3d(x1, y1, 0);   //设置文字位置
+                    dbtext8.Height = l_title2;         //设置文字高度
+                    dbtext8.Color = Color.FromColorIndex(ColorMethod.ByColor, 2);//设置多段线颜色
+                    dbtext8.Layer = layername;
+                    dbtext8.TextStyleId = textst_HZ;//设置文字样式
+                    dbtext8.WidthFactor = 1;
+                    dbtext8.SetDatabaseDefaults();
+                    btr.AppendEntity(dbtext8); //将当前多段线写入块表记录
+                    trans.AddNewlyCreatedDBObject(dbtext8, true); //将实体添加到数据库
+                    y1 = y1 + l_title2 + l_wall1;
+
+                }
+
+
+                //创建接图表
+                x1 = LT.X;
+                y1 = LT.Y + l_len1 + l_wall1 + l_grid2;
+                for (int i = 0; i < 2; i++)
+                {
+                    Point3dCollection pts5 = new Point3dCollection(); //坐标集合创建实例
+                    pts5.Add(new Point3d(x1, y1 + l_sm4, 0)); //获取坐标值
+                    pts5.Add(new Point3d(x1, y1 , 0));
+                    Polyline2d poly5 = new Polyline2d(Poly2dType.SimplePoly, pts5, 0, true, 0, 0, null); //多段线类创建实例
+                    poly5.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
+                    poly5.Layer = layername;//设置所属图层
+                    poly5.SetDatabaseDefaults(); //设置多段线为默认环境 
+                    btr.AppendEntity(poly5); //将当前多段线写入块表记录
+                    trans.AddNewlyCreatedDBObject(poly5, true); //将实体添加到数据库
+                    x1 += l_sm3;
+
+                }
+                x1 = LT.X;
+                y1 = LT.Y+l_len1+l_wall1+l_grid2;
+                // Four horizontal lines, at 0, 1/3, 2/3 and the full height.
+                for (int i = 0; i < 4; i++)
+                {
+                    Point3dCollection pts6 = new Point3dCollection(); //坐标集合创建实例
+                    pts6.Add(new Point3d(x1, y1, 0)); //获取坐标值
+                    pts6.Add(new Point3d(x1+ l_sm3, y1, 0));
+                    Polyline2d poly6 = new Polyline2d(Poly2dType.SimplePoly, pts6, 0, true, 0, 0, null); //多段线类创建实例
+                    poly6.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
+                    poly6.Layer = layername;//设置所属图层
+                    poly6.SetDatabaseDefaults(); //设置多段线为默认环境 
+                    btr.AppendEntity(poly6); //将当前多段线写入块表记录
+                    trans.AddNewlyCreatedDBObject(poly6, true); //将实体添加到数据库
+                    y1 += l_sm4 / 3;
+                }
+                x1 = LT.X;
+                y1 = LT.Y + l_len1 + l_wall1 + l_grid2;
+                // The two inner verticals. Both loops start at l_sm3 / 3 because x1 is advanced
+                // after each line.
+                for (int i = 0; i < 2; i++)
+                {
+                    Point3dCollection pts6 = new Point3dCollection(); //坐标集合创建实例
+                    pts6.Add(new Point3d(x1 + l_sm3/3, y1, 0)); //获取坐标值
+                    pts6.Add(new Point3d(x1 + l_sm3 / 3, y1+l_sm4, 0));
+                    Polyline2d poly6 = new Polyline2d(Poly2dType.SimplePoly, pts6, 0, true, 0, 0, null); //多段线类创建实例
+                    poly6.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
+                    poly6.Layer = layername;//设置所属图层
+                    poly6.SetDatabaseDefaults(); //设置多段线为默认环境 
+                    btr.AppendEntity(poly6); //将当前多段线写入块表记录
+                    trans.AddNewlyCreatedDBObject(poly6, true); //将实体添加到数据库
+                    x1 += l_sm3 / 3;
+
+                }
+                // The centre cell stands for this sheet. poly7 is never added to the drawing; it
+                // serves only as the clip boundary for the hatch lines below.
+                x1 = LT.X + l_sm3 / 3;
+                y1 = LT.Y + l_len1 + l_wall1 + l_grid2 + l_sm4 / 3 * 2;
+                Point3dCollection pts7 = new Point3dCollection(); //坐标集合创建实例
+                pts7.Add(new Point3d(x1, y1, 0));
+                pts7.Add(new Point3d(x1, y1 - l_sm4 / 3, 0));
+                pts7.Add(new Point3d(x1 + l_sm3 / 3, y1 - l_sm4 / 3, 0));
+                pts7.Add(new Point3d(x1 + l_sm3 / 3, y1, 0));
+                pts7.Add(new Point3d(x1, y1, 0));
+                Polyline2d poly7 = new Polyline2d(Poly2dType.SimplePoly, pts7, 0, false, 0, 0, null); //多段线类创建实例
+
+
+                //射线求交
+                x1 += l_sm5;
+                for (int i = 0; i < 30; i++)
+                {
+                    Line line = new Line();
+                    line.StartPoint = new Point3d(x1 + 90, y1 + 90, 0);
+                    line.EndPoint = new Point3d(x1 - 90, y1 - 90, 0);
+                    Point3dCollection pt8 = new Point3dCollection();
+                    line.IntersectWith(poly7, Intersect.ExtendThis, pt8, IntPtr.Zero, IntPtr.Zero);
+                    Polyline2d poly8 = new Polyline2d(Poly2dType.SimplePoly, pt8, 0, false, 0, 0, null);
+                    poly8.Layer = layername;
+                    poly8.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);
+                    poly8.SetDatabaseDefaults();
+                    btr.AppendEntity(poly8); //将当前多段线写入块表记录
+                    trans.AddNewlyCreatedDBObject(poly8, true); //将实体添加到数据库
+                    x1 += Math.Sqrt(l_sm6);
+                }
+
+
+                //左侧编号
+                if (!string.IsNullOrEmpty(Left_Number))
+                {
+                    x1 = LT.X;
+                    y1 = LT.Y + l_len1 + l_wall1 + l_grid2;
+                    double xx2 = x1 + l_sm3 / 3 / 2;
+                    double yy2 = y1 + l_sm4 / 3 * 1.5;
+                    DBText dbtext14 = new DBText();
+                    dbtext14.TextString = Left_Number;      //设置文字内容
+                    dbtext14.Position = new Point3d(xx2, yy2, 0);   //设置文字位置
+                    dbtext14.Height = l_grid1;         //设置文字高度
+                    dbtext14.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
+                    dbtext14.Layer = layername;
+                    dbtext14.TextStyleId = textst_HZ;//设置文字样式
+                    dbtext14.HorizontalMode = TextHorizontalMode.TextCenter;
+                    dbtext14.VerticalMode = TextVerticalMode.TextVerticalMid;
+                    dbtext14.AlignmentPoint = new Point3d(xx2, yy2, 0);
+                    dbtext14.SetDatabaseDefaults();
+                    btr.AppendEntity(dbtext14); //将当前多段线写入块表记录
+                    trans.AddNewlyCreatedDBObject(dbtext14, true); //将实体添加到数据库
+                }
+                //右侧编号
+                if (!string.IsNullOrEmpty(Right_Number))
+                {
+                    x1 = LT.X;
+                    y1 = LT.Y + l_len1 + l_wall1 + l_grid2;
+                    double xx2 = x1 + l_sm3 / 3 * 2.5;
+                    double yy2 = y1 + l_sm4/3 * 1.5;
+                    DBText dbtext15 = new DBText();
+                    dbtext15.TextString = Right_Number;      //设置文字内容
+                    dbtext15.Position = new Point3d(xx2, yy2, 0);   //设置文字位置
+                    dbtext15.Height = l_grid1;         //设置文字高度
+                    dbtext15.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
+                    dbtext15.Layer = layername;
+                    dbtext15.TextStyleId = textst_HZ;//设置文字样式
+                    dbtext15.HorizontalMode = TextHorizontalMode.TextCenter;
+                    dbtext15.VerticalMode = TextVerticalMode.TextVerticalMid;
+                    dbtext15.AlignmentPoint = new Point3d(xx2, yy2, 0);
+                    dbtext15.SetDatabaseDefaults();
+                    btr.AppendEntity(dbtext15); //将当前多段线写入块表记录
+                    trans.AddNewlyCreatedDBObject(dbtext15, true); //将实体添加到数据库
+                }
+                //左上角编号
+                if (!string.IsNullOrEmpty(Leftup_Number))
+                {
+                    x1 = LT.X;
+                    y1 = LT.Y + l_len1 + l_wall1 + l_grid2;
+                    double xx2 = x1 + l_sm3 / 3 /2;
+                    double yy2 = y1 + l_sm4 / 3 * 2.5;
+
+                    filjtb(Leftup_Number, trans, textst_HZ, btr, xx2, yy2, l_grid1);
+                }
+                //中上编号
+                if (!string.IsNullOrEmpty(Centrolup_Number))
+                {
+                    x1 = LT.X;
+                    y1 = LT.Y + l_len1 + l_wall1 + l_grid2;
+                    double xx2 = x1 + l_sm3 / 3 * 1.5;
+                    double yy2 = y1 + l_sm4 / 3 * 2.5;
+                    filjtb(Centrolup_Number, trans, textst_HZ, btr, xx2, yy2, l_grid1);
+                }
+                //右上角编号
+                if (!string.IsNullOrEmpty(Rightup_Number))
+                {
+                    x1 = LT.X;
+                    y1 = LT.Y + l_len1 + l_wall1 + l_grid2;
+                    double xx2 = x1 + l_sm3 / 3 * 2.5;
+                    double yy2 = y1 + l_sm4 / 3 * 2.5;
+                    filjtb(Rightup_Number, trans, textst_HZ, btr, xx2, yy2, l_grid1);
+                }
+                //左下角编号
+                if (!string.IsNullOrEmpty(Leftdown_Number))
+                {
+                    x1 = LT.X;
+                    y1 = LT.Y + l_len1 + l_wall1 + l_grid2;
+                    double xx2 = x1 + l_sm3 / 3 / 2;
+                    double yy2 = y1 + l_sm4 / 3 / 2;
+                    filjtb(Leftdown_Number, trans, textst_HZ, btr, xx2, yy2, l_grid1);
+                }
+                //中下编号
+                if (!string.IsNullOrEmpty(Centroldown_Number))
+                {
+                    x1 = LT.X;
+                    y1 = LT.Y + l_len1 + l_wall1 + l_grid2;
+                    double xx2 = x1 + l_sm3 / 3 * 1.5;
+                    double yy2 = y1 + l_sm4 / 3 / 2;
+                    filjtb(Centroldown_Number, trans, textst_HZ, btr, xx2, yy2, l_grid1);
+                }
+                //右下角编号
+                if (!string.IsNullOrEmpty(Rightdown_Number))
+                {
+                    x1 = LT.X;
+                    y1 = LT.Y + l_len1 + l_wall1 + l_grid2;
+                    double xx2 = x1 + l_sm3 / 3 * 2.5;
+                    double yy2 = y1 + l_sm4 / 3 / 2;
+                    filjtb(Rightdown_Number, trans, textst_HZ, btr, xx2, yy2, l_grid1);
+                }
+                //左上
+                x1 = LT.X;
+                y1 = LT.Y;
+                double x2 = x1 - l_city1 * 0.75 * 2 - l_len2;
+                double y2 = y1 + l_len1 - l_title1;
+                DBText dbtext16 = new DBText();
+                // Kilometres modulo 100, with one decimal, padded to four characters. For example,
+                // x = 3456200 gives "56.2", and x = 3405200 gives 5.2, shown as "05.2".
+                string s16 = (x1 / 1000 % 100).ToString("F1");
+                if (s16.Length == 3)
+                {
+                    s16 = "0" + s16;
+                }
+                dbtext16.TextString = s16;      //设置文字内容
+                dbtext16.Position = new Point3d(x2, y2, 0);   //设置文字位置
+                dbtext16.Height = l_city1;         //设置文字高度
+                dbtext16.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
+                dbtext16.Layer = layername;
+                dbtext16.TextStyleId = textst_HZ;//设置文字样式
+                dbtext16.WidthFactor = 0.75;
+                dbtext16.SetDatabaseDefaults();
+                btr.AppendEntity(dbtext16); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(dbtext16, true); //将实体添加到数据库
+                //横坐标
+                x2 = x1 - l_city1 * 0.75 * 2 - l_out1 * 0.75 * 3 - l_wall1;
+                y2 = y1 + l_len1 - l_title1 + (l_city1 - l_out1);
+                int h_BH=0;
+                // A TKInfo.DH of -1 means no zone prefix. The (int) cast applies before the
+                // divisions, so the divisions are integer. For example, x = 3456200 gives 34, or
+                // 414 when DH is 38.
+                if(TKInfo.DH != -1)
+                {
+                    h_BH = TKInfo.DH * 10 + (int)x1 / 1000 / 100;
+                }
+                else
+                {
+                   h_BH = (int)x1 / 1000 / 100;
+                }
+                DBText dbtext17 = new DBText();
+                dbtext17.TextString = h_BH.ToString();      //设置文字内容
+                dbtext17.Position = new Point3d(x2, y2, 0);   //设置文字位置
+                dbtext17.Height = l_out1;         //设置文字高度
+                dbtext17.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
+                dbtext17.Layer = layername;
+                dbtext17.HorizontalMode = TextHorizontalMode.TextRight;
+                dbtext17.VerticalMode = TextVerticalMode.TextTop;
+                double xx1 = x1 - l_city1 * 0.75 * 2 - l_wall1;
+                double yy1 = y1 + l_len1 - l_title1 + l_city1;
+                dbtext17.AlignmentPoint = new Point3d(xx1, yy1, 0);
+                dbtext17.TextStyleId = textst_HZ;//设置文字样式
+                dbtext17.WidthFactor = 0.75;
+                dbtext17.SetDatabaseDefaults();
+                btr.AppendEntity(dbtext17); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(dbtext17, true); //将实体添加到数据库
+                //左上
+                x2 = x1 - l_city1 * 0.75 * 4 - l_len2;
+                y2 = y1 + l_wall1;
+                DBText dbtext18 = new DBText();
+                string s17 = (y1 / 1000 % 100).ToString("F1");
+                if (s17.Length == 3)
+                {
+                    s17 = "0" + s17;
+                }
+                dbtext18.TextString = s17;      //设置文字内容
+                dbtext18.Position = new Point3d(x2, y2, 0);   //设置文字位置
+                dbtext18.Height = l_city1;         //设置文字高度
+                dbtext18.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
+                dbtext18.Layer = layername;
+                dbtext18.TextStyleId = textst_HZ;//设置文字样式
+                dbtext18.WidthFactor = 0.75;
+                dbtext18.SetDatabaseDefaults();
+                btr.AppendEntity(dbtext18); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(dbtext18, true); //将实体添加到数据库
+                //纵坐标
+                DBText dbtext19 = new DBText();
+                y2 = y1 + l_wall1 + l_city1 - l_out1;
+                x2 = x1 - l_city1 * 0.75 * 4 - l_len2;
+                // The hundreds-of-kilometres part of the northing, truncated toward zero.
+                dbtext19.TextString = ((int)(y1 / 1000 / 100)).ToString();      //设置文字内容
+                dbtext19.Position = new Point3d(x2, y2, 0);   //设置文字位置
+                dbtext19.Height = l_out1;         //设置文字高度
+                dbtext19.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
+                dbtext19.Layer = layername;
+                dbtext19.HorizontalMode = TextHorizontalMode.TextRight;
+                dbtext19.VerticalMode = TextVerticalMode.TextTop;
+                xx1 = x1 - l_city1 * 0.75 * 4 - l_len2;
+                yy1 = y1 + l_wall1 + l_city1;
+                dbtext19.AlignmentPoint = new Point3d(xx1, yy1, 0);
+                dbtext19.TextStyleId = textst_HZ;//设置文字样式
+                dbtext19.WidthFactor = 0.75;
+                dbtext19.SetDatabaseDefaults();
+                btr.AppendEntity(dbtext19); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(dbtext19, true); //将实体添加到数据库
+
+                //左下
+                x1 = LB.X;
+                y1 = LB.Y;
+                x2 = x1 - l_city1 * 0.75 * 2 - l_len2;
+                y2 = y1 - l_len1 + l_wall1;
+                DBText dbtext20 = new DBText();
+                string s20 = (x1 / 1000 % 100).ToString("F1");
+                if (s20.Length == 3)
+                {
+                    s20 = "0" + s20;
+                }
+                dbtext20.TextString = s20;      //设置文字内容
+                dbtext20.Position = new Point3d(x2, y2, 0);   //设置文字位置
+                dbtext20.Height = l_city1;         //设置文字高度
+                dbtext20.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
+                dbtext20.Layer = layername;
+                dbtext20.TextStyleId = textst_HZ;//设置文字样式
+                dbtext20.WidthFactor = 0.75;
+                dbtext20.SetDatabaseDefaults();
+                btr.AppendEntity(dbtext20); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(dbtext20, true); //将实体添加到数据库
+                x2 = x1 - l_city1 * 0.75 * 2 - l_out1 * 0.75 * 3 - l_wall1;
+                y2 = y1 - l_len1 + l_title1 - (l_city1 - l_out1);
+                if (TKInfo.DH != -1)
+                {
+                    h_BH = TKInfo.DH * 10 + (int)x1 / 1000 / 100;
+                }
+                else
+                {
+                    h_BH = (int)x1 / 1000 / 100;
+                }
+
+                DBText dbtext21 = new DBText();
+                dbtext21.TextString = h_BH.ToString();      //设置文字内容
+                dbtext21.Position = new Point3d(x2, y2, 0);   //设置文字位置
+                dbtext21.Height = l_out1;         //设置文字高度
+                dbtext21.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
+                dbtext21.Layer = layername;
+                dbtext21.HorizontalMode = TextHorizontalMode.TextRight;
+                dbtext21.VerticalMode = TextVerticalMode.TextTop;
+                xx1 = x1 - l_city1 * 0.75 * 2 - l_wall1;
+                yy1 = y1 - l_len1 + l_title1;
+                dbtext21.AlignmentPoint = new Point3d(xx1, yy1, 0);
+                dbtext21.TextStyleId = textst_HZ;//设置文字样式
+                dbtext21.WidthFactor = 0.75;
+                dbtext21.SetDatabaseDefaults();
+                btr.AppendEntity(dbtext21); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(dbtext21, true); //将实体添加到数据库
+                //左下
+                x2 = x1 - l_city1 * 0.75 * 4 - l_len2;
+                y2 = y1 + l_wall1;
+                DBText dbtext22 = new DBText();
+                string s22 = (y1 / 1000 % 100).ToString("F1");
+                if (s22.Length == 3)
+                {
+                    s22 = "0" + s22;
+                }
+                dbtext22.TextString = s22;      //设置文字内容
+                dbtext22.Position = new Point3d(x2, y2, 0);   //设置文字位置
+                dbtext22.Height = l_city1;         //设置文字高度
+                dbtext22.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
+                dbtext22.Layer = layername;
+                dbtext22.TextStyleId = textst_HZ;//设置文字样式
+                dbtext22.WidthFactor = 0.75;
+                dbtext22.SetDatabaseDefaults();
+                btr.AppendEntity(dbtext22); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(dbtext22, true); //将实体添加到数据库
+                //纵坐标
+                DBText dbtext23 = new DBText();
+                y2 = y1 + l_wall1 + l_city1 - l_out1;
+                x2 = x1 - l_city1 * 0.75 * 4 - l_len2;
+                dbtext23.TextString = ((int)(LB.Y / 1000 / 100)).ToString();      //设置文字内容
+                dbtext23.Position = new Point3d(x2, y2, 0);   //设置文字位置
+                dbtext23.Height = l_out1;         //设置文字高度
+                dbtext23.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
+                dbtext23.Layer = layername;
+                dbtext23.HorizontalMode = TextHorizontalMode.TextRight;
+                dbtext23.VerticalMode = TextVerticalMode.TextTop;
+                xx1 = x1 - l_city1 * 0.75 * 4 - l_len2;
+                yy1 = y1 + l_wall1 + l_city1;
+                dbtext23.AlignmentPoint = new Point3d(xx1, yy1, 0);
+                dbtext23.TextStyleId = textst_HZ;//设置文字样式
+                dbtext23.WidthFactor = 0.75;
+                dbtext23.SetDatabaseDefaults();
+                btr.AppendEntity(dbtext23); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(dbtext23, true); //将实体添加到数据库
+
+                //右上
+                x1 = RT.X;
+                y1 = RT.Y;
+                x2 = x1 - l_city1 * 0.75 * 2 - l_len2;
+                y2 = y1 + l_len1 - l_title1;
+                DBText dbtext24 = new DBText();
+                string s24 = (RT.X / 1000 % 100).ToString("F1");
+                if (s24.Length == 3)
+                {
+                    s24 = "0" + s24;
+                }
+                dbtext24.TextString = s24;      //设置文字内容
+                dbtext24.Position = new Point3d(x2, y2, 0);   //设置文字位置
+                dbtext24.Height = l_city1;         //设置文字高度
+                dbtext24.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
+                dbtext24.Layer = layername;
+                dbtext24.TextStyleId = textst_HZ;//设置文字样式
+                dbtext24.WidthFactor = 0.75;
+                dbtext24.SetDatabaseDefaults();
+                btr.AppendEntity(dbtext24); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(dbtext24, true); //将实体添加到数据库
+                                                               //横坐标
+                x2 = x1 - l_city1 * 0.75 * 2 - l_out1 * 0.75 * 3 - l_wall1;
+                y2 = y1 + l_len1 - l_title1 + (l_city1 - l_out1);
+                if (TKInfo.DH != -1)
+                {
+                    // For an axis-aligned frame, RT.X equals RB.X and x1.
+                    h_BH = TKInfo.DH * 10 + (int)RT.X / 1000 / 100;
+                }
+                else
+                {
+                    h_BH = (int)RT.X / 1000 / 100;
+                }
+                DBText dbtext25 = new DBText();
+                dbtext25.TextString = h_BH.ToString();      //设置文字内容
+                dbtext25.Position = new Point3d(x2, y2, 0);   //设置文字位置
+                dbtext25.Height = l_out1;         //设置文字高度
+                dbtext25.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
+                dbtext25.Layer = layername;
+                dbtext25.HorizontalMode = TextHorizontalMode.TextRight;
+                dbtext25.VerticalMode = TextVerticalMode.TextTop;
+                xx1 = x1 - l_city1 * 0.75 * 2 - l_wall1;
+                yy1 = y1 + l_len1 - l_title1 + l_city1;
+                dbtext25.AlignmentPoint = new Point3d(xx1, yy1, 0);
+                dbtext25.TextStyleId = textst_HZ;//设置文字样式
+                dbtext25.WidthFactor = 0.75;
+                dbtext25.SetDatabaseDefaults();
+                btr.AppendEntity(dbtext25); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(dbtext25, true); //将实体添加到数据库
+                                                               //右上
+                x2 = x1 + l_title1;
+                y2 = y1 + l_wall1;
+                DBText dbtext26 = new DBText();
+                string s26 = (RT.Y / 1000 % 100).ToString("F1");
+                if (s26.Length == 3)
+                {
+                    s26 = "0" + s26;
+                }
+                dbtext26.TextString = s26;      //设置文字内容
+                dbtext26.Position = new Point3d(x2, y2, 0);   //设置文字位置
+                dbtext26.Height = l_city1;         //设置文字高度
+                dbtext26.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
+                dbtext26.Layer = layername;
+                dbtext26.TextStyleId = textst_HZ;//设置文字样式
+                dbtext26.WidthFactor = 0.75;
+                dbtext26.SetDatabaseDefaults();
+                btr.AppendEntity(dbtext26); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(dbtext26, true); //将实体添加到数据库
+                                                               //纵坐标
+                DBText dbtext27 = new DBText();
+                y2 = y1 + l_wall1 + l_city1 - l_out1;
+                x2 = x1 + l_title1;
+                dbtext27.TextString = ((int)(RT.Y / 1000 / 100)).ToString();      //设置文字内容
+                dbtext27.Position = new Point3d(x2, y2, 0);   //设置文字位置
+                dbtext27.Height = l_out1;         //设置文字高度
+                dbtext27.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
+                dbtext27.Layer = layername;
+                dbtext27.HorizontalMode = TextHorizontalMode.TextRight;
+                dbtext27.VerticalMode = TextVerticalMode.TextTop;
+                xx1 = x1 + l_title1;
+                yy1 = y1 + l_wall1 + l_city1;
+                dbtext27.AlignmentPoint = new Point3d(xx1, yy1, 0);
+                dbtext27.TextStyleId = textst_HZ;//设置文字样式
+                dbtext27.WidthFactor = 0.75;
+                dbtext27.SetDatabaseDefaults();
+                btr.AppendEntity(dbtext27); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(dbtext27, true); //将实体添加到数据库
+
+                //右下
+                x1 = RB.X;
+                y1 = RB.Y;
+                x2 = x1 - l_city1 * 0.75 * 2 - l_len2;
+                y2 = y1 - l_len1 + l_wall1;
+                DBText dbtext28 = new DBText();
+                string s28 = (RB.X / 1000 % 100).ToString("F1");
+                if (s28.Length == 3)
+                {
+                    s28 = "0" + s28;
+                }
+                dbtext28.TextString = s28;      //设置文字内容
+                dbtext28.Position = new Point3d(x2, y2, 0);   //设置文字位置
+                dbtext28.Height = l_city1;         //设置文字高度
+                dbtext28.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
+                dbtext28.Layer = layername;
+                dbtext28.TextStyleId = textst_HZ;//设置文字样式
+                dbtext28.WidthFactor = 0.75;
+                dbtext28.SetDatabaseDefaults();
+                btr.AppendEntity(dbtext28); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(dbtext28, true); //将实体添加到数据库
+                x2 = x1 - l_city1 * 0.75 * 2 - l_out1 * 0.75 * 3 - l_wall1;
+                y2 = y1 - l_len1 + l_title1 - l_out1;
+                if (TKInfo.DH != -1)
+                {
+                    // The bottom-right label uses RT.X, which equals RB.X for an axis-aligned
+                    // frame.
+                    h_BH = TKInfo.DH * 10 + (int)RT.X / 1000 / 100;
+                }
+                else
+                {
+                    h_BH = (int)RT.X / 1000 / 100;
+                }
+
+                DBText dbtext29 = new DBText();
+                dbtext29.TextString = h_BH.ToString();      //设置文字内容
+                dbtext29.Position = new Point3d(x2, y2, 0);   //设置文字位置
+                dbtext29.Height = l_out1;         //设置文字高度
+                dbtext29.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
+                dbtext29.Layer = layername;
+                dbtext29.HorizontalMode = TextHorizontalMode.TextRight;
+                dbtext29.VerticalMode = TextVerticalMode.TextTop;
+                xx1 = x1 - l_city1 * 0.75 * 2 - l_wall1;
+                yy1 = y1 - l_len1 + l_title1;
+                dbtext29.AlignmentPoint = new Point3d(xx1, yy1, 0);
+                dbtext29.TextStyleId = textst_HZ;//设置文字样式
+                dbtext29.WidthFactor = 0.75;
+                dbtext29.SetDatabaseDefaults();
+                btr.AppendEntity(dbtext29); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(dbtext29, true); //将实体添加到数据库
+                                                               //右下
+                x2 = x1 + l_title1;
+                y2 = y1 + l_wall1;
+                DBText dbtext30 = new DBText();
+                string s30 = (RB.Y / 1000 % 100).ToString("F1");
+                if (s30.Length == 3)
+                {
+                    s30 = "0" + s30;
+                }
+                dbtext30.TextString = s30;      //设置文字内容
+                dbtext30.Position = new Point3d(x2, y2, 0);   //设置文字位置
+                dbtext30.Height = l_city1;         //设置文字高度
+                dbtext30.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
+                dbtext30.Layer = layername;
+                dbtext30.TextStyleId = textst_HZ;//设置文字样式
+                dbtext30.WidthFactor = 0.75;
+                dbtext30.SetDatabaseDefaults();
+                btr.AppendEntity(dbtext30); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(dbtext30, true); //将实体添加到数据库
+                                                               //纵坐标
+                DBText dbtext31 = new DBText();
+                y2 = y1 + l_wall1 + l_city1 - l_out1;
+                x2 = x1 + l_title1;
+                dbtext31.TextString = ((int)(RB.Y / 1000 / 100)).ToString();      //设置文字内容
+                dbtext31.Position = new Point3d(x2, y2, 0);   //设置文字位置
+                dbtext31.Height = l_out1;         //设置文字高度
+                dbtext31.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
+                dbtext31.Layer = layername;
+                dbtext31.HorizontalMode = TextHorizontalMode.TextRight;
+                dbtext31.VerticalMode = TextVerticalMode.TextTop;
+                xx1 = x1 + l_title1;
+                yy1 = y1 + l_wall1 + l_city1;
+                dbtext31.AlignmentPoint = new Point3d(xx1, yy1, 0);
+                dbtext31.TextStyleId = textst_HZ;//设置文字样式
+                dbtext31.WidthFactor = 0.75;
+                dbtext31.SetDatabaseDefaults();
+                btr.AppendEntity(dbtext31); //将当前多段线写入块表记录
+                trans.AddNewlyCreatedDBObject(dbtext31, true); //将实体添加到数据库
+
+                // Saved before Commit. create saves the same path again later.
+                doc.Database.SaveAs(TKInfo.SV + "\\" + Number.ToString() + ".dwg", true, DwgVersion.AC1021, doc.Database.SecurityParameters);
+                trans.Commit(); //提交事物
+            }
+            catch (GrxCAD.Runtime.Exception) //异常处理结束
+            {
+
+            }
+            finally
+            {
+
+                trans.Dispose();
+                docLock.Dispose();
+
+
+            }
+        }
+
+        //创建文字样式
+        public void createTextStyle()
+        {
+
+            Database db = HostApplicationServices.WorkingDatabase; //获取当前图形的数据库对象
+            Transaction trans = db.TransactionManager.StartTransaction(); //开启事物
+            DocumentLock docLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
+            TextStyleTable tst = trans.GetObject(db.TextStyleTableId, OpenMode.ForWrite) as TextStyleTable; //文字样式表
+            string styName = "ht";
+            if (!tst.Has(styName)) //如果文字样式不存在
+            {
+                TextStyleTableRecord tstr = new TextStyleTableRecord(); //新建文字样式
+                tstr.Name = styName;
+                tstr.FileName = "SIMHEI.TTF"; //字体文件
+
+                tstr.ObliquingAngle = 0;
+                tstr.XScale = 1;
+                ObjectId id = tst.Add(tstr); //将文字样式添加到文字样式表
+                trans.AddNewlyCreatedDBObject(tstr, true); //将文字样式的数据添加到数据库
+            }
+            styName = "HZ";
+            if (!tst.Has(styName))
+            {
+                TextStyleTableRecord tstr = new TextStyleTableRecord(); //新建文字样式
+                tstr.Name = styName;
+                tstr.FileName = "rs.shx";
+                tstr.BigFontFileName = "hztxt.shx";
+                tstr.ObliquingAngle = 0;
+                tstr.XScale = 0.75;
+                ObjectId id = tst.Add(tstr); //将文字样式添加到文字样式表
+                trans.AddNewlyCreatedDBObject(tstr, true); //将文字样式的数据添加到数据库
+            }
+            styName = "st";
+            if (!tst.Has(styName))
+            {
+                TextStyleTableRecord tstr = new TextStyleTableRecord(); //新建文字样式
+                tstr.Name = styName;
+                tstr.FileName = "STSONG.TTF"; //字体文件
+                tstr.ObliquingAngle = 0;
+                tstr.XScale = 1;
+                ObjectId id = tst.Add(tstr); //将文字样式添加到文字样式表
+                trans.AddNewlyCreatedDBObject(tstr, true); //将文字样式的数据添加到数据库
+            }
+            styName = "Standard";
+            if (!tst.Has(styName))
+            {
+                TextStyleTableRecord tstr = new TextStyleTableRecord(); //新建文字样式
+                tstr.Name = styName;
+                tstr.FileName = "rs.shx";
+                tstr.BigFontFileName = "hztxt.shx";
+                tstr.ObliquingAngle = 0;
+                tstr.XScale = 0.75;
+                ObjectId id = tst.Add(tstr); //将文字样式添加到文字样式表
+                trans.AddNewlyCreatedDBObject(tstr, true); //将文字样式的数据添加到数据库
+            }
+            styName = "123";
+            if (!tst.Has(styName))
+            {
+                TextStyleTableRecord tstr = new TextStyleTableRecord(); //新建文字样式
+                tstr.Name = styName;
+                tstr.FileName = "SIMHEI.TTF"; //字体文件
+
+                tstr.ObliquingAngle = 0;
+                tstr.XScale = 0.75;
+                ObjectId id = tst.Add(tstr); //将文字样式添加到文字样式表
+                trans.AddNewlyCreatedDBObject(tstr, true); //将文字样式的数据添加到数据库
+            }
+            styName = "12";
+            if (!tst.Has(styName))
+            {
+                TextStyleTableRecord tstr = new TextStyleTableRecord(); //新建文字样式
+                tstr.Name = styName;
+                tstr.FileName = "complex.shx"; //字体文件
+
+                tstr.ObliquingAngle = 0;
+                tstr.XScale = 0.75;
+                ObjectId id = tst.Add(tstr); //将文字样式添加到文字样式表
+                trans.AddNewlyCreatedDBObject(tstr, true); //将文字样式的数据添加到数据库
+            }
+
+            styName = "细等线体";
+            if (!tst.Has(styName)) //如果文字样式不存在
+            {
+                TextStyleTableRecord tstr = new TextStyleTableRecord(); //新建文字样式
+                tstr.Name = styName;
+                tstr.FileName = "FZXDXJW.TTF"; //字体文件
+
+                tstr.ObliquingAngle = 0;
+                tstr.XScale = 1;
+                ObjectId id = tst.Add(tstr); //将文字样式添加到文字样式表
+                trans.AddNewlyCreatedDBObject(tstr, true); //将文字样式的数据添加到数据库
+            }
+            styName = "中等线体";
+            if (!tst.Has(styName)) //如果文字样式不存在
+            {
+                TextStyleTableRecord tstr = new TextStyleTableRecord(); //新建文字样式
+                tstr.Name = styName;
+                tstr.FileName = "FZZDXJW.TTF"; //字体文件
+
+                tstr.ObliquingAngle = 0;
+                tstr.XScale = 1;
+                ObjectId id = tst.Add(tstr); //将文字样式添加到文字样式表
+                trans.AddNewlyCreatedDBObject(tstr, true); //将文字样式的数据添加到数据库
+            }
+            styName = "宋体";
+            if (!tst.Has(styName))
+            {
+                TextStyleTableRecord tstr = new TextStyleTableRecord(); //新建文字样式
+                tstr.Name = styName;
+                tstr.FileName = "STSONG.TTF"; //字体文件
+                tstr.ObliquingAngle = 0;
+                tstr.XScale = 1;
+                ObjectId id = tst.Add(tstr); //将文字样式添加到文字样式表
+                trans.AddNewlyCreatedDBObject(tstr, true); //将文字样式的数据添加到数据库
+            }
+            trans.Commit(); //提交事物
+            docLock.Dispose();
+
+        }
+
+        //获取textstyle id 的方法
+        public ObjectId gettextstyleID(string Name)
+        {
+            Database db = HostApplicationServices.WorkingDatabase; //获取当前图形的数据库对象
+            Transaction trans = db.TransactionManager.StartTransaction(); //开启事物
+            DocumentLock docLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
+
+            TextStyleTable tst = trans.GetObject(db.TextStyleTableId, OpenMode.ForWrite) as TextStyleTable; //文字样式表
+            TextStyleTableRecord tstr = trans.GetObject(tst[Name], OpenMode.ForRead) as TextStyleTableRecord; //获取文字样式对象
+            ObjectId textstyleID = tstr.ObjectId;
+            // 提交事务
+            trans.Commit();
+            docLock.Dispose();
+            return textstyleID;
+        }
+
+        //删除原点附近对象并缩放到图框
+        void zoom()
+        {
+
+            Document doc = acadApp.DocumentManager.MdiActiveDocument; //获取当前激活的文档对象
+            Database db = HostApplicationServices.WorkingDatabase; //获取当前图形的数据库对象
+            Editor ed = acadApp.DocumentManager.MdiActiveDocument.Editor;
+            using (Transaction trans = db.TransactionManager.StartTransaction()) //开启事物
+            {
+                Editor ed1 = acadApp.DocumentManager.MdiActiveDocument.Editor;
+                Point3d minPt = new Point3d(-1, 1, 0); //选择范围
+                Point3d maxPt = new Point3d(0, 0, 0);
+                PromptSelectionResult _selectmietz = ed1.SelectCrossingWindow(minPt, maxPt);
+                if (_selectmietz.Status == PromptStatus.OK) //如果选择条件成立
+                {
+                    SelectionSet set = _selectmietz.Value; //定义选择集对象
+                    ObjectId[] ids = new ObjectId[set.Count]; //定义对象id数组
+                    ids = set.GetObjectIds(); //获取选择集内对象id数组
+
+                    foreach (ObjectId temp in ids) //遍历选择集内的对象
+                    {
+                        Entity entity = trans.GetObject(temp, OpenMode.ForWrite) as Entity;
+
+                        entity.Erase();  //将当前遍历的对象设置为删除标记
+                    }
+                }
+                //zoom
+                ViewTableRecord view = ed.GetCurrentView();
+                view.CenterPoint = new Point2d((RT.X - LT.X) / 2 + LT.X, (LT.Y - LB.Y) / 2 + LB.Y);
+                view.ViewDirection = new Vector3d(0, 0, 1);
+                view.Width = (RT.X - LT.X+ TKInfo.BLC/10);
+                view.Height = LT.Y - LB.Y+ TKInfo.BLC / 10;
+                ed.SetCurrentView(view);
+                trans.Commit(); //提交事物
+            }
+        }
+        //获取图框内编号
+        string GetNumber(Point3d p1, Point3d p2)
+        {
+            string number = "";
+            Document doc = acadApp.DocumentManager.MdiActiveDocument; //获取当前激活的文档对象
+            Database db = HostApplicationServices.WorkingDatabase; //获取当前图形的数据库对象
+            using (Transaction trans = db.TransactionManager.StartTransaction()) //事物对象
+            {
+                DocumentLock docLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
+                BlockTable bt = trans.GetObject(db.BlockTableId, OpenMode.ForRead) as BlockTable; //获取块表对象
+                Editor ed = acadApp.DocumentManager.MdiActiveDocument.Editor;
+                TypedValue[] filList = new TypedValue[1]; //定义过滤器
+                filList.SetValue(new TypedValue((int)DxfCode.Start, "Polyline,LWPolyline"), 0); //设置过滤条件
+                SelectionFilter filter = new SelectionFilter(filList); //新建过滤条件
+                PromptSelectionResult selRes = ed.SelectWindow(p1, p2, filter); //获取过滤条件结果集
+
+                if (selRes.Status == PromptStatus.OK) //如果选择条件成立
+                {
+                    SelectionSet set = selRes.Value; //定义选择集对象
+                    ObjectId[] ids = new ObjectId[set.Count]; //定义对象id数组
+                    ids = set.GetObjectIds(); //获取选择集内对象id数组
+
+                    for (int i = 0; i < ids.Length; i++) //遍历选择集内的对象
+                    {
+                        ObjectId objId = ids[i]; //获取对象id
+
+                        Entity entity = (Entity)trans.GetObject(objId, OpenMode.ForRead); //获取对象
+                        if (entity is Face)//图框对象为三维面
+                        {
+                            TypedValue[] filList2 = new TypedValue[1]; //定义过滤器
+                            filList2.SetValue(new TypedValue((int)DxfCode.Start, "Text"), 0); //设置过滤条件
+                            SelectionFilter filter2 = new SelectionFilter(filList2); //新建过滤条件
+                            PromptSelectionResult selRes2 = ed.SelectWindow(p1, p2, filter2); //获取过滤条件结果集
+                            if (selRes2.Status == PromptStatus.OK) //如果选择条件成立
+                            {
+                                SelectionSet set2 = selRes2.Value; //定义选择集对象
+                                ObjectId[] ids2 = new ObjectId[set2.Count]; //定义对象id数组
+                                ids2 = set2.GetObjectIds(); //获取选择集内对象id数组
+
+                                for (int j = 0; j < ids2.Length; j++) //遍历选择集内的对象
+                                {
+                                    ObjectId objId2 = ids2[j]; //获取对象id
+
+                                    Entity entity2 = (Entity)trans.GetObject(objId2, OpenMode.ForRead); //获取对象
+                                    if (entity2 is DBText)
+                                    {
+                                        DBText text = entity2 as DBText;
+                                        number = text.TextString;
+                                        break;
+                                    }
+                                }
+
+                            }
+                            break;
+                        }
+                        if (entity is Polyline)
+                        {
+                            TypedValue[] filList2 = new TypedValue[1]; //定义过滤器
+                            filList2.SetValue(new TypedValue((int)DxfCode.Start, "Text"), 0); //设置过滤条件
+                            SelectionFilter filter2 = new SelectionFilter(filList2); //新建过滤条件
+                            PromptSelectionResult selRes2 = ed.SelectWindow(p1, p2, filter2); //获取过滤条件结果集
+                            if (selRes2.Status == PromptStatus.OK) //如果选择条件成立
+                            {
+                                SelectionSet set2 = selRes2.Value; //定义选择集对象
+                                ObjectId[] ids2 = new ObjectId[set2.Count]; //定义对象id数组
+                                ids2 = set2.GetObjectIds(); //获取选择集内对象id数组
+
+                                for (int j = 0; j < ids2.Length; j++) //遍历选择集内的对象
+                                {
+                                    ObjectId objId2 = ids2[j]; //获取对象id
+
+                                    Entity entity2 = (Entity)trans.GetObject(objId2, OpenMode.ForRead); //获取对象
+                                    if (entity2 is DBText)
+                                    {
+                                        DBText text = entity2 as DBText;
+                                        number = text.TextString;
+                                        break;
+                                    }
+                                }
+
+                            }
+                            break;
+                        }
+
+
+                    }
+                }
+
+                docLock.Dispose();
+                trans.Commit();
+            }
+
+
+            return number;
+        }
+        /// <summary>
+        /// Writes one neighbour number centred on (xx2, yy2) in the diagram, in the same colour as
+        /// the left and right labels.
+        /// </summary>
+        void filjtb(String num, Transaction traction, ObjectId HZ, BlockTableRecord blocktablerecord, double xx2 , double  yy2, double height )
+        {
+
+            DBText dbtext18 = new DBText();
+            dbtext18.TextString = num;      //设置文字内容
+            dbtext18.Position = new Point3d(xx2, yy2, 0);   //设置文字位置
+            dbtext18.Height = height;         //设置文字高度
+            dbtext18.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
+            dbtext18.Layer = layername;
+            dbtext18.TextStyleId =  HZ;//设置文字样式
+            dbtext18.HorizontalMode = TextHorizontalMode.TextCenter;
+            dbtext18.VerticalMode = TextVerticalMode.TextVerticalMid;
+            dbtext18.AlignmentPoint = new Point3d(xx2, yy2, 0);
+            dbtext18.SetDatabaseDefaults();
+            blocktablerecord.AppendEntity(dbtext18); //将当前多段线写入块表记录
+            traction.AddNewlyCreatedDBObject(dbtext18, true); //将实体添加到数据库
+        }
+    }
+}
