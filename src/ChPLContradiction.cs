@@ -176,6 +176,7 @@ namespace MireBex
 
                 //创建圆
                 Circle c = new Circle();
+                c.SetDatabaseDefaults();
                 if (type == 1)
                 {
                     c.Layer = "点线矛盾标记图层";
@@ -187,7 +188,6 @@ namespace MireBex
                 c.Center = new Point3d(x, y, z);
                 c.Radius = radius;
                 c.Normal = new Vector3d(0, 0, 1);
-                c.SetDatabaseDefaults();
 
                 blkTableRecord.AppendEntity(c);
                 blkTrans.AddNewlyCreatedDBObject(c, true);
@@ -886,5 +886,25 @@ namespace MireBex
                 }
             }
         }
+    }
+
+    /// <summary>
+    /// 高程点：坐标与图元Id
+    /// </summary>
+    public struct Contourpoint
+    {
+        public double x;
+        public double y;
+        public double z;
+        public ObjectId objID;
+    }
+
+    /// <summary>
+    /// 高程点附近的等高线：高程与距离
+    /// </summary>
+    public struct closecontour
+    {
+        public double elevation;
+        public double interval;
     }
 }

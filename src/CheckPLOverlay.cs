@@ -314,4 +314,15 @@ namespace MireBex
             return true;
         }
     }
+
+    /// <summary>
+    /// 高程点：坐标与图元Id
+    /// </summary>
+    public struct CPoint
+    {
+        public double x;
+        public double y;
+        public double z;
+        public ObjectId objID;
+    }
 }

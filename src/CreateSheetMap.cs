@@ -1438,7 +1438,7 @@ namespace MireBex
                 BlockTable bt = trans.GetObject(db.BlockTableId, OpenMode.ForRead) as BlockTable; //获取块表对象
                 Editor ed = acadApp.DocumentManager.MdiActiveDocument.Editor;
                 TypedValue[] filList = new TypedValue[1]; //定义过滤器
-                filList.SetValue(new TypedValue((int)DxfCode.Start, "Polyline,LWPolyline"), 0); //设置过滤条件
+                filList.SetValue(new TypedValue((int)DxfCode.Start, "3dFace,LWPolyline"), 0); //设置过滤条件
                 SelectionFilter filter = new SelectionFilter(filList); //新建过滤条件
                 PromptSelectionResult selRes = ed.SelectWindow(p1, p2, filter); //获取过滤条件结果集
 

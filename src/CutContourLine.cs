@@ -640,11 +640,11 @@ namespace MireBex
                                                                             //小于一定距离直接删除
                                                                             if (dist > 1.5 * mapscale)
                                                                             {
-                                                                                // The else below belongs to the inner if. A long
-                                                                                // piece that does not contain both split points is
-                                                                                // therefore neither kept nor collected.
-                                                                                if (teppl.GetClosestPointTo(pt1, false) == pt1 && teppl.GetClosestPointTo(pt2, false) == pt2)
-                                                                                    if ((pt1 == teppl.StartPoint || pt1 == teppl.EndPoint) && (pt2 == teppl.StartPoint || pt2 == teppl.EndPoint))
+                                                                                // A long piece is collected only when it holds both
+                                                                                // split points as its ends; every other long piece is
+                                                                                // kept on sqxlayer, as in the Polyline branch.
+                                                                                if (teppl.GetClosestPointTo(pt1, false) == pt1 && teppl.GetClosestPointTo(pt2, false) == pt2
+                                                                                    && (pt1 == teppl.StartPoint || pt1 == teppl.EndPoint) && (pt2 == teppl.StartPoint || pt2 == teppl.EndPoint))
                                                                                     {
                                                                                         recordent.Add(teppl);
                                                                                     }

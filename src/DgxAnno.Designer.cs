@@ -146,8 +146,8 @@ namespace MireBex
         private System.Windows.Forms.Button button_cancel;
         private System.Windows.Forms.Button button_ok;
         private System.Windows.Forms.ComboBox comboBox_gw;
-        private System.Windows.Forms.ComboBox comboBox_ptLayer;
+        protected System.Windows.Forms.ComboBox comboBox_ptLayer;
         private System.Windows.Forms.Label label2;
-        private System.Windows.Forms.Label label1;
+        protected System.Windows.Forms.Label label1;
     }
 }

@@ -142,6 +142,7 @@ namespace MireBex
                     polyline2.SetDatabaseDefaults();
                     polyline2.Layer = pll.Layer;
                     polyline2.Color = pll.Color;
+                    polyline2.Elevation = pll.Elevation;
 
                     // Vertices are copied one by one. After vertex i, every cut whose parameter is
                     // in [i, i+1) closes the current piece. With vertices V0..V3 and cuts at 1.3
@@ -174,12 +175,13 @@ namespace MireBex
                                 polyList.Add(polyline2);
 
                                 // Each new piece starts at the cut point, so neighbouring pieces
-                                // share an end point. Only layer and colour are carried over from
-                                // the original.
+                                // share an end point. Layer, colour and elevation are carried over
+                                // from the original.
                                 polyline2 = new GrxCAD.DatabaseServices.Polyline();
                                 polyline2.SetDatabaseDefaults();
                                 polyline2.Layer = pll.Layer;
                                 polyline2.Color = pll.Color;
+                                polyline2.Elevation = pll.Elevation;
 
                                 polyline2.AddVertexAt(0, point2, 0, 0, 0);
 
@@ -300,5 +302,11 @@ namespace MireBex
             }
         }
         //确认方法
+
+        //取消方法
+        private void button_Cancel_Click(object sender, EventArgs e)
+        {
+            this.Close();
+        }
     }
 }

@@ -83,6 +83,7 @@ namespace MireBex
             this.button_Cancel.TabIndex = 5;
             this.button_Cancel.Text = "取 消";
             this.button_Cancel.UseVisualStyleBackColor = true;
+            this.button_Cancel.Click += new System.EventHandler(this.button_Cancel_Click);
             // 
             // Dgxthrorvrd_Form
             // 

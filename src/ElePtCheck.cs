@@ -286,4 +286,13 @@ namespace MireBex
             return acEnt;
         }
     }
+
+    /// <summary>
+    /// 高程点：插入点与图元Id
+    /// </summary>
+    public struct points
+    {
+        public Point3d pt;
+        public ObjectId objID;
+    }
 }

@@ -111,6 +111,7 @@ namespace MireBex
                 // The state used by the worker is passed through static fields rather than
                 // parameters.
                 LayerChange.dwgpath = textBox_dwgpath.Text;   //文件夹路径
+                LayerChange.savepath = textBox_savepath.Text;   //保存路径
                 List<string> lys =new List<string>();
                 for (int i = 0; i < checkedListBox_tc.CheckedItems.Count; i++)
                 {
@@ -181,8 +182,8 @@ namespace MireBex
             openFolder.Description = "请选择文件夹";
             if (openFolder.ShowDialog() == DialogResult.OK) //打开选择路径对话框
                 textBox_savepath.Text = openFolder.SelectedPath;
-            // savepath is only set here, so a path typed straight into the box is checked as not
-            // empty by OK but never reaches the worker.
+            // OK copies the box into savepath again, so a path typed straight into the box is used
+            // too.
             LayerChange.savepath = textBox_savepath.Text;
         }
 

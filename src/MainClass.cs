@@ -474,6 +474,19 @@ namespace MireBex
         }
         #endregion
 
+        #region 过河流道路的等高线裁剪
+        [CommandMethod("Dgxthrorvrd")]
+        public void Dgxthrorvrd()
+        {
+            Verify();
+            if (num == 1)
+            {
+                Dgxthrorvrd_Form frm = new Dgxthrorvrd_Form();
+                frm.Show();
+            }
+        }
+        #endregion
+
         #endregion
     }
 }

@@ -35,6 +35,9 @@ namespace MireBex
             pi = men.AddMenuItem(men.Count + 1, "等高线裁剪", "Cutdgx ");
             pi.HelpString = "等高线裁剪";
 
+            pi = men.AddMenuItem(men.Count + 1, "过河流道路的等高线裁剪", "Dgxthrorvrd ");
+            pi.HelpString = "过河流道路的等高线裁剪";
+
             pi = men.AddMenuItem(men.Count + 1, "批量插入DOM", "InstDOM ");
             pi.HelpString = "批量插入DOM";
 
