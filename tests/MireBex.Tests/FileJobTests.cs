@@ -1,0 +1,263 @@
+using System.Drawing;
+using System.Drawing.Imaging;
+using System.IO;
+using System.Linq;
+using System.Windows.Forms;
+using GrxCAD.DatabaseServices;
+using GrxCAD.Geometry;
+using Xunit;
+using static MireBex.Tests.TestKit;
+
+namespace MireBex.Tests
+{
+    public class SheetMapTests
+    {
+        static void Frame(double x, string number)
+        {
+            Contour("0", 0, x, 3456000, x + 1000, 3456000, x + 1000, 3457000, x, 3457000).Closed = true;
+            Text("0", number, x + 400, 3456500, 10);
+        }
+
+        static string[] Texts(string file)
+        {
+            var db = new Database(false, true);
+            db.ReadDwgFile(file, FileShare.Read, true, null);
+            return ModelSpace(db).OfType<DBText>().Select(t => t.TextString).ToArray();
+        }
+
+        [Fact]
+        public void EachFrameIsSavedUnderItsNumberWithTitleCreditsAndTheNeighbourInItsSheetTable()
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            try
+            {
+                NewDrawing();
+                Frame(456000, "3456.0-456.0");
+                Frame(457000, "3456.0-457.0");
+                var form = Open(new TKInfo());
+                Set(form, "comboBox_blc", 2);
+                Set(form, "textBox_sv", dir);
+                Set(form, "textBox_name", "新村");
+                Set(form, "textBox_cty", "张三");
+                Set(form, "textBox_shy", "李四");
+                Set(form, "textBox_jcy", "王五");
+
+                Click(form, "button_ok_Click");
+
+                string[] west = Texts(Path.Combine(dir, "3456.0-456.0.dwg")), east = Texts(Path.Combine(dir, "3456.0-457.0.dwg"));
+                Assert.Equal(2, Directory.GetFiles(dir).Length);
+                Assert.Subset(west.ToHashSet(), new[] { "新村", "(3456.0-456.0)", "1:2000", "测图员 张三", "数化员 李四", "检查员 王五", "3456.0-457.0" }.ToHashSet());
+                Assert.DoesNotContain(west, t => t.StartsWith("土调员"));
+                Assert.Contains("3456.0-456.0", east);
+            }
+            finally { Directory.Delete(dir, true); }
+        }
+
+        [Fact]
+        public void A3dFaceFrameIsNamedByTheNumberInsideIt()
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            try
+            {
+                NewDrawing();
+                Add(new Face(new Point3d(456000, 3456000, 0), new Point3d(457000, 3456000, 0), new Point3d(457000, 3457000, 0),
+                             new Point3d(456000, 3457000, 0), true, true, true, true), "0");
+                Text("0", "3456.0-456.0", 456400, 3456500, 10);
+                var form = Open(new TKInfo());
+                Set(form, "comboBox_blc", 2);
+                Set(form, "textBox_sv", dir);
+                Set(form, "textBox_name", "新村");
+
+                Click(form, "button_ok_Click");
+
+                Assert.Equal(new[] { "3456.0-456.0.dwg" }, Directory.GetFiles(dir).Select(Path.GetFileName));
+            }
+            finally { Directory.Delete(dir, true); }
+        }
+
+        [Fact]
+        public void OkWithoutScaleOrNameAlertsAndMakesNothing()
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            try
+            {
+                NewDrawing();
+                Frame(456000, "3456.0-456.0");
+                var form = Open(new TKInfo());
+                Set(form, "textBox_sv", dir);
+                Set(form, "textBox_name", "新村");
+                string noScale = Console(() => Click(form, "button_ok_Click"));
+                Set(form, "comboBox_blc", 1);
+                Set(form, "textBox_name", "");
+                string noName = Console(() => Click(form, "button_ok_Click"));
+
+                Assert.Contains("请选择比例尺", noScale);
+                Assert.Contains("请输入图名", noName);
+                Assert.True(form.Visible);
+                Assert.Empty(Directory.GetFiles(dir));
+                form.Close();
+            }
+            finally { Directory.Delete(dir, true); }
+        }
+    }
+
+    public class BATChangeTests
+    {
+        [Fact]
+        public void ChangedTextsMoveAndEmptiedOnesAreErasedInTheSavedCopy()
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            try
+            {
+                string from = Directory.CreateDirectory(Path.Combine(dir, "from")).FullName, to = Directory.CreateDirectory(Path.Combine(dir, "to")).FullName;
+                Database source = NewDrawing("9800");
+                Text("9800", "测图员 张三", 100, 0);
+                Text("9800", "土调员 王五", 100, -10);
+                Text("0", "测图员 张三", 100, -20);
+                source.SaveAs(Path.Combine(from, "a.dwg"), true, DwgVersion.Current, null);
+                NewDrawing("9800");
+                var form = Open(new Chaginfos());
+                Dialogs(() => Click(form, "btn_BrowseNdupdate_Click"), from);
+                Dialogs(() => Click(form, "btn_BrowseSave_Click"), to);
+                Set(form, "comboBox_layer", Get<ComboBox>(form, "comboBox_layer").Items.IndexOf("9800"));
+                var grid = Get<DataGridView>(form, "dataGridView_Update");
+                grid.Rows.Add("测图员 张三", "测图员 李四", "2.5");
+                grid.Rows.Add("土调员 王五", "", "");
+                Directory.CreateDirectory("F:");
+                string log = Path.Combine("F:", "recore.txt");
+                string logged = File.Exists(log) ? File.ReadAllText(log) : "";
+
+                string output = Console(() => Click(form, "btn_Update_Click"));
+
+                var db = new Database(false, true);
+                db.ReadDwgFile(Path.Combine(to, "a.dwg"), FileShare.Read, true, null);
+                var texts = ModelSpace(db).Cast<DBText>().Select(t => (t.Layer, t.TextString, t.Position.X));
+                Assert.Equal(new[] { ("9800", "测图员 李四", 102.5), ("0", "测图员 张三", 100.0) }, texts);
+                Assert.Contains("修改成功", output);
+                Assert.Equal(logged + "a.dwg\t土调员 王五\t\r\n", File.ReadAllText(log));
+            }
+            finally { Directory.Delete(dir, true); }
+        }
+    }
+
+    public class LayercgTests
+    {
+        [Fact]
+        public void DeletingTickedLayersEmptiesThemInTheCopySavedInTheTypedFolder()
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            try
+            {
+                string from = Directory.CreateDirectory(Path.Combine(dir, "from")).FullName, to = Directory.CreateDirectory(Path.Combine(dir, "to")).FullName;
+                Database source = NewDrawing("ROAD", "RIVER", "HOUSE");
+                Add(new Line(new Point3d(0, 0, 0), new Point3d(10, 0, 0)), "ROAD");
+                Add(new Line(new Point3d(0, 5, 0), new Point3d(10, 5, 0)), "ROAD");
+                Add(new Line(new Point3d(0, 9, 0), new Point3d(10, 9, 0)), "HOUSE");
+                source.SaveAs(Path.Combine(from, "P.dwg"), true, DwgVersion.Current, null);
+                var form = Open(new Layerchange_Form());
+                Dialogs(() => Click(form, "button_choose_Click"), from);
+                var layers = Get<CheckedListBox>(form, "checkedListBox_tc");
+                layers.SetItemChecked(layers.Items.IndexOf("ROAD"), true);
+                layers.SetItemChecked(layers.Items.IndexOf("RIVER"), true);
+                Set(form, "checkBox_delete", true);
+                Set(form, "textBox_savepath", to);
+
+                string output = Console(() => Click(form, "button_ok_Click"));
+
+                Database copy = new Database(false, true), original = new Database(false, true);
+                copy.ReadDwgFile(Path.Combine(to, "P.dwg"), FileShare.Read, true, null);
+                original.ReadDwgFile(Path.Combine(from, "P.dwg"), FileShare.Read, true, null);
+                Assert.Equal(new[] { "HOUSE" }, ModelSpace(copy).Select(e => e.Layer));
+                var table = (LayerTable)copy.LayerTableId.GetObject(OpenMode.ForRead);
+                Assert.True(table.Has("ROAD") && table.Has("RIVER"));
+                Assert.Equal(new[] { "ROAD", "ROAD", "HOUSE" }, ModelSpace(original).Select(e => e.Layer));
+                Assert.Contains("删除成功", output);
+            }
+            finally { Directory.Delete(dir, true); }
+        }
+    }
+
+    public class InstDOMTests
+    {
+        [Fact]
+        public void TheImageGoesUnderTheDrawingOfItsNameAndAnUnmatchedDrawingIsReported()
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            try
+            {
+                string dom = Directory.CreateDirectory(Path.Combine(dir, "dom")).FullName, dwg = Directory.CreateDirectory(Path.Combine(dir, "dwg")).FullName;
+                using (var bitmap = new Bitmap(4, 2)) bitmap.Save(Path.Combine(dom, "A.tif"), ImageFormat.Tiff);
+                File.WriteAllLines(Path.Combine(dom, "A.tfw"), new[] { "0.5", "0", "0", "-0.5", "500000", "3500000" });
+                Database drawing = NewDrawing();
+                Add(new Line(new Point3d(500000, 3499999, 0), new Point3d(500002, 3500000, 0)), "0");
+                drawing.SaveAs(Path.Combine(dwg, "A.dwg"), true, DwgVersion.Current, null);
+                drawing.SaveAs(Path.Combine(dwg, "C.dwg"), true, DwgVersion.Current, null);
+                var form = Open(new InstDOM());
+                Set(form, "textBox_dom", dom);
+                Set(form, "textBox_dwg", dwg);
+
+                var messages = Dialogs(() => Click(form, "button_ok_Click"));
+
+                var db = new Database(false, true);
+                db.ReadDwgFile(Path.Combine(dwg, "A.dwg"), FileShare.Read, true, null);
+                Assert.True(((LayerTable)db.LayerTableId.GetObject(OpenMode.ForRead)).Has("DOM"));
+                var entities = ModelSpace(db);
+                Assert.Equal(new[] { "DOM", "0" }, entities.Select(e => e.Layer));
+                var image = Assert.IsType<RasterImage>(entities[0]);
+                Assert.Equal(new Point3d(500000, 3499999, 0), image.Orientation.Origin);
+                Assert.Equal(new Point3d(500002, 3500000, 0), image.Orientation.Origin + image.Orientation.Xaxis + image.Orientation.Yaxis);
+                Assert.Equal(new[] { "C.dwg\n无法找到与之匹配的tif图，插入失败！" }, messages);
+            }
+            finally { Directory.Delete(dir, true); }
+        }
+    }
+
+    public class AttributeTests
+    {
+        [Fact]
+        public void TheTableListsEachEntityAndExportWritesItTabSeparated()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".txt");
+            try
+            {
+                NewDrawing("A", "B");
+                Contour("A", 5, 0, 0, 10, 0, 10, 10, 0, 10).Closed = true;
+                Add(new Line(new Point3d(0, 0, 0), new Point3d(3, 4, 0)), "B");
+
+                new Attributeget().attribt();
+                var form = System.Windows.Forms.Application.OpenForms.OfType<AttributeForm>().Last();
+                var rows = Get<DataGridView>(form, "dataGridView_Info").Rows.Cast<DataGridViewRow>()
+                    .Select(r => string.Join(" ", r.Cells.Cast<DataGridViewCell>().Select(c => c.Value))).ToArray();
+                var messages = Dialogs(() => Click(form, "button1_Click"), file);
+                form.Close();
+
+                Assert.Equal(new[] { "1 无 A 多段线 0.000 0.000 5.000 40.000 100.000", "2 无 B 直线 0.000 0.000 0.000 5.000 无" }, rows);
+                Assert.Equal(new[] { "ID\t名称\t图层\t类型\tX\tY\tZ\t长度（m）\t面积（m²）" }.Concat(rows.Select(r => r.Replace(' ', '\t'))), File.ReadAllLines(file));
+                Assert.Equal("数据导出成功!", messages.Last());
+            }
+            finally { File.Delete(file); }
+        }
+    }
+
+    public class PickupPointTests
+    {
+        [Fact]
+        public void VerticesAreWrittenWithTheChosenDecimalsUnderTheElevation()
+        {
+            string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".txt");
+            try
+            {
+                NewDrawing("8110");
+                Contour("8110", 5, 0, 0, 10, 0, 10, 10);
+                var form = Open(new PicPts());
+                Set(form, "comboBox_Decimal", 2);
+
+                string output = Console(() => Dialogs(() => Click(form, "btn_OK_Click"), file));
+
+                Assert.Equal(new[] { "5", "0.00 0.00 5.00", "10.00 0.00 5.00", "10.00 10.00 5.00" }, File.ReadAllLines(file));
+                Assert.Contains("保存成功", output);
+            }
+            finally { File.Delete(file); }
+        }
+    }
+}
