@@ -15,8 +15,8 @@ namespace GrxCAD.Colors
 
         Color(ColorMethod method, short index, int rgb) { ColorMethod = method; ColorIndex = index; this.rgb = rgb; }
 
-        public ColorMethod ColorMethod { get; }
-        public short ColorIndex { get; }
+        internal ColorMethod ColorMethod { get; }
+        internal short ColorIndex { get; }
         public bool IsByLayer => ColorMethod == ColorMethod.ByLayer;
         public byte Red => (byte)(rgb >> 16);
         public byte Green => (byte)(rgb >> 8);
@@ -35,7 +35,5 @@ namespace GrxCAD.Colors
             obj is Color c && c.ColorMethod == ColorMethod && c.ColorIndex == ColorIndex && c.rgb == rgb;
 
         public override int GetHashCode() => rgb ^ ColorIndex;
-
-        public override string ToString() => IsByLayer ? "BYLAYER" : ColorIndex >= 0 ? ColorIndex.ToString() : $"{Red},{Green},{Blue}";
     }
 }

@@ -13,7 +13,7 @@ using Exception = GrxCAD.Runtime.Exception;
 
 namespace GrxCAD.DatabaseServices
 {
-    public enum OpenMode { ForRead = 0, ForWrite = 1, ForNotify = 2 }
+    public enum OpenMode { ForRead = 0, ForWrite = 1 }
     public enum DwgVersion { AC1021 = 27, Current = 29 }
     public enum DxfCode { Start = 0, LayerName = 8 }
 
@@ -93,8 +93,7 @@ namespace GrxCAD.DatabaseServices
 
         public static ObjectId Null => default(ObjectId);
         public bool IsNull => store == null;
-        public bool IsValid => store != null;
-        public bool IsErased => store != null && store.Get(handle).IsErased;
+        internal bool IsErased => store != null && store.Get(handle).IsErased;
         public Database Database => store?.Owner;
 
         public DBObject GetObject(OpenMode mode) => Transaction.Open(this, mode, false);
@@ -138,7 +137,7 @@ namespace GrxCAD.DatabaseServices
 
         public ObjectId ObjectId => id;
         public ObjectId Id => id;
-        public ObjectId OwnerId => ownerId;
+        internal ObjectId OwnerId => ownerId;
         public Database Database => id.Database;
         public bool IsErased => erased;
         public bool IsWriteEnabled => writeEnabled;

@@ -14,11 +14,11 @@ using Exception = GrxCAD.Runtime.Exception;
 
 namespace GrxCAD.DatabaseServices
 {
-    public enum Intersect { OnBothOperands = 0, ExtendThis = 1, ExtendArgument = 2, ExtendBoth = 3 }
-    public enum Poly2dType { SimplePoly = 0, FitCurvePoly = 1, QuadSplinePoly = 2, CubicSplinePoly = 3 }
+    public enum Intersect { OnBothOperands = 0, ExtendThis = 1 }
+    public enum Poly2dType { SimplePoly = 0 }
     public enum Vertex2dType { SimpleVertex = 0, SplineControlVertex = 2 }
     public enum TextHorizontalMode { TextLeft = 0, TextCenter = 1, TextRight = 2 }
-    public enum TextVerticalMode { TextBase = 0, TextBottom = 1, TextVerticalMid = 2, TextTop = 3 }
+    public enum TextVerticalMode { TextBase = 0, TextVerticalMid = 2, TextTop = 3 }
 
     /// <summary>A run of points in plan, the outline of an entity; one point for a point-like one.</summary>
     internal sealed class Chain
@@ -88,15 +88,14 @@ namespace GrxCAD.DatabaseServices
         /// also be at the same height there.</summary>
         void IntersectWith(Entity other, Intersect type, bool projected, Point3dCollection points)
         {
-            bool extendThis = type == Intersect.ExtendThis || type == Intersect.ExtendBoth;
-            bool extendOther = type == Intersect.ExtendArgument || type == Intersect.ExtendBoth;
+            bool extendThis = type == Intersect.ExtendThis;
             foreach (Chain a in Chains())
                 foreach (Chain b in other.Chains())
                     for (int i = 0; i < a.SegmentCount; i++)
                         for (int j = 0; j < b.SegmentCount; j++)
                         {
                             if (!Plan.Cross(a.Start(i), a.End(i), b.Start(j), b.End(j), out double t, out double u)
-                                || !Allowed(a, i, t, extendThis) || !Allowed(b, j, u, extendOther)) continue;
+                                || !Allowed(a, i, t, extendThis) || !Allowed(b, j, u, false)) continue;
                             Point3d p = Plan.Lerp(a.Start(i), a.End(i), t), q = Plan.Lerp(b.Start(j), b.End(j), u);
                             if ((projected || Math.Abs(p.Z - q.Z) <= Plan.Eps) && !points.Contains(p)) points.Add(p);
                         }
@@ -154,7 +153,7 @@ namespace GrxCAD.DatabaseServices
         /// <summary>Parameter = segment index + fraction along it.</summary>
         public double GetParameterAtPoint(Point3d point) => ParameterNear(point, false);
 
-        public Point3d GetPointAtParameter(double value)
+        internal Point3d GetPointAtParameter(double value)
         {
             Chain c = Shape;
             if (c.SegmentCount == 0) return c.Points[0];
@@ -519,7 +518,7 @@ namespace GrxCAD.DatabaseServices
             }
         }
 
-        public CoordinateSystem3d Orientation { get; set; } = new CoordinateSystem3d(Point3d.Origin, Vector3d.XAxis, Vector3d.YAxis);
+        public CoordinateSystem3d Orientation { get; set; } = new CoordinateSystem3d(Point3d.Origin, new Vector3d(1, 0, 0), new Vector3d(0, 1, 0));
         public void AssociateRasterDef(RasterImageDef imageDef) { }
         internal override string DxfName => "IMAGE";
 

@@ -18,7 +18,6 @@ namespace GrxCAD.Interop
     public class GcadMenuGroups
     {
         readonly List<GcadMenuGroup> groups = new List<GcadMenuGroup> { new GcadMenuGroup() };
-        public int Count => groups.Count;
         public GcadMenuGroup Item(object index) => groups[Convert.ToInt32(index)];
     }
 
@@ -30,7 +29,6 @@ namespace GrxCAD.Interop
     public class GcadPopupMenus
     {
         readonly List<GcadPopupMenu> menus = new List<GcadPopupMenu>();
-        public int Count => menus.Count;
         public GcadPopupMenu Add(string menuName)
         {
             var menu = new GcadPopupMenu(menuName);
