@@ -145,7 +145,7 @@ namespace GrxCAD.DatabaseServices
         internal void Opened(OpenMode mode) => writeEnabled = mode == OpenMode.ForWrite;
         public void UpgradeOpen() => writeEnabled = true;
         public void Erase() => Erase(true);
-        public virtual void Erase(bool erasing) => erased = erasing;
+        public void Erase(bool erasing) => erased = erasing;
         public void Dispose() { }
 
         /// <summary>A copy that belongs to no drawing.</summary>

@@ -197,7 +197,7 @@ namespace GrxCAD.DatabaseServices
 
         /// <summary>Pieces between the split points, new curves of the same kind whose ends are the
         /// split points themselves; split points at the ends of an open curve are passed over.</summary>
-        public virtual DBObjectCollection GetSplitCurves(Point3dCollection points)
+        public DBObjectCollection GetSplitCurves(Point3dCollection points)
         {
             Chain c = Shape;
             int n = c.SegmentCount;

@@ -28,8 +28,7 @@ namespace MireBex.Tests
         [Fact]
         public void EachFrameIsSavedUnderItsNumberWithTitleCreditsAndTheNeighbourInItsSheetTable()
         {
-            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-            try
+            InTempFolder(dir =>
             {
                 NewDrawing();
                 Frame(456000, "3456.0-456.0");
@@ -49,15 +48,13 @@ namespace MireBex.Tests
                 Assert.Subset(west.ToHashSet(), new[] { "新村", "(3456.0-456.0)", "1:2000", "测图员 张三", "数化员 李四", "检查员 王五", "3456.0-457.0" }.ToHashSet());
                 Assert.DoesNotContain(west, t => t.StartsWith("土调员"));
                 Assert.Contains("3456.0-456.0", east);
-            }
-            finally { Directory.Delete(dir, true); }
+            });
         }
 
         [Fact]
         public void A3dFaceFrameIsNamedByTheNumberInsideIt()
         {
-            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-            try
+            InTempFolder(dir =>
             {
                 NewDrawing();
                 Add(new Face(new Point3d(456000, 3456000, 0), new Point3d(457000, 3456000, 0), new Point3d(457000, 3457000, 0),
@@ -71,15 +68,13 @@ namespace MireBex.Tests
                 Click(form, "button_ok_Click");
 
                 Assert.Equal(new[] { "3456.0-456.0.dwg" }, Directory.GetFiles(dir).Select(Path.GetFileName));
-            }
-            finally { Directory.Delete(dir, true); }
+            });
         }
 
         [Fact]
         public void OkWithoutScaleOrNameAlertsAndMakesNothing()
         {
-            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-            try
+            InTempFolder(dir =>
             {
                 NewDrawing();
                 Frame(456000, "3456.0-456.0");
@@ -96,8 +91,7 @@ namespace MireBex.Tests
                 Assert.True(form.Visible);
                 Assert.Empty(Directory.GetFiles(dir));
                 form.Close();
-            }
-            finally { Directory.Delete(dir, true); }
+            });
         }
     }
 
@@ -106,8 +100,7 @@ namespace MireBex.Tests
         [Fact]
         public void ChangedTextsMoveAndEmptiedOnesAreErasedInTheSavedCopy()
         {
-            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-            try
+            InTempFolder(dir =>
             {
                 string from = Directory.CreateDirectory(Path.Combine(dir, "from")).FullName, to = Directory.CreateDirectory(Path.Combine(dir, "to")).FullName;
                 Database source = NewDrawing("9800");
@@ -135,8 +128,7 @@ namespace MireBex.Tests
                 Assert.Equal(new[] { ("9800", "测图员 李四", 102.5), ("0", "测图员 张三", 100.0) }, texts);
                 Assert.Contains("修改成功", output);
                 Assert.Equal(logged + "a.dwg\t土调员 王五\t\r\n", File.ReadAllText(log));
-            }
-            finally { Directory.Delete(dir, true); }
+            });
         }
     }
 
@@ -145,8 +137,7 @@ namespace MireBex.Tests
         [Fact]
         public void DeletingTickedLayersEmptiesThemInTheCopySavedInTheTypedFolder()
         {
-            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-            try
+            InTempFolder(dir =>
             {
                 string from = Directory.CreateDirectory(Path.Combine(dir, "from")).FullName, to = Directory.CreateDirectory(Path.Combine(dir, "to")).FullName;
                 Database source = NewDrawing("ROAD", "RIVER", "HOUSE");
@@ -172,8 +163,7 @@ namespace MireBex.Tests
                 Assert.True(table.Has("ROAD") && table.Has("RIVER"));
                 Assert.Equal(new[] { "ROAD", "ROAD", "HOUSE" }, ModelSpace(original).Select(e => e.Layer));
                 Assert.Contains("删除成功", output);
-            }
-            finally { Directory.Delete(dir, true); }
+            });
         }
     }
 
@@ -182,8 +172,7 @@ namespace MireBex.Tests
         [Fact]
         public void TheImageGoesUnderTheDrawingOfItsNameAndAnUnmatchedDrawingIsReported()
         {
-            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
-            try
+            InTempFolder(dir =>
             {
                 string dom = Directory.CreateDirectory(Path.Combine(dir, "dom")).FullName, dwg = Directory.CreateDirectory(Path.Combine(dir, "dwg")).FullName;
                 using (var bitmap = new Bitmap(4, 2)) bitmap.Save(Path.Combine(dom, "A.tif"), ImageFormat.Tiff);
@@ -207,8 +196,7 @@ namespace MireBex.Tests
                 Assert.Equal(new Point3d(500000, 3499999, 0), image.Orientation.Origin);
                 Assert.Equal(new Point3d(500002, 3500000, 0), image.Orientation.Origin + image.Orientation.Xaxis + image.Orientation.Yaxis);
                 Assert.Equal(new[] { "C.dwg\n无法找到与之匹配的tif图，插入失败！" }, messages);
-            }
-            finally { Directory.Delete(dir, true); }
+            });
         }
     }
 

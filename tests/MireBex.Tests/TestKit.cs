@@ -63,6 +63,14 @@ namespace MireBex.Tests
                 .Cast<ObjectId>().Select(id => (Entity)id.GetObject(OpenMode.ForRead)).ToList();
         }
 
+        /// <summary>Runs test in a new temporary folder, deleted afterwards.</summary>
+        public static void InTempFolder(Action<string> test)
+        {
+            string dir = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+            try { test(dir); }
+            finally { Directory.Delete(dir, true); }
+        }
+
         /// <summary>Runs call with the given standard input and returns what it wrote.</summary>
         public static string Console(Action call, string input = "")
         {
