@@ -11,7 +11,7 @@ namespace MireBex
     class Connect
     {
         /// <summary>
-        /// 把选中的多段线连接成一条：从第一条开始，每次接上端点离当前末端最近的一条（必要时反向），
+        /// 把选中的多段线连接成一条：从第一条开始，每次把端点离当前两端最近的一条接在那一端（必要时反向），
         /// 重合的接点只保留一个。结果沿用第一条的图层、颜色和高程，原来的多段线删除。
         /// </summary>
         public void joinplline()
@@ -47,27 +47,38 @@ namespace MireBex
                 rest.RemoveAt(0);
                 while (rest.Count > 0)
                 {
-                    //找端点离当前末端最近的多段线
-                    Point2d end = pts[pts.Count - 1];
+                    //找端点离当前末端或起端最近的多段线
                     int best = 0;
                     bool reverse = false;
+                    bool atStart = false;
                     double mindist = double.MaxValue;
-                    for (int i = 0; i < rest.Count; i++)
+                    for (int side = 0; side < 2; side++)
                     {
-                        double ds = end.GetDistanceTo(rest[i].GetPoint2dAt(0));
-                        double de = end.GetDistanceTo(rest[i].GetPoint2dAt(rest[i].NumberOfVertices - 1));
-                        if (ds < mindist)
+                        Point2d end = side == 0 ? pts[pts.Count - 1] : pts[0];
+                        for (int i = 0; i < rest.Count; i++)
                         {
-                            mindist = ds;
-                            best = i;
-                            reverse = false;
+                            double ds = end.GetDistanceTo(rest[i].GetPoint2dAt(0));
+                            double de = end.GetDistanceTo(rest[i].GetPoint2dAt(rest[i].NumberOfVertices - 1));
+                            if (ds < mindist)
+                            {
+                                mindist = ds;
+                                best = i;
+                                reverse = false;
+                                atStart = side == 1;
+                            }
+                            if (de < mindist)
+                            {
+                                mindist = de;
+                                best = i;
+                                reverse = true;
+                                atStart = side == 1;
+                            }
                         }
-                        if (de < mindist)
-                        {
-                            mindist = de;
-                            best = i;
-                            reverse = true;
-                        }
+                    }
+                    //接在起端时，先把已连接的部分反向，起端就成了末端
+                    if (atStart)
+                    {
+                        ReverseChain(pts, buls);
                     }
                     AddVertices(rest[best], reverse, pts, buls);
                     rest.RemoveAt(best);
@@ -95,6 +106,19 @@ namespace MireBex
             }
             doclock.Dispose();
             editor.WriteMessage("\n已将" + ids.Length.ToString() + "条多段线连接为一条\n");
+        }
+
+        //把已连接的顶点反向：每段凸度取反并移到反向后的起点，末点凸度为0
+        private static void ReverseChain(List<Point2d> pts, List<double> buls)
+        {
+            pts.Reverse();
+            buls.RemoveAt(buls.Count - 1);
+            buls.Reverse();
+            for (int i = 0; i < buls.Count; i++)
+            {
+                buls[i] = -buls[i];
+            }
+            buls.Add(0.0);
         }
 
         //按顺序或反向添加多段线的顶点；反向时每段凸度取反，末点凸度为0

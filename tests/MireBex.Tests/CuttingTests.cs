@@ -11,19 +11,25 @@ namespace MireBex.Tests
     public class ConnectTests
     {
         [Fact]
-        public void TwoPolylinesMeetingEndToEndBecomeOne()
+        public void PiecesMeetingEitherEndOfTheChainBecomeOne()
         {
             NewDrawing("8110");
-            Contour("8110", 100, 0, 0, 10, 0);
-            Contour("8110", 100, 20, 5, 10, 0);
+            var middle = Add(new Polyline { Elevation = 70 }, "8110"); // selected first; bulged
+            middle.AddVertexAt(0, new Point2d(10, 0), 0.5, 0, 0);
+            middle.AddVertexAt(1, new Point2d(20, 0), 0, 0, 0);
+            Contour("8110", 70, 0, 5, 10, 0);
+            Contour("8110", 70, 20, 0, 30, 0);
 
             string output = Console(() => new Connect().joinplline());
 
             var pl = Assert.IsType<Polyline>(Assert.Single(ModelSpace()));
-            Assert.Equal(new[] { new Point2d(0, 0), new Point2d(10, 0), new Point2d(20, 5) },
-                         Enumerable.Range(0, pl.NumberOfVertices).Select(pl.GetPoint2dAt));
-            Assert.Equal(("8110", 100.0), (pl.Layer, pl.Elevation));
-            Assert.Contains("已将2条多段线连接为一条", output);
+            var pts = Enumerable.Range(0, pl.NumberOfVertices).Select(pl.GetPoint2dAt).ToList();
+            double sign = pts[0] == new Point2d(0, 5) ? 1 : -1; // either direction is right
+            if (sign < 0) pts.Reverse();
+            Assert.Equal(new[] { new Point2d(0, 5), new Point2d(10, 0), new Point2d(20, 0), new Point2d(30, 0) }, pts);
+            Assert.Equal(0.5 * sign, pl.GetBulgeAt(1));
+            Assert.Equal(("8110", 70.0), (pl.Layer, pl.Elevation));
+            Assert.Contains("已将3条多段线连接为一条", output);
         }
 
         [Fact]
