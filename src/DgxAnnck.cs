@@ -15,6 +15,7 @@ namespace MireBex
     class DgxAnnck
     {
         static public string ptlayer;//定义高程注记层
+        static public string pttype;//定义注记或点的实体类型
         static public string tklayer;//定义格网层
         static public double density;//密度值
         static public int flag;//定义标识
@@ -27,9 +28,10 @@ namespace MireBex
             // The lock covers every cell and is released only after the loop.
             DocumentLock mLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
             Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
-            TypedValue[] filList = new TypedValue[1]
+            TypedValue[] filList = new TypedValue[2]
             {
                 new TypedValue((int)DxfCode.LayerName, ptlayer),//设定等高线注记图层为过滤条件
+                new TypedValue((int)DxfCode.Start, pttype),//设定实体类型为过滤条件
             };
             SelectionFilter sF = new SelectionFilter(filList);
 

@@ -9,6 +9,8 @@ namespace MireBex
 {
     public partial class DgxAnno : Form
     {
+        protected string ptType = "*";//统计的实体类型：注记图层上的全部实体
+
         public DgxAnno()
         {
             InitializeComponent();
@@ -75,6 +77,7 @@ namespace MireBex
 
                 //处理类中变量赋值
                 DgxAnnck.ptlayer = comboBox_ptLayer.Text;
+                DgxAnnck.pttype = ptType;
                 DgxAnnck.tklayer = comboBox_gw.Text;
                 // The text is parsed with the current culture, and text that is not a number
                 // throws here. The value is compared with labels per unit area in check.

@@ -19,19 +19,24 @@ namespace MireBex.Tests
 
     public class PtDenckTests
     {
-        // Cells (0,0)-(100,100) with one spot height and (100,0)-(200,100) with five.
+        // Cells (0,0)-(100,100) with two spot heights and (100,0)-(200,100) with five, each labelled
+        // beside it on 8300: only the spot heights count, or the first cell is above 0.0003 too.
         static Polyline[] Drawing()
         {
             NewDrawing("8121", "8300", "GW");
             Polyline[] cells = { Grid.Cell("GW", 0, 0, 100, 100), Grid.Cell("GW", 100, 0, 200, 100) };
-            SpotHeight("8300", 50, 50, 10.2);
-            for (int i = 0; i < 5; i++) SpotHeight("8300", 110 + 20 * i, 50, 11 + i);
+            foreach (double x in new[] { 30.0, 70, 110, 130, 150, 170, 190 })
+            {
+                SpotHeight("8300", x, 50, 11);
+                Text("8300", "11", x + 1, 50);
+            }
             return cells;
         }
 
-        static void Run(bool below, bool above)
+        static void Run(DgxAnno form, bool below, bool above)
         {
-            DgxAnno form = Open(new EleptDensity());
+            Open(form);
+            Set(form, "comboBox_ptLayer", "8300");
             Set(form, "comboBox_gw", "GW");
             Set(form, "textBox_density", "0.0003");
             Set(form, "checkBox_below", below);
@@ -40,15 +45,16 @@ namespace MireBex.Tests
         }
 
         [Fact]
-        public void CellsOffTheSpotHeightDensityChangeLayer()
+        public void CellsBelowTheSpotHeightDensityChangeLayer()
         {
             Polyline[] cells = Drawing();
-            Run(true, true);
-            Assert.Equal(new[] { "不等于密度", "不等于密度" }, cells.Select(c => c.Layer));
-
-            cells = Drawing();
-            Run(true, false);
+            Run(new EleptDensity(), true, false);
             Assert.Equal(new[] { "小于密度", "GW" }, cells.Select(c => c.Layer));
+
+            // DgxAnnDenck run next counts everything on the layer again
+            cells = Drawing();
+            Run(new DgxAnno(), true, false);
+            Assert.Equal(new[] { "GW", "GW" }, cells.Select(c => c.Layer));
         }
 
         [Fact]
