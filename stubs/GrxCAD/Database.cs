@@ -215,6 +215,7 @@ namespace GrxCAD.DatabaseServices
             if (id.IsNull) throw new Exception(ErrorStatus.InvalidInput, "null object id");
             DBObject obj = id.store.Get(id.handle);
             if (obj.IsErased && !openErased) throw new Exception(ErrorStatus.WasErased);
+            if (mode == OpenMode.ForWrite && obj is Entity entity && entity.OnLockedLayer) throw new Exception(ErrorStatus.OnLockedLayer);
             obj.Opened(mode);
             return obj;
         }

@@ -47,6 +47,9 @@ namespace GrxCAD.DatabaseServices
 
         public ObjectId LayerId => Owning.Layers.Has(layer) ? Owning.Layers[layer] : ObjectId.Null;
 
+        /// <summary>An entity on a locked layer can't be opened for write.</summary>
+        internal bool OnLockedLayer => !LayerId.IsNull && ((LayerTableRecord)Owning.store.Get(LayerId)).IsLocked;
+
         Database Owning => Database ?? HostApplicationServices.WorkingDatabase;
 
         /// <summary>The current layer of the working drawing, and colour by layer.</summary>

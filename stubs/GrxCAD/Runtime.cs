@@ -18,7 +18,7 @@ namespace GrxCAD.Runtime
         public string GlobalName { get; }
     }
 
-    public enum ErrorStatus { InvalidInput, KeyNotFound, DuplicateRecordName, WasErased, InvalidLayer, FileNotFound, NotApplicable }
+    public enum ErrorStatus { InvalidInput, KeyNotFound, DuplicateRecordName, WasErased, InvalidLayer, FileNotFound, NotApplicable, OnLockedLayer }
 
     /// <summary>The error the API throws.</summary>
     [Serializable]
