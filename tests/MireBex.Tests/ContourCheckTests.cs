@@ -26,6 +26,7 @@ namespace MireBex.Tests
             var error = SpotHeight("8300", 100, 30, 12);
             var unknown = SpotHeight("8300", 500, 500, 50);
             var label = Text("8300", "12.00", 101, 29);
+            var note = Text("8300", "陡坎", 102, 31);
             MainClass.Flag = "PLError";
             var form = Open(new PLError_Overlay());
             Set(form, "comboBox_blc", "1:1000");
@@ -34,9 +35,29 @@ namespace MireBex.Tests
 
             Assert.Contains("检测到错误高程点1", output);
             Assert.Contains("检测到无法识别点1", output);
-            Assert.Equal(new[] { "8300", "点线矛盾高程点图层", "8300", "点线矛盾高程点图层" }, new Entity[] { pass, error, unknown, label }.Select(e => e.Layer));
+            Assert.Equal(new[] { "8300", "点线矛盾高程点图层", "8300", "点线矛盾高程点图层", "8300" }, new Entity[] { pass, error, unknown, label, note }.Select(e => e.Layer));
             var circles = ModelSpace().OfType<Circle>().Select(c => (c.Layer, c.Center.X, c.Center.Y, c.Radius));
             Assert.Equal(new[] { ("点线矛盾标记图层", 100.0, 30.0, 4.0), ("无法识别", 500.0, 500.0, 4.0) }, circles);
+        }
+
+        [Fact]
+        public void AWidenedSearchForOnePointDoesNotWidenTheNextOnes()
+        {
+            Drawing();
+            Contour("8110", 10, 1000, 0, 1200, 0);
+            Contour("8120", 15, 1000, 20, 1200, 20);
+            Contour("8110", 10, 1000, 40, 1200, 40);
+            // Only contours below, found by the third, widened step of the neighbour search.
+            var above = SpotHeight("8300", 100, 60, 23);
+            var ridge = SpotHeight("8300", 1100, 10, 12);
+            MainClass.Flag = "PLError";
+            var form = Open(new PLError_Overlay());
+            Set(form, "comboBox_blc", "1:1000");
+
+            string output = Console(() => Click(form, "btn_OK_Click"));
+
+            Assert.Contains("检测到错误高程点0", output);
+            Assert.Equal(new[] { "8300", "8300" }, new[] { above, ridge }.Select(e => e.Layer));
         }
 
         [Fact]
