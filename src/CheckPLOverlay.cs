@@ -104,65 +104,78 @@ namespace MireBex
                 //文档锁定
                 DocumentLock imp;
                 imp = Application.DocumentManager.MdiActiveDocument.LockDocument();
-                BlockTable BoltsTable = transaction.GetObject(database.BlockTableId, OpenMode.ForWrite) as BlockTable;
-                string formatstr = "";
-                // The label format must match how the drawing writes heights, because labels are
-                // found by exact text comparison below. Scales 1:2000 and 1:5000 use one decimal,
-                // the others two.
-                if (blc == 2000 || blc == 5000)
+                try
                 {
-                    formatstr = "F1";
-                }
-                else
-                {
-                    formatstr = "F2";
-                }
-                for (int i = 0; i < errorpointarrlist.Count; i++)
-                {
-                    CPoint point = errorpointarrlist[i];
-                    //点线重叠标记符号
-                    BasicFunction basicfunction = new BasicFunction();
-                    basicfunction.makeflag(point.x, point.y, 0, len, "点线重叠标记符号");
-                    ObjectId blkId = (ObjectId)point.objID;
-                    Entity entity = (Entity)transaction.GetObject(blkId, OpenMode.ForWrite);
-                    entity.Layer = "点线重叠高程点";
-                    //高程点数值
-                    double wert = point.z;
-                    // Must equal the label text character for character, e.g. 12.3 formatted as F2
-                    // gives "12.30".
-                    string z = wert.ToString(formatstr);
-                    // The label search box is 10 wide and 5 high, spanning x to x+10 and y±2.5, so
-                    // only labels to the right of the point are found.
-                    Point3d newP1 = new Point3d(point.x, point.y - 2.5, 0);
-                    Point3d newP2 = new Point3d(point.x + 10, point.y + 2.5, 0);
-                    TypedValue[] tvs = new TypedValue[2]
+                    BlockTable BoltsTable = transaction.GetObject(database.BlockTableId, OpenMode.ForWrite) as BlockTable;
+                    string formatstr = "";
+                    // The label format must match how the drawing writes heights, because labels are
+                    // found by exact text comparison below. Scales 1:2000 and 1:5000 use one decimal,
+                    // the others two.
+                    if (blc == 2000 || blc == 5000)
                     {
-                            new TypedValue((int)DxfCode.Start,"Text"),
-                            new TypedValue((int)DxfCode.LayerName,EleLayerName)
-                    };
-                    SelectionFilter sf = new SelectionFilter(tvs);
-                    PromptSelectionResult selRes = editor.SelectCrossingWindow(newP1, newP2, sf);
-                    if (selRes.Status == PromptStatus.OK)
+                        formatstr = "F1";
+                    }
+                    else
                     {
-                        SelectionSet set = selRes.Value;
-                        ObjectId[] ids = new ObjectId[set.Count];
-                        ids = set.GetObjectIds();
-                        for (int j = 0; j < ids.Length; j++)
+                        formatstr = "F2";
+                    }
+                    for (int i = 0; i < errorpointarrlist.Count; i++)
+                    {
+                        CPoint point = errorpointarrlist[i];
+                        //点线重叠标记符号
+                        BasicFunction basicfunction = new BasicFunction();
+                        basicfunction.makeflag(point.x, point.y, 0, len, "点线重叠标记符号");
+                        ObjectId blkId = (ObjectId)point.objID;
+                        Entity entity = (Entity)transaction.GetObject(blkId, OpenMode.ForWrite);
+                        entity.Layer = "点线重叠高程点";
+                        //高程点数值
+                        double wert = point.z;
+                        // Must equal the label text character for character, e.g. 12.3 formatted as F2
+                        // gives "12.30".
+                        string z = wert.ToString(formatstr, System.Globalization.CultureInfo.InvariantCulture);
+                        // 窗口选择只作用于当前视图，先将视图移到该点
+                        ViewTableRecord view = editor.GetCurrentView();
+                        view.CenterPoint = new Point2d(point.x, point.y);
+                        view.ViewDirection = new Vector3d(0.0, 0.0, 1.0);
+                        view.Width = windowwidth;
+                        view.Height = windowheight;
+                        editor.SetCurrentView(view);
+                        // The label search box is 10 wide and 5 high, spanning x to x+10 and y±2.5, so
+                        // only labels to the right of the point are found.
+                        Point3d newP1 = new Point3d(point.x, point.y - 2.5, 0);
+                        Point3d newP2 = new Point3d(point.x + 10, point.y + 2.5, 0);
+                        TypedValue[] tvs = new TypedValue[2]
                         {
-                            Entity entitytmp = (Entity)transaction.GetObject(ids[j], OpenMode.ForWrite);
-                            // The filter admits only Text entities, so this cast is only reached
-                            // for single-line text.
-                            DBText dBText = (DBText)entitytmp;
-                            if (dBText.TextString == z)
+                                new TypedValue((int)DxfCode.Start,"Text"),
+                                new TypedValue((int)DxfCode.LayerName,EleLayerName)
+                        };
+                        SelectionFilter sf = new SelectionFilter(tvs);
+                        PromptSelectionResult selRes = editor.SelectCrossingWindow(newP1, newP2, sf);
+                        if (selRes.Status == PromptStatus.OK)
+                        {
+                            SelectionSet set = selRes.Value;
+                            ObjectId[] ids = new ObjectId[set.Count];
+                            ids = set.GetObjectIds();
+                            for (int j = 0; j < ids.Length; j++)
                             {
-                                dBText.Layer = "点线重叠高程点";
-                                dBText.Color = Color.FromRgb(255, 0, 255);
+                                Entity entitytmp = (Entity)transaction.GetObject(ids[j], OpenMode.ForWrite);
+                                // The filter admits only Text entities, so this cast is only reached
+                                // for single-line text.
+                                DBText dBText = (DBText)entitytmp;
+                                if (dBText.TextString == z)
+                                {
+                                    dBText.Layer = "点线重叠高程点";
+                                    dBText.Color = Color.FromRgb(255, 0, 255);
+                                }
                             }
                         }
                     }
+                    transaction.Commit();
                 }
-                transaction.Commit();
-                imp.Dispose();
+                finally
+                {
+                    imp.Dispose();
+                }
             }
             sw.Stop();
             var sec = sw.ElapsedMilliseconds;
@@ -264,9 +277,9 @@ namespace MireBex
                             double juli = Math.Sqrt((point3d.X - x) * (point3d.X - x) + (point3d.Y - y) * (point3d.Y - y));
                             if (juli < radius)
                             {
-                                // Exact equality is required: the point must lie on the line and
-                                // have the same elevation as it. Anything merely near is reported.
-                                if (juli == 0 && polyline.Elevation == z)//压线
+                                // The point must lie on the line and have the same elevation as
+                                // it, up to 0.0001 of rounding. Anything merely near is reported.
+                                if (juli < 0.0001 && Math.Abs(polyline.Elevation - z) < 0.0001)//压线
                                 {
                                     continue;
                                 }
@@ -285,7 +298,7 @@ namespace MireBex
                             double juli = Math.Sqrt((point3d.X - x) * (point3d.X - x) + (point3d.Y - y) * (point3d.Y - y));
                             if (juli < radius)
                             {
-                                if (juli == 0 && polyline.Elevation == z)//压线
+                                if (juli < 0.0001 && Math.Abs(polyline.Elevation - z) < 0.0001)//压线
                                 {
                                     continue;
                                 }

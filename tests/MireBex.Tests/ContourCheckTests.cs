@@ -85,10 +85,11 @@ namespace MireBex.Tests
             NewDrawing("8110", "8120", "8300");
             Contour("8110", 10, 0, 0, 200, 0);
             Contour("8120", 15, 0, 20, 200, 20);
+            Contour("8110", 20, 0, 40, 100, 140);
             BlockReference[] points = { SpotHeight("8300", 50, 0, 10), SpotHeight("8300", 60, 0.1, 10),
-                                        SpotHeight("8300", 70, 0, 12), SpotHeight("8300", 80, 5, 11) };
+                                        SpotHeight("8300", 70, 0, 12), SpotHeight("8300", 80, 5, 11), SpotHeight("8300", 10.1, 50.1, 20) };
             DBText[] labels = { Text("8300", "10.00", 51, 0), Text("8300", "10.00", 61, 0.1),
-                                Text("8300", "12.00", 71, 0), Text("8300", "11.00", 81, 5) };
+                                Text("8300", "12.00", 71, 0), Text("8300", "11.00", 81, 5), Text("8300", "20.00", 11.1, 50.1) };
             MainClass.Flag = "PLOverlap";
             var form = Open(new PLError_Overlay());
             Set(form, "comboBox_blc", "1:1000");
@@ -96,7 +97,7 @@ namespace MireBex.Tests
             string output = Console(() => Click(form, "btn_OK_Click"));
 
             Assert.Contains("检测到压线高程点2", output);
-            var moved = new[] { "8300", "点线重叠高程点", "点线重叠高程点", "8300" };
+            var moved = new[] { "8300", "点线重叠高程点", "点线重叠高程点", "8300", "8300" };
             Assert.Equal(moved, points.Select(p => p.Layer));
             Assert.Equal(moved, labels.Select(t => t.Layer));
             var circles = ModelSpace().OfType<Circle>().Select(c => (c.Layer, c.Center.X, c.Center.Y, c.Radius));
