@@ -31,8 +31,7 @@ namespace MireBex
                 str.Sort();
                 for (int i = 0; i < str.Count; i++)
                 {
-                    // The generalization step reads layer names only when one or two layers are
-                    // checked.
+                    // The generalization step reads every checked layer.
                     checkedListBox_dgxtc.Items.Add(str[i]);
                 }
                 trans.Commit();
@@ -75,8 +74,8 @@ namespace MireBex
                 //处理变量赋值
                 DGXGeneralization.dgxlayerlist = lay_list;
                 // These static inputs must be set before dgxGeneralization is called. The interval
-                // is parsed with the current culture.
-                DGXGeneralization.dgj = Double.Parse(comboBox_dgj.Text);//小数
+                // is parsed with the invariant culture, as the preset strings are written.
+                DGXGeneralization.dgj = Double.Parse(comboBox_dgj.Text, System.Globalization.CultureInfo.InvariantCulture);//小数
                 DGXGeneralization.dgxGeneralization();
                 Close();
             }

@@ -202,11 +202,14 @@ namespace MireBex.Tests
         [Fact]
         public void ContoursAreSortedForTheNewInterval()
         {
-            NewDrawing("DGX");
-            Polyline[] lines = new[] { 10, 12, 25, 27.5 }.Select((z, i) => Contour("DGX", z, 0, i, 10, i)).ToArray();
+            Database db = NewDrawing("DGX", "DGX2", "DGX3", "图框");
+            Add(new Line(new Point3d(0, -5, 0), new Point3d(10, -5, 0)), "图框");
+            ((LayerTableRecord)((LayerTable)db.LayerTableId.GetObject(OpenMode.ForRead))["图框"].GetObject(OpenMode.ForWrite)).IsLocked = true;
+            string[] names = { "DGX", "DGX2", "DGX3", "DGX" };
+            Polyline[] lines = new[] { 10, 12, 25, 27.5 }.Select((z, i) => Contour(names[i], z, 0, i, 10, i)).ToArray();
             var form = Open(new DGXGeneral());
             var layers = Get<CheckedListBox>(form, "checkedListBox_dgxtc");
-            layers.SetItemChecked(layers.Items.IndexOf("DGX"), true);
+            foreach (string name in names) layers.SetItemChecked(layers.Items.IndexOf(name), true);
             Set(form, "comboBox_dgj", "5");
 
             Console(() => Click(form, "butn_ok_Click"));
