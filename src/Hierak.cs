@@ -84,6 +84,11 @@ namespace MireBex
 					GrxCAD.ApplicationServices.Application.ShowAlertDialog("等高距须为整数");
 					return;
 				}
+				if (gapValue == 0)
+				{
+					GrxCAD.ApplicationServices.Application.ShowAlertDialog("等高距不能为0");
+					return;
+				}
 				// Passes values through static fields, so they must be set before Hierarchy runs.
 				Hierarchy.gap = gapValue;
 				Hierarchy.CrtLayerName = comboBox_CrtLayer.Text;

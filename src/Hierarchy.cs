@@ -81,15 +81,21 @@ namespace MireBex
 			Database db = HostApplicationServices.WorkingDatabase;
 			//声明文档锁
 			DocumentLock acLckDoc = Application.DocumentManager.MdiActiveDocument.LockDocument();
-			using (Transaction acTrans = db.TransactionManager.StartTransaction())
+			try
 			{
-				BlockTable acBlkTbl = (BlockTable)acTrans.GetObject(db.BlockTableId, OpenMode.ForRead);
-				BlockTableRecord acBlkTblRec = (BlockTableRecord)acTrans.GetObject(acBlkTbl[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
-				Entity ent = (Entity)c1Id.GetObject(OpenMode.ForWrite);
-				ent.Layer = LayerName;
-				acTrans.Commit();
+				using (Transaction acTrans = db.TransactionManager.StartTransaction())
+				{
+					BlockTable acBlkTbl = (BlockTable)acTrans.GetObject(db.BlockTableId, OpenMode.ForRead);
+					BlockTableRecord acBlkTblRec = (BlockTableRecord)acTrans.GetObject(acBlkTbl[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
+					Entity ent = (Entity)c1Id.GetObject(OpenMode.ForWrite);
+					ent.Layer = LayerName;
+					acTrans.Commit();
+				}
 			}
-			acLckDoc.Dispose();
+			finally
+			{
+				acLckDoc.Dispose();
+			}
 		}
 	}
 }
