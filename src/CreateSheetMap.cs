@@ -324,9 +324,9 @@ namespace MireBex
                 pts.Add(new Point3d(LT.X, LT.Y + l_len1 + l_len2, 0)); //获取坐标值
                 pts.Add(new Point3d(LB.X, LB.Y - l_len1 - l_len2, 0));
                 Polyline2d poly = new Polyline2d(Poly2dType.SimplePoly, pts, 0, true, 0, 0, null); //多段线类创建实例
+                poly.SetDatabaseDefaults(); //设置多段线为默认环境 
                 poly.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
                 poly.Layer = layername;//设置所属图层
-                poly.SetDatabaseDefaults(); //设置多段线为默认环境 
                 btr.AppendEntity(poly); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(poly, true); //将实体添加到数据库
 
@@ -336,8 +336,8 @@ namespace MireBex
                 pts1.Add(new Point3d(LB.X - l_len1 - l_len2, LB.Y, 0)); //获取坐标值
                 pts1.Add(new Point3d(RB.X + l_len1 + l_len2, RB.Y, 0));
                 Polyline2d poly1 = new Polyline2d(Poly2dType.SimplePoly, pts1, 0, true, 0, 0, null); //多段线类创建实例
-                poly1.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
                 poly1.SetDatabaseDefaults(); //设置多段线为默认环境 
+                poly1.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
                 btr.AppendEntity(poly1); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(poly1, true); //将实体添加到数据库
 
@@ -347,9 +347,9 @@ namespace MireBex
                 pts2.Add(new Point3d(RT.X, RT.Y + l_len1 + l_len2, 0)); //获取坐标值
                 pts2.Add(new Point3d(RB.X, RB.Y - l_len1 - l_len2, 0));
                 Polyline2d poly2 = new Polyline2d(Poly2dType.SimplePoly, pts2, 0, true, 0, 0, null); //多段线类创建实例
+                poly2.SetDatabaseDefaults(); //设置多段线为默认环境 
                 poly2.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
                 poly2.Layer = layername;//设置所属图层
-                poly2.SetDatabaseDefaults(); //设置多段线为默认环境 
                 btr.AppendEntity(poly2); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(poly2, true); //将实体添加到数据库
 
@@ -358,9 +358,9 @@ namespace MireBex
                 pts3.Add(new Point3d(LT.X - l_len1 - l_len2, LT.Y, 0)); //获取坐标值
                 pts3.Add(new Point3d(RT.X + l_len1 + l_len2, RT.Y, 0));
                 Polyline2d poly3 = new Polyline2d(Poly2dType.SimplePoly, pts3, 0, true, 0, 0, null); //多段线类创建实例
+                poly3.SetDatabaseDefaults(); //设置多段线为默认环境 
                 poly3.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
                 poly3.Layer = layername;//设置所属图层
-                poly3.SetDatabaseDefaults(); //设置多段线为默认环境 
                 btr.AppendEntity(poly3); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(poly3, true); //将实体添加到数据库
 
@@ -373,9 +373,9 @@ namespace MireBex
                 pts4.Add(new Point3d(RT.X + l_len1 + l_len2, RT.Y + l_len1 + l_len2, 0));
                 pts4.Add(new Point3d(LT.X - l_len1 - l_len2, LT.Y + l_len1 + l_len2, 0));
                 Polyline2d poly4 = new Polyline2d(Poly2dType.SimplePoly, pts4, 0, true, l_wall1, l_wall1, null); //多段线类创建实例
+                poly4.SetDatabaseDefaults(); //设置多段线为默认环境 
                 poly4.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
                 poly4.Layer = layername;//设置所属图层
-                poly4.SetDatabaseDefaults(); //设置多段线为默认环境 
                 btr.AppendEntity(poly4); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(poly4, true); //将实体添加到数据库
 
@@ -392,9 +392,9 @@ namespace MireBex
                         pts0.Add(p1);
                         pts0.Add(p2);
                         Polyline2d poly0 = new Polyline2d(Poly2dType.SimplePoly, pts0, 0, false, 0, 0, null); //多段线类创建实例
+                        poly0.SetDatabaseDefaults(); //设置多段线为默认环境 
                         poly0.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
                         poly0.Layer = layername;//设置所属图层
-                        poly0.SetDatabaseDefaults(); //设置多段线为默认环境 
                         btr.AppendEntity(poly0); //将当前多段线写入块表记录
                         trans.AddNewlyCreatedDBObject(poly0, true); //将实体添加到数据库
 
@@ -404,9 +404,9 @@ namespace MireBex
                         pts0.Add(p1);
                         pts0.Add(p2);
                         poly0 = new Polyline2d(Poly2dType.SimplePoly, pts0, 0, false, 0, 0, null); //多段线类创建实例
+                        poly0.SetDatabaseDefaults(); //设置多段线为默认环境 
                         poly0.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
                         poly0.Layer = layername;//设置所属图层
-                        poly0.SetDatabaseDefaults(); //设置多段线为默认环境 
                         btr.AppendEntity(poly0); //将当前多段线写入块表记录
                         trans.AddNewlyCreatedDBObject(poly0, true); //将实体添加到数据库
                     }
@@ -422,9 +422,9 @@ namespace MireBex
                     pts0.Add(p1);
                     pts0.Add(p2);
                     Polyline2d poly0 = new Polyline2d(Poly2dType.SimplePoly, pts0, 0, false, 0, 0, null); //多段线类创建实例
+                    poly0.SetDatabaseDefaults(); //设置多段线为默认环境 
                     poly0.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
                     poly0.Layer = layername;//设置所属图层
-                    poly0.SetDatabaseDefaults(); //设置多段线为默认环境 
                     btr.AppendEntity(poly0); //将当前多段线写入块表记录
                     trans.AddNewlyCreatedDBObject(poly0, true); //将实体添加到数据库
 
@@ -436,9 +436,9 @@ namespace MireBex
                     pts0.Add(p1);
                     pts0.Add(p2);
                     poly0 = new Polyline2d(Poly2dType.SimplePoly, pts0, 0, false, 0, 0, null); //多段线类创建实例
+                    poly0.SetDatabaseDefaults(); //设置多段线为默认环境 
                     poly0.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
                     poly0.Layer = layername;//设置所属图层
-                    poly0.SetDatabaseDefaults(); //设置多段线为默认环境 
                     btr.AppendEntity(poly0); //将当前多段线写入块表记录
                     trans.AddNewlyCreatedDBObject(poly0, true); //将实体添加到数据库
 
@@ -450,9 +450,9 @@ namespace MireBex
                     pts0.Add(p1);
                     pts0.Add(p2);
                     poly0 = new Polyline2d(Poly2dType.SimplePoly, pts0, 0, false, 0, 0, null); //多段线类创建实例
+                    poly0.SetDatabaseDefaults(); //设置多段线为默认环境 
                     poly0.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
                     poly0.Layer = layername;//设置所属图层
-                    poly0.SetDatabaseDefaults(); //设置多段线为默认环境 
                     btr.AppendEntity(poly0); //将当前多段线写入块表记录
                     trans.AddNewlyCreatedDBObject(poly0, true); //将实体添加到数据库
 
@@ -464,9 +464,9 @@ namespace MireBex
                     pts0.Add(p1);
                     pts0.Add(p2);
                     poly0 = new Polyline2d(Poly2dType.SimplePoly, pts0, 0, false, 0, 0, null); //多段线类创建实例
+                    poly0.SetDatabaseDefaults(); //设置多段线为默认环境 
                     poly0.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
                     poly0.Layer = layername;//设置所属图层
-                    poly0.SetDatabaseDefaults(); //设置多段线为默认环境 
                     btr.AppendEntity(poly0); //将当前多段线写入块表记录
                     trans.AddNewlyCreatedDBObject(poly0, true); //将实体添加到数据库
                 }
@@ -502,13 +502,13 @@ namespace MireBex
                     y1 -= l_grid2;
                     //图框右下角文字
                     DBText dbtext1 = new DBText();
+                    dbtext1.SetDatabaseDefaults();
                     dbtext1.TextString = list[i];        //设置文字内容
                     dbtext1.Position = new Point3d(x1, y1, 0);   //设置文字位置
                     dbtext1.Height = l_grid2;         //设置文字高度
                     dbtext1.Color = Color.FromColorIndex(ColorMethod.ByColor, 4);//设置多段线颜色
                     dbtext1.Layer = layername;
                     dbtext1.TextStyleId = textst_HZ;//设置文字样式
-                    dbtext1.SetDatabaseDefaults();
                     btr.AppendEntity(dbtext1); //将当前多段线写入块表记录
                     trans.AddNewlyCreatedDBObject(dbtext1, true); //将实体添加到数据库
                     y1 -= l_out2;
@@ -518,6 +518,7 @@ namespace MireBex
                 y1 = (LB.Y - l_len1 - l_wall1 - l_title3 - l_title2);
                 //比例尺
                 DBText dbtext2 = new DBText();
+                dbtext2.SetDatabaseDefaults();
                 dbtext2.TextString = "1:" + scale;      //设置文字内容
                 dbtext2.Position = new Point3d(x1, y1, 0);   //设置文字位置
                 dbtext2.Height = l_grid2;         //设置文字高度
@@ -527,13 +528,13 @@ namespace MireBex
                 dbtext2.AlignmentPoint = new Point3d(x1, y1, 0);
                 dbtext2.TextStyleId = textst_st;//设置文字样式
                 dbtext2.WidthFactor = 0.75;
-                dbtext2.SetDatabaseDefaults();
                 btr.AppendEntity(dbtext2); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext2, true); //将实体添加到数据库
                 //图号
                 x1 = (RB.X - LB.X) / 2 + LB.X;
                 y1 = (LT.Y + l_len1 + l_wall1 + l_title3);
                 DBText dbtext3 = new DBText();
+                dbtext3.SetDatabaseDefaults();
                 // The sheet number in parentheses is centred above the frame. The title is placed
                 // one more l_title3 + l_grid2 higher.
                 dbtext3.TextString = "(" + Number.ToString() + ")";      //设置文字内容
@@ -545,7 +546,6 @@ namespace MireBex
                 dbtext3.AlignmentPoint = new Point3d(x1, y1, 0);
                 dbtext3.TextStyleId = textst_HZ;//设置文字样式
                 dbtext3.WidthFactor = 0.8;
-                dbtext3.SetDatabaseDefaults();
                 btr.AppendEntity(dbtext3); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext3, true); //将实体添加到数据库
 
@@ -553,6 +553,7 @@ namespace MireBex
                 x1 = (RB.X - LB.X) / 2 + LB.X;
                 y1 = (LT.Y + l_len1 + l_wall1 + l_title3 + l_title3 + l_grid2);
                 DBText dbtext4 = new DBText();
+                dbtext4.SetDatabaseDefaults();
                 dbtext4.TextString = TKInfo.name;      //设置文字内容
                 dbtext4.Position = new Point3d(x1, y1, 0);   //设置文字位置
                 dbtext4.Height = l_title3;         //设置文字高度
@@ -562,7 +563,6 @@ namespace MireBex
                 dbtext4.AlignmentPoint = new Point3d(x1, y1, 0);
                 dbtext4.TextStyleId = textst_ht;//设置文字样式
                 dbtext4.WidthFactor = 1;
-                dbtext4.SetDatabaseDefaults();
                 btr.AppendEntity(dbtext4); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext4, true); //将实体添加到数据库
 
@@ -575,6 +575,7 @@ namespace MireBex
                 x1 = (RB.X - LB.X) / 2 + LB.X+ leagth.Length / 2.0* l_sm1 ;
                 y1 = (LT.Y + l_len1 + l_wall1 + l_title3 + l_title3 + l_grid2);
                 DBText dbtext5 = new DBText();
+                dbtext5.SetDatabaseDefaults();
                 dbtext5.TextString ="(" + year+")";      //设置文字内容
                 dbtext5.Position = new Point3d(x1, y1, 0);   //设置文字位置
                 dbtext5.Height = l_sm1;         //设置文字高度
@@ -582,7 +583,6 @@ namespace MireBex
                 dbtext5.Layer = layername;
                 dbtext5.HorizontalMode = TextHorizontalMode.TextLeft;
                 dbtext5.TextStyleId = textst_ht;//设置文字样式
-                dbtext5.SetDatabaseDefaults();
                 btr.AppendEntity(dbtext5); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext5, true); //将实体添加到数据库
 
@@ -607,6 +607,7 @@ namespace MireBex
                     if (i == list1.Length - 3)
                     {
                         DBText dbtext6 = new DBText();
+                        dbtext6.SetDatabaseDefaults();
                         dbtext6.TextString = "GB/T20257.1-2007";      //设置文字内容
                         dbtext6.Position = new Point3d(x1, y1, 0);   //设置文字位置
                         dbtext6.Height = l_grid2;         //设置文字高度
@@ -614,11 +615,11 @@ namespace MireBex
                         dbtext6.Layer = layername;
                         dbtext6.TextStyleId = textst_HZ;//设置文字样式
                         dbtext6.WidthFactor = 0.8;
-                        dbtext6.SetDatabaseDefaults();
                         btr.AppendEntity(dbtext6); //将当前多段线写入块表记录
                         trans.AddNewlyCreatedDBObject(dbtext6, true); //将实体添加到数据库
                         x1 += l_sm2 / 2;
                         DBText dbtext7 = new DBText();
+                        dbtext7.SetDatabaseDefaults();
                         dbtext7.TextString = "国家基本比例尺地图图式 第一部分:";      //设置文字内容
                         dbtext7.Position = new Point3d(x1, y1, 0);   //设置文字位置
                         dbtext7.Height = l_grid2;         //设置文字高度
@@ -626,7 +627,6 @@ namespace MireBex
                         dbtext7.Layer = layername;
                         dbtext7.TextStyleId = textst_HZ;//设置文字样式
                         dbtext7.WidthFactor = 1;
-                        dbtext7.SetDatabaseDefaults();
                         btr.AppendEntity(dbtext7); //将当前多段线写入块表记录
                         trans.AddNewlyCreatedDBObject(dbtext7, true); //将实体添加到数据库
                         y1 -= l_out2;
@@ -634,6 +634,7 @@ namespace MireBex
                     else if(i== list1.Length - 2)
                     {
                         DBText dbtext6 = new DBText();
+                        dbtext6.SetDatabaseDefaults();
                         dbtext6.TextString = "1:500 1:1000 1:2000";      //设置文字内容
                         dbtext6.Position = new Point3d(x1, y1, 0);   //设置文字位置
                         dbtext6.Height = l_grid2;         //设置文字高度
@@ -641,11 +642,11 @@ namespace MireBex
                         dbtext6.Layer = layername;
                         dbtext6.TextStyleId = textst_HZ;//设置文字样式
                         dbtext6.WidthFactor = 0.8;
-                        dbtext6.SetDatabaseDefaults();
                         btr.AppendEntity(dbtext6); //将当前多段线写入块表记录
                         trans.AddNewlyCreatedDBObject(dbtext6, true); //将实体添加到数据库
                         x1 += l_sm3;
                         DBText dbtext7 = new DBText();
+                        dbtext7.SetDatabaseDefaults();
                         dbtext7.TextString = "地形图图式";      //设置文字内容
                         dbtext7.Position = new Point3d(x1, y1, 0);   //设置文字位置
                         dbtext7.Height = l_grid2;         //设置文字高度
@@ -653,7 +654,6 @@ namespace MireBex
                         dbtext7.Layer = layername;
                         dbtext7.TextStyleId = textst_HZ;//设置文字样式
                         dbtext7.WidthFactor = 1;
-                        dbtext7.SetDatabaseDefaults();
                         btr.AppendEntity(dbtext7); //将当前多段线写入块表记录
                         trans.AddNewlyCreatedDBObject(dbtext7, true); //将实体添加到数据库
                         y1 -= l_out2;
@@ -661,6 +661,7 @@ namespace MireBex
                     else
                     {
                         DBText dbtext6 = new DBText();
+                        dbtext6.SetDatabaseDefaults();
                         dbtext6.TextString = list1[i];      //设置文字内容
                         dbtext6.Position = new Point3d(x1, y1, 0);   //设置文字位置
                         dbtext6.Height = l_grid2;         //设置文字高度
@@ -668,7 +669,6 @@ namespace MireBex
                         dbtext6.Layer = layername;
                         dbtext6.TextStyleId = textst_HZ;//设置文字样式
                         dbtext6.WidthFactor = 1;
-                        dbtext6.SetDatabaseDefaults();
                         btr.AppendEntity(dbtext6); //将当前多段线写入块表记录
                         trans.AddNewlyCreatedDBObject(dbtext6, true); //将实体添加到数据库
                         y1 -= l_out2;
@@ -683,6 +683,7 @@ namespace MireBex
                 for (int i = str1.Length - 1; i >= 0; i--)
                 {
                     DBText dbtext8 = new DBText();
+                    dbtext8.SetDatabaseDefaults();
                     dbtext8.TextString = str1[i].ToString();      //设置文字内容
                     dbtext8.Position = new Point3d(x1, y1, 0);   //设置文字位置
                     dbtext8.Height = l_title2;         //设置文字高度
@@ -690,7 +691,6 @@ namespace MireBex
                     dbtext8.Layer = layername;
                     dbtext8.TextStyleId = textst_HZ;//设置文字样式
                     dbtext8.WidthFactor = 1;
-                    dbtext8.SetDatabaseDefaults();
                     btr.AppendEntity(dbtext8); //将当前多段线写入块表记录
                     trans.AddNewlyCreatedDBObject(dbtext8, true); //将实体添加到数据库
                     y1 = y1 + l_title2 + l_wall1;
@@ -707,9 +707,9 @@ namespace MireBex
                     pts5.Add(new Point3d(x1, y1 + l_sm4, 0)); //获取坐标值
                     pts5.Add(new Point3d(x1, y1 , 0));
                     Polyline2d poly5 = new Polyline2d(Poly2dType.SimplePoly, pts5, 0, true, 0, 0, null); //多段线类创建实例
+                    poly5.SetDatabaseDefaults(); //设置多段线为默认环境 
                     poly5.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
                     poly5.Layer = layername;//设置所属图层
-                    poly5.SetDatabaseDefaults(); //设置多段线为默认环境 
                     btr.AppendEntity(poly5); //将当前多段线写入块表记录
                     trans.AddNewlyCreatedDBObject(poly5, true); //将实体添加到数据库
                     x1 += l_sm3;
@@ -724,9 +724,9 @@ namespace MireBex
                     pts6.Add(new Point3d(x1, y1, 0)); //获取坐标值
                     pts6.Add(new Point3d(x1+ l_sm3, y1, 0));
                     Polyline2d poly6 = new Polyline2d(Poly2dType.SimplePoly, pts6, 0, true, 0, 0, null); //多段线类创建实例
+                    poly6.SetDatabaseDefaults(); //设置多段线为默认环境 
                     poly6.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
                     poly6.Layer = layername;//设置所属图层
-                    poly6.SetDatabaseDefaults(); //设置多段线为默认环境 
                     btr.AppendEntity(poly6); //将当前多段线写入块表记录
                     trans.AddNewlyCreatedDBObject(poly6, true); //将实体添加到数据库
                     y1 += l_sm4 / 3;
@@ -741,9 +741,9 @@ namespace MireBex
                     pts6.Add(new Point3d(x1 + l_sm3/3, y1, 0)); //获取坐标值
                     pts6.Add(new Point3d(x1 + l_sm3 / 3, y1+l_sm4, 0));
                     Polyline2d poly6 = new Polyline2d(Poly2dType.SimplePoly, pts6, 0, true, 0, 0, null); //多段线类创建实例
+                    poly6.SetDatabaseDefaults(); //设置多段线为默认环境 
                     poly6.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
                     poly6.Layer = layername;//设置所属图层
-                    poly6.SetDatabaseDefaults(); //设置多段线为默认环境 
                     btr.AppendEntity(poly6); //将当前多段线写入块表记录
                     trans.AddNewlyCreatedDBObject(poly6, true); //将实体添加到数据库
                     x1 += l_sm3 / 3;
@@ -772,9 +772,9 @@ namespace MireBex
                     Point3dCollection pt8 = new Point3dCollection();
                     line.IntersectWith(poly7, Intersect.ExtendThis, pt8, IntPtr.Zero, IntPtr.Zero);
                     Polyline2d poly8 = new Polyline2d(Poly2dType.SimplePoly, pt8, 0, false, 0, 0, null);
+                    poly8.SetDatabaseDefaults();
                     poly8.Layer = layername;
                     poly8.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);
-                    poly8.SetDatabaseDefaults();
                     btr.AppendEntity(poly8); //将当前多段线写入块表记录
                     trans.AddNewlyCreatedDBObject(poly8, true); //将实体添加到数据库
                     x1 += Math.Sqrt(l_sm6);
@@ -789,6 +789,7 @@ namespace MireBex
                     double xx2 = x1 + l_sm3 / 3 / 2;
                     double yy2 = y1 + l_sm4 / 3 * 1.5;
                     DBText dbtext14 = new DBText();
+                    dbtext14.SetDatabaseDefaults();
                     dbtext14.TextString = Left_Number;      //设置文字内容
                     dbtext14.Position = new Point3d(xx2, yy2, 0);   //设置文字位置
                     dbtext14.Height = l_grid1;         //设置文字高度
@@ -798,7 +799,6 @@ namespace MireBex
                     dbtext14.HorizontalMode = TextHorizontalMode.TextCenter;
                     dbtext14.VerticalMode = TextVerticalMode.TextVerticalMid;
                     dbtext14.AlignmentPoint = new Point3d(xx2, yy2, 0);
-                    dbtext14.SetDatabaseDefaults();
                     btr.AppendEntity(dbtext14); //将当前多段线写入块表记录
                     trans.AddNewlyCreatedDBObject(dbtext14, true); //将实体添加到数据库
                 }
@@ -810,6 +810,7 @@ namespace MireBex
                     double xx2 = x1 + l_sm3 / 3 * 2.5;
                     double yy2 = y1 + l_sm4/3 * 1.5;
                     DBText dbtext15 = new DBText();
+                    dbtext15.SetDatabaseDefaults();
                     dbtext15.TextString = Right_Number;      //设置文字内容
                     dbtext15.Position = new Point3d(xx2, yy2, 0);   //设置文字位置
                     dbtext15.Height = l_grid1;         //设置文字高度
@@ -819,7 +820,6 @@ namespace MireBex
                     dbtext15.HorizontalMode = TextHorizontalMode.TextCenter;
                     dbtext15.VerticalMode = TextVerticalMode.TextVerticalMid;
                     dbtext15.AlignmentPoint = new Point3d(xx2, yy2, 0);
-                    dbtext15.SetDatabaseDefaults();
                     btr.AppendEntity(dbtext15); //将当前多段线写入块表记录
                     trans.AddNewlyCreatedDBObject(dbtext15, true); //将实体添加到数据库
                 }
@@ -884,6 +884,7 @@ namespace MireBex
                 double x2 = x1 - l_city1 * 0.75 * 2 - l_len2;
                 double y2 = y1 + l_len1 - l_title1;
                 DBText dbtext16 = new DBText();
+                dbtext16.SetDatabaseDefaults();
                 // Kilometres modulo 100, with one decimal, padded to four characters. For example,
                 // x = 3456200 gives "56.2", and x = 3405200 gives 5.2, shown as "05.2".
                 string s16 = (x1 / 1000 % 100).ToString("F1");
@@ -898,7 +899,6 @@ namespace MireBex
                 dbtext16.Layer = layername;
                 dbtext16.TextStyleId = textst_HZ;//设置文字样式
                 dbtext16.WidthFactor = 0.75;
-                dbtext16.SetDatabaseDefaults();
                 btr.AppendEntity(dbtext16); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext16, true); //将实体添加到数据库
                 //横坐标
@@ -917,6 +917,7 @@ namespace MireBex
                    h_BH = (int)x1 / 1000 / 100;
                 }
                 DBText dbtext17 = new DBText();
+                dbtext17.SetDatabaseDefaults();
                 dbtext17.TextString = h_BH.ToString();      //设置文字内容
                 dbtext17.Position = new Point3d(x2, y2, 0);   //设置文字位置
                 dbtext17.Height = l_out1;         //设置文字高度
@@ -929,13 +930,13 @@ namespace MireBex
                 dbtext17.AlignmentPoint = new Point3d(xx1, yy1, 0);
                 dbtext17.TextStyleId = textst_HZ;//设置文字样式
                 dbtext17.WidthFactor = 0.75;
-                dbtext17.SetDatabaseDefaults();
                 btr.AppendEntity(dbtext17); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext17, true); //将实体添加到数据库
                 //左上
                 x2 = x1 - l_city1 * 0.75 * 4 - l_len2;
                 y2 = y1 + l_wall1;
                 DBText dbtext18 = new DBText();
+                dbtext18.SetDatabaseDefaults();
                 string s17 = (y1 / 1000 % 100).ToString("F1");
                 if (s17.Length == 3)
                 {
@@ -948,11 +949,11 @@ namespace MireBex
                 dbtext18.Layer = layername;
                 dbtext18.TextStyleId = textst_HZ;//设置文字样式
                 dbtext18.WidthFactor = 0.75;
-                dbtext18.SetDatabaseDefaults();
                 btr.AppendEntity(dbtext18); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext18, true); //将实体添加到数据库
                 //纵坐标
                 DBText dbtext19 = new DBText();
+                dbtext19.SetDatabaseDefaults();
                 y2 = y1 + l_wall1 + l_city1 - l_out1;
                 x2 = x1 - l_city1 * 0.75 * 4 - l_len2;
                 // The hundreds-of-kilometres part of the northing, truncated toward zero.
@@ -968,7 +969,6 @@ namespace MireBex
                 dbtext19.AlignmentPoint = new Point3d(xx1, yy1, 0);
                 dbtext19.TextStyleId = textst_HZ;//设置文字样式
                 dbtext19.WidthFactor = 0.75;
-                dbtext19.SetDatabaseDefaults();
                 btr.AppendEntity(dbtext19); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext19, true); //将实体添加到数据库
 
@@ -978,6 +978,7 @@ namespace MireBex
                 x2 = x1 - l_city1 * 0.75 * 2 - l_len2;
                 y2 = y1 - l_len1 + l_wall1;
                 DBText dbtext20 = new DBText();
+                dbtext20.SetDatabaseDefaults();
                 string s20 = (x1 / 1000 % 100).ToString("F1");
                 if (s20.Length == 3)
                 {
@@ -990,7 +991,6 @@ namespace MireBex
                 dbtext20.Layer = layername;
                 dbtext20.TextStyleId = textst_HZ;//设置文字样式
                 dbtext20.WidthFactor = 0.75;
-                dbtext20.SetDatabaseDefaults();
                 btr.AppendEntity(dbtext20); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext20, true); //将实体添加到数据库
                 x2 = x1 - l_city1 * 0.75 * 2 - l_out1 * 0.75 * 3 - l_wall1;
@@ -1005,6 +1005,7 @@ namespace MireBex
                 }
 
                 DBText dbtext21 = new DBText();
+                dbtext21.SetDatabaseDefaults();
                 dbtext21.TextString = h_BH.ToString();      //设置文字内容
                 dbtext21.Position = new Point3d(x2, y2, 0);   //设置文字位置
                 dbtext21.Height = l_out1;         //设置文字高度
@@ -1017,13 +1018,13 @@ namespace MireBex
                 dbtext21.AlignmentPoint = new Point3d(xx1, yy1, 0);
                 dbtext21.TextStyleId = textst_HZ;//设置文字样式
                 dbtext21.WidthFactor = 0.75;
-                dbtext21.SetDatabaseDefaults();
                 btr.AppendEntity(dbtext21); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext21, true); //将实体添加到数据库
                 //左下
                 x2 = x1 - l_city1 * 0.75 * 4 - l_len2;
                 y2 = y1 + l_wall1;
                 DBText dbtext22 = new DBText();
+                dbtext22.SetDatabaseDefaults();
                 string s22 = (y1 / 1000 % 100).ToString("F1");
                 if (s22.Length == 3)
                 {
@@ -1036,11 +1037,11 @@ namespace MireBex
                 dbtext22.Layer = layername;
                 dbtext22.TextStyleId = textst_HZ;//设置文字样式
                 dbtext22.WidthFactor = 0.75;
-                dbtext22.SetDatabaseDefaults();
                 btr.AppendEntity(dbtext22); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext22, true); //将实体添加到数据库
                 //纵坐标
                 DBText dbtext23 = new DBText();
+                dbtext23.SetDatabaseDefaults();
                 y2 = y1 + l_wall1 + l_city1 - l_out1;
                 x2 = x1 - l_city1 * 0.75 * 4 - l_len2;
                 dbtext23.TextString = ((int)(LB.Y / 1000 / 100)).ToString();      //设置文字内容
@@ -1055,7 +1056,6 @@ namespace MireBex
                 dbtext23.AlignmentPoint = new Point3d(xx1, yy1, 0);
                 dbtext23.TextStyleId = textst_HZ;//设置文字样式
                 dbtext23.WidthFactor = 0.75;
-                dbtext23.SetDatabaseDefaults();
                 btr.AppendEntity(dbtext23); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext23, true); //将实体添加到数据库
 
@@ -1065,6 +1065,7 @@ namespace MireBex
                 x2 = x1 - l_city1 * 0.75 * 2 - l_len2;
                 y2 = y1 + l_len1 - l_title1;
                 DBText dbtext24 = new DBText();
+                dbtext24.SetDatabaseDefaults();
                 string s24 = (RT.X / 1000 % 100).ToString("F1");
                 if (s24.Length == 3)
                 {
@@ -1077,7 +1078,6 @@ namespace MireBex
                 dbtext24.Layer = layername;
                 dbtext24.TextStyleId = textst_HZ;//设置文字样式
                 dbtext24.WidthFactor = 0.75;
-                dbtext24.SetDatabaseDefaults();
                 btr.AppendEntity(dbtext24); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext24, true); //将实体添加到数据库
                                                                //横坐标
@@ -1093,6 +1093,7 @@ namespace MireBex
                     h_BH = (int)RT.X / 1000 / 100;
                 }
                 DBText dbtext25 = new DBText();
+                dbtext25.SetDatabaseDefaults();
                 dbtext25.TextString = h_BH.ToString();      //设置文字内容
                 dbtext25.Position = new Point3d(x2, y2, 0);   //设置文字位置
                 dbtext25.Height = l_out1;         //设置文字高度
@@ -1105,13 +1106,13 @@ namespace MireBex
                 dbtext25.AlignmentPoint = new Point3d(xx1, yy1, 0);
                 dbtext25.TextStyleId = textst_HZ;//设置文字样式
                 dbtext25.WidthFactor = 0.75;
-                dbtext25.SetDatabaseDefaults();
                 btr.AppendEntity(dbtext25); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext25, true); //将实体添加到数据库
                                                                //右上
                 x2 = x1 + l_title1;
                 y2 = y1 + l_wall1;
                 DBText dbtext26 = new DBText();
+                dbtext26.SetDatabaseDefaults();
                 string s26 = (RT.Y / 1000 % 100).ToString("F1");
                 if (s26.Length == 3)
                 {
@@ -1124,11 +1125,11 @@ namespace MireBex
                 dbtext26.Layer = layername;
                 dbtext26.TextStyleId = textst_HZ;//设置文字样式
                 dbtext26.WidthFactor = 0.75;
-                dbtext26.SetDatabaseDefaults();
                 btr.AppendEntity(dbtext26); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext26, true); //将实体添加到数据库
                                                                //纵坐标
                 DBText dbtext27 = new DBText();
+                dbtext27.SetDatabaseDefaults();
                 y2 = y1 + l_wall1 + l_city1 - l_out1;
                 x2 = x1 + l_title1;
                 dbtext27.TextString = ((int)(RT.Y / 1000 / 100)).ToString();      //设置文字内容
@@ -1143,7 +1144,6 @@ namespace MireBex
                 dbtext27.AlignmentPoint = new Point3d(xx1, yy1, 0);
                 dbtext27.TextStyleId = textst_HZ;//设置文字样式
                 dbtext27.WidthFactor = 0.75;
-                dbtext27.SetDatabaseDefaults();
                 btr.AppendEntity(dbtext27); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext27, true); //将实体添加到数据库
 
@@ -1153,6 +1153,7 @@ namespace MireBex
                 x2 = x1 - l_city1 * 0.75 * 2 - l_len2;
                 y2 = y1 - l_len1 + l_wall1;
                 DBText dbtext28 = new DBText();
+                dbtext28.SetDatabaseDefaults();
                 string s28 = (RB.X / 1000 % 100).ToString("F1");
                 if (s28.Length == 3)
                 {
@@ -1165,7 +1166,6 @@ namespace MireBex
                 dbtext28.Layer = layername;
                 dbtext28.TextStyleId = textst_HZ;//设置文字样式
                 dbtext28.WidthFactor = 0.75;
-                dbtext28.SetDatabaseDefaults();
                 btr.AppendEntity(dbtext28); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext28, true); //将实体添加到数据库
                 x2 = x1 - l_city1 * 0.75 * 2 - l_out1 * 0.75 * 3 - l_wall1;
@@ -1182,6 +1182,7 @@ namespace MireBex
                 }
 
                 DBText dbtext29 = new DBText();
+                dbtext29.SetDatabaseDefaults();
                 dbtext29.TextString = h_BH.ToString();      //设置文字内容
                 dbtext29.Position = new Point3d(x2, y2, 0);   //设置文字位置
                 dbtext29.Height = l_out1;         //设置文字高度
@@ -1194,13 +1195,13 @@ namespace MireBex
                 dbtext29.AlignmentPoint = new Point3d(xx1, yy1, 0);
                 dbtext29.TextStyleId = textst_HZ;//设置文字样式
                 dbtext29.WidthFactor = 0.75;
-                dbtext29.SetDatabaseDefaults();
                 btr.AppendEntity(dbtext29); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext29, true); //将实体添加到数据库
                                                                //右下
                 x2 = x1 + l_title1;
                 y2 = y1 + l_wall1;
                 DBText dbtext30 = new DBText();
+                dbtext30.SetDatabaseDefaults();
                 string s30 = (RB.Y / 1000 % 100).ToString("F1");
                 if (s30.Length == 3)
                 {
@@ -1213,11 +1214,11 @@ namespace MireBex
                 dbtext30.Layer = layername;
                 dbtext30.TextStyleId = textst_HZ;//设置文字样式
                 dbtext30.WidthFactor = 0.75;
-                dbtext30.SetDatabaseDefaults();
                 btr.AppendEntity(dbtext30); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext30, true); //将实体添加到数据库
                                                                //纵坐标
                 DBText dbtext31 = new DBText();
+                dbtext31.SetDatabaseDefaults();
                 y2 = y1 + l_wall1 + l_city1 - l_out1;
                 x2 = x1 + l_title1;
                 dbtext31.TextString = ((int)(RB.Y / 1000 / 100)).ToString();      //设置文字内容
@@ -1232,7 +1233,6 @@ namespace MireBex
                 dbtext31.AlignmentPoint = new Point3d(xx1, yy1, 0);
                 dbtext31.TextStyleId = textst_HZ;//设置文字样式
                 dbtext31.WidthFactor = 0.75;
-                dbtext31.SetDatabaseDefaults();
                 btr.AppendEntity(dbtext31); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext31, true); //将实体添加到数据库
 
@@ -1529,6 +1529,7 @@ namespace MireBex
         {
 
             DBText dbtext18 = new DBText();
+            dbtext18.SetDatabaseDefaults();
             dbtext18.TextString = num;      //设置文字内容
             dbtext18.Position = new Point3d(xx2, yy2, 0);   //设置文字位置
             dbtext18.Height = height;         //设置文字高度
@@ -1538,7 +1539,6 @@ namespace MireBex
             dbtext18.HorizontalMode = TextHorizontalMode.TextCenter;
             dbtext18.VerticalMode = TextVerticalMode.TextVerticalMid;
             dbtext18.AlignmentPoint = new Point3d(xx2, yy2, 0);
-            dbtext18.SetDatabaseDefaults();
             blocktablerecord.AppendEntity(dbtext18); //将当前多段线写入块表记录
             traction.AddNewlyCreatedDBObject(dbtext18, true); //将实体添加到数据库
         }

@@ -18,12 +18,14 @@ namespace MireBex.Tests
             Text("0", number, x + 400, 3456500, 10);
         }
 
-        static string[] Texts(string file)
+        static System.Collections.Generic.List<Entity> Sheet(string file)
         {
             var db = new Database(false, true);
             db.ReadDwgFile(file, FileShare.Read, true, null);
-            return ModelSpace(db).OfType<DBText>().Select(t => t.TextString).ToArray();
+            return ModelSpace(db);
         }
+
+        static string[] Texts(string file) => Sheet(file).OfType<DBText>().Select(t => t.TextString).ToArray();
 
         [Fact]
         public void EachFrameIsSavedUnderItsNumberWithTitleCreditsAndTheNeighbourInItsSheetTable()
@@ -48,6 +50,8 @@ namespace MireBex.Tests
                 Assert.Subset(west.ToHashSet(), new[] { "新村", "(3456.0-456.0)", "1:2000", "测图员 张三", "数化员 李四", "检查员 王五", "3456.0-457.0" }.ToHashSet());
                 Assert.DoesNotContain(west, t => t.StartsWith("土调员"));
                 Assert.Contains("3456.0-456.0", east);
+                var sheet = Sheet(Path.Combine(dir, "3456.0-456.0.dwg"));
+                Assert.Equal(GrxCAD.Colors.Color.FromColorIndex(GrxCAD.Colors.ColorMethod.ByColor, 6), sheet.OfType<DBText>().Single(t => t.TextString == "新村").Color);
             });
         }
 
