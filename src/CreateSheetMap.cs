@@ -771,13 +771,14 @@ namespace MireBex
                     line.EndPoint = new Point3d(x1 - 90, y1 - 90, 0);
                     Point3dCollection pt8 = new Point3dCollection();
                     line.IntersectWith(poly7, Intersect.ExtendThis, pt8, IntPtr.Zero, IntPtr.Zero);
+                    if (pt8.Count < 2) break; //斜线已移出中间格
                     Polyline2d poly8 = new Polyline2d(Poly2dType.SimplePoly, pt8, 0, false, 0, 0, null);
                     poly8.SetDatabaseDefaults();
                     poly8.Layer = layername;
                     poly8.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);
                     btr.AppendEntity(poly8); //将当前多段线写入块表记录
                     trans.AddNewlyCreatedDBObject(poly8, true); //将实体添加到数据库
-                    x1 += Math.Sqrt(l_sm6);
+                    x1 += l_sm6;
                 }
 
 

@@ -52,6 +52,10 @@ namespace MireBex.Tests
                 Assert.Contains("3456.0-456.0", east);
                 var sheet = Sheet(Path.Combine(dir, "3456.0-456.0.dwg"));
                 Assert.Equal(GrxCAD.Colors.Color.FromColorIndex(GrxCAD.Colors.ColorMethod.ByColor, 6), sheet.OfType<DBText>().Single(t => t.TextString == "新村").Color);
+                var hatch = sheet.OfType<Polyline2d>().Select(p => { var v = new Point3dCollection(); p.GetStretchPoints(v); return v; })
+                    .Where(v => v.Count == 0 || v.Count == 2 && v[0].X != v[1].X && v[0].Y != v[1].Y).ToList();
+                Assert.Equal(16, hatch.Count);
+                Assert.All(hatch, v => Assert.Equal(2, v.Count));
             });
         }
 
