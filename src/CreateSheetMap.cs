@@ -1241,9 +1241,9 @@ namespace MireBex
                 doc.Database.SaveAs(TKInfo.SV + "\\" + Number.ToString() + ".dwg", true, DwgVersion.AC1021, doc.Database.SecurityParameters);
                 trans.Commit(); //提交事物
             }
-            catch (GrxCAD.Runtime.Exception) //异常处理结束
+            catch (GrxCAD.Runtime.Exception ex) //异常处理结束
             {
-
+                Application.ShowAlertDialog("图幅" + Number + "绘制失败：" + ex.Message);
             }
             finally
             {
