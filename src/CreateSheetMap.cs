@@ -1260,8 +1260,8 @@ namespace MireBex
         {
 
             Database db = HostApplicationServices.WorkingDatabase; //获取当前图形的数据库对象
-            Transaction trans = db.TransactionManager.StartTransaction(); //开启事物
-            DocumentLock docLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
+            using Transaction trans = db.TransactionManager.StartTransaction(); //开启事物
+            using DocumentLock docLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
             TextStyleTable tst = trans.GetObject(db.TextStyleTableId, OpenMode.ForWrite) as TextStyleTable; //文字样式表
             string styName = "ht";
             if (!tst.Has(styName)) //如果文字样式不存在
@@ -1371,7 +1371,6 @@ namespace MireBex
                 trans.AddNewlyCreatedDBObject(tstr, true); //将文字样式的数据添加到数据库
             }
             trans.Commit(); //提交事物
-            docLock.Dispose();
 
         }
 
@@ -1379,15 +1378,14 @@ namespace MireBex
         public ObjectId gettextstyleID(string Name)
         {
             Database db = HostApplicationServices.WorkingDatabase; //获取当前图形的数据库对象
-            Transaction trans = db.TransactionManager.StartTransaction(); //开启事物
-            DocumentLock docLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
+            using Transaction trans = db.TransactionManager.StartTransaction(); //开启事物
+            using DocumentLock docLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
 
             TextStyleTable tst = trans.GetObject(db.TextStyleTableId, OpenMode.ForWrite) as TextStyleTable; //文字样式表
             TextStyleTableRecord tstr = trans.GetObject(tst[Name], OpenMode.ForRead) as TextStyleTableRecord; //获取文字样式对象
             ObjectId textstyleID = tstr.ObjectId;
             // 提交事务
             trans.Commit();
-            docLock.Dispose();
             return textstyleID;
         }
 
