@@ -24,9 +24,7 @@ namespace MireBex
 
             Database db = HostApplicationServices.WorkingDatabase;
 
-            // The lock is released only on the success path inside the using block, so an
-            // exception before that point leaves the document locked.
-            DocumentLock mydocLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
+            using (DocumentLock mydocLock = Application.DocumentManager.MdiActiveDocument.LockDocument())
             using (Transaction trans = db.TransactionManager.StartTransaction())
             {
                 BlockTable bt = trans.GetObject(db.BlockTableId, OpenMode.ForWrite) as BlockTable;
@@ -48,7 +46,6 @@ namespace MireBex
 
                 trans.AddNewlyCreatedDBObject(acCirc, true);
                 trans.Commit();
-                mydocLock.Dispose();
             }
         }
 
