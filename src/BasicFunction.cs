@@ -386,7 +386,7 @@ namespace MireBex
             //获取工程文档的数据库对象
             Database db = doc.Database;
             //加锁
-            DocumentLock mydocLock = GrxCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.LockDocument();
+            using (DocumentLock mydocLock = doc.LockDocument())
             //开启事务管理器
             using (Transaction trans = db.TransactionManager.StartTransaction())
             {
@@ -401,7 +401,6 @@ namespace MireBex
                 trans.AddNewlyCreatedDBObject(ent, true);
                 id = ent.ObjectId;
                 trans.Commit();
-                mydocLock.Dispose();
             }
             return id;
         }
