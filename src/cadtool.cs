@@ -87,7 +87,7 @@ namespace MireBex
         private void ChangeLayer(ObjectId c1Id, string lyname)
         {
             GrxCAD.DatabaseServices.Database dwg = HostApplicationServices.WorkingDatabase;
-            DocumentLock doclock = Application.DocumentManager.MdiActiveDocument.LockDocument();
+            using (DocumentLock doclock = Application.DocumentManager.MdiActiveDocument.LockDocument())
             using (Transaction TR = dwg.TransactionManager.StartTransaction())
             {
                 BlockTable blktbl = TR.GetObject(dwg.BlockTableId, OpenMode.ForRead) as BlockTable;
@@ -96,8 +96,6 @@ namespace MireBex
                 c1.Layer = lyname;
                 TR.Commit();
             }
-
-            doclock.Dispose();
         }
 
     }
