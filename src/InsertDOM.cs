@@ -125,16 +125,16 @@ namespace MireBex
                 // In the world file, line 1 is the pixel size in x, and lines 5 and 6 are the x
                 // and y of the upper-left pixel. Lines 2 to 4 are skipped, so rotation is ignored
                 // and one pixel size is used for both axes.
-                StreamReader sr = new StreamReader(dompath + "\\" + tfwfilename);
-                //读取1.tfw文件的相关信息
-                resol = Convert.ToDouble(sr.ReadLine());
-                sr.ReadLine();
-                sr.ReadLine();
-                sr.ReadLine();
-                x0 = Convert.ToDouble(sr.ReadLine());
-                y0 = Convert.ToDouble(sr.ReadLine());
-                sr.Close();
-                sr.Dispose();
+                using (StreamReader sr = new StreamReader(dompath + "\\" + tfwfilename))
+                {
+                    //读取1.tfw文件的相关信息
+                    resol = Convert.ToDouble(sr.ReadLine());
+                    sr.ReadLine();
+                    sr.ReadLine();
+                    sr.ReadLine();
+                    x0 = Convert.ToDouble(sr.ReadLine());
+                    y0 = Convert.ToDouble(sr.ReadLine());
+                }
             }
             catch (Exception)
             {
