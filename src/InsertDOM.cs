@@ -42,7 +42,7 @@ namespace MireBex
                     List<string> photoname = new List<string>();
                     foreach (var s in tifFileName)
                     {
-                        if (s.Contains("tif"))
+                        if (s.EndsWith(".tif"))
                             tfwFileName.Add(s.Replace(".tif", ".tfw"));
                         else
                             tfwFileName.Add(s.Replace(".Tif", ".tfw"));
