@@ -56,7 +56,7 @@ namespace MireBex
                         // from the extension. A drawing is opened only when such an image exists.
                         if (tifFileName.Contains(dwgFileName[i].Replace(".dwg", ".tif")) || tifFileName.Contains(dwgFileName[i].Replace(".dwg", ".Tif")))
                         {
-                            Document doc = Application.DocumentManager.Add(path);
+                            Document doc = Application.DocumentManager.Open(path, false);
                             for (int j = 0; j < tifFileName.Count; j++)
                             {
                                 if (tifFileName[j] == dwgFileName[i].Replace(".dwg", ".tif") || tifFileName[j] == dwgFileName[i].Replace(".dwg", ".Tif"))

@@ -45,6 +45,9 @@ namespace GrxCAD.ApplicationServices
             return doc;
         }
 
+        /// <summary>Opens the drawing file and makes it active.</summary>
+        public Document Open(string fileName, bool forReadOnly) => Add(fileName);
+
         internal void Close(Document doc) => documents.Remove(doc);
     }
 
