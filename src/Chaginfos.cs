@@ -84,6 +84,10 @@ namespace MireBex
             {
                 System.Windows.Forms.MessageBox.Show(@"需修改的文件所在路径或保存路径为空！", "提示");
             }
+            else if (comboBox_layer.SelectedItem == null)
+            {
+                System.Windows.Forms.MessageBox.Show(@"未选择图层！", "提示");
+            }
             else
             {
                 Editor editor = Application.DocumentManager.MdiActiveDocument.Editor;
@@ -111,9 +115,11 @@ namespace MireBex
                     {
                         distance = obj3.ToString();
                     }
-                    if (!String.IsNullOrEmpty(distance))
+                    if (!String.IsNullOrEmpty(distance) && !double.TryParse(distance.ToString(), out dis))
                     {
-                        dis = Convert.ToDouble(distance.ToString());
+                        System.Windows.Forms.MessageBox.Show(@"平移距离须为数字！", "提示");
+                        dataGridView_Update.ReadOnly = false;
+                        return;
                     }
                     list.Add(new record(original, now, dis));
                 }
@@ -142,13 +148,18 @@ namespace MireBex
                         BlockTableRecord modelspace = (BlockTableRecord)trans.GetObject(blktbl[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
 
                         LayerTable lyrtbl = trans.GetObject(db.LayerTableId, OpenMode.ForRead) as LayerTable;
-                        // The layer name comes from the active drawing. The indexer throws if a
-                        // file in the folder lacks that layer.
-                        LayerTableRecord layerTableRecord = trans.GetObject(lyrtbl[comboBox_layer.SelectedItem.ToString()], OpenMode.ForRead) as LayerTableRecord;
-                        ObjectId l1layerid = layerTableRecord.ObjectId;
+                        // The layer name comes from the active drawing. A file in the folder that
+                        // lacks that layer has no text to change and is saved as it is.
+                        ObjectId l1layerid = ObjectId.Null;
+                        if (lyrtbl.Has(comboBox_layer.SelectedItem.ToString()))
+                        {
+                            LayerTableRecord layerTableRecord = trans.GetObject(lyrtbl[comboBox_layer.SelectedItem.ToString()], OpenMode.ForRead) as LayerTableRecord;
+                            l1layerid = layerTableRecord.ObjectId;
+                        }
                         foreach (ObjectId id in modelspace)
                         {
-                            Entity ent = trans.GetObject(id, OpenMode.ForWrite) as Entity;
+                            // 以读打开，锁定图层上的对象也能读；只有要改的文字才提升为写
+                            Entity ent = trans.GetObject(id, OpenMode.ForRead) as Entity;
                             if (ent != null)//空值判定很有必要
                             {
                                 // Exact type-name comparison, so only plain single-line text is
@@ -156,6 +167,7 @@ namespace MireBex
                                 if (ent.GetType().ToString() == "GrxCAD.DatabaseServices.DBText" && ent.LayerId == l1layerid) //切换条件
                                 {
                                     DBText ssc = ent as DBText;
+                                    ssc.UpgradeOpen();
                                     string ncad = ssc.TextString.Trim();
                                     // Rows are tried in order and every matching row applies. Two
                                     // rows with the same original and a replacement shift the text
@@ -215,9 +227,15 @@ namespace MireBex
                     text = filname + "\t" + text;
                     text += "\r\n";
                     // Opened in append mode, so entries from earlier runs are kept.
-                    StreamWriter sw = new StreamWriter(@"F:\recore.txt", true);
-                    sw.Write(text);
-                    sw.Dispose();//关闭句柄
+                    // 记录只是附带的，没有F盘或无写权限时不写，不影响其余图纸的修改
+                    try
+                    {
+                        StreamWriter sw = new StreamWriter(@"F:\recore.txt", true);
+                        sw.Write(text);
+                        sw.Dispose();//关闭句柄
+                    }
+                    catch (IOException) { }
+                    catch (UnauthorizedAccessException) { }
                 }
                 // The count covers all files together, so success is reported if any single file
                 // changed.

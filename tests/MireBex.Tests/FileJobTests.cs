@@ -130,6 +130,47 @@ namespace MireBex.Tests
                 Assert.Equal(logged + "a.dwg\t土调员 王五\t\r\n", File.ReadAllText(log));
             });
         }
+
+        [Fact]
+        public void MissingChoicesAreToldAndEveryDrawingIsChangedEvenWithoutTheLogFolder()
+        {
+            InTempFolder(dir =>
+            {
+                string from = Directory.CreateDirectory(Path.Combine(dir, "from")).FullName, to = Directory.CreateDirectory(Path.Combine(dir, "to")).FullName;
+                Database a = NewDrawing("9800");
+                Text("9800", "测图员 张三", 100, 0);
+                a.SaveAs(Path.Combine(from, "a.dwg"), true, DwgVersion.Current, null);
+                Database b = NewDrawing("K");
+                Text("K", "测图员 张三", 100, 0);
+                ((LayerTableRecord)((LayerTable)b.LayerTableId.GetObject(OpenMode.ForRead))["K"].GetObject(OpenMode.ForWrite)).IsLocked = true;
+                b.SaveAs(Path.Combine(from, "b.dwg"), true, DwgVersion.Current, null);
+                NewDrawing("9800");
+                var form = Open(new Chaginfos());
+                Dialogs(() => Click(form, "btn_BrowseNdupdate_Click"), from);
+                Dialogs(() => Click(form, "btn_BrowseSave_Click"), to);
+                var grid = Get<DataGridView>(form, "dataGridView_Update");
+                grid.Rows.Add("测图员 张三", "测图员 李四", "2.5米");
+
+                Assert.Equal(new[] { "未选择图层！" }, Dialogs(() => Click(form, "btn_Update_Click")));
+                Set(form, "comboBox_layer", Get<ComboBox>(form, "comboBox_layer").Items.IndexOf("9800"));
+                Assert.Equal(new[] { "平移距离须为数字！" }, Dialogs(() => Click(form, "btn_Update_Click")));
+                Assert.False(grid.ReadOnly);
+                Assert.Empty(Directory.GetFiles(to));
+                grid[2, 0].Value = "2.5";
+                if (Directory.Exists("F:")) Directory.Delete("F:", true);
+                string output = Console(() => Click(form, "btn_Update_Click"));
+
+                DBText Saved(string name)
+                {
+                    var db = new Database(false, true);
+                    db.ReadDwgFile(Path.Combine(to, name), FileShare.Read, true, null);
+                    return ModelSpace(db).OfType<DBText>().Single();
+                }
+                Assert.Equal(("测图员 李四", 102.5), (Saved("a.dwg").TextString, Saved("a.dwg").Position.X));
+                Assert.Equal(("K", "测图员 张三"), (Saved("b.dwg").Layer, Saved("b.dwg").TextString));
+                Assert.Contains("修改成功", output);
+            });
+        }
     }
 
     public class LayercgTests
