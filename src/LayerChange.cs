@@ -111,6 +111,10 @@ namespace MireBex
                             // those are skipped.
                             if (lt.Has(lys[i]))
                             {
+                                // 锁定图层上的对象要先解锁才能删除，删完恢复原来的锁定状态
+                                LayerTableRecord ltr = trans.GetObject(lt[lys[i]], OpenMode.ForWrite) as LayerTableRecord;
+                                bool locked = ltr.IsLocked;
+                                ltr.IsLocked = false;
                                 // The filter matches the layer by name, so only objects whose
                                 // layer equals this name are selected.
                                 TypedValue[] tvs = new TypedValue[] { new TypedValue((int)DxfCode.LayerName, lys[i])};
@@ -128,6 +132,7 @@ namespace MireBex
                                         ent.Erase();
                                     }
                                 }
+                                ltr.IsLocked = locked;
                             }
                         }
                         
@@ -149,6 +154,8 @@ namespace MireBex
                     LayerTable lt = trans.GetObject(db.LayerTableId, OpenMode.ForRead) as LayerTable;
                     // Every layer is unlocked, even ones that are not in the list and are not
                     // erased.
+                    // 选择集只看模型空间，图层是否被块定义里的对象使用要靠IsUsed判断
+                    lt.GenerateUsageData();
                     foreach (ObjectId id in lt)
                     {
                         LayerTableRecord layer = trans.GetObject(id, OpenMode.ForWrite) as LayerTableRecord;
@@ -163,7 +170,7 @@ namespace MireBex
                             {
 
                                 //判断为空图层且在图层列表里
-                                if (psr.Status == PromptStatus.Error && lys.Contains(layer.Name))
+                                if (psr.Status == PromptStatus.Error && !layer.IsUsed && lys.Contains(layer.Name))
                                 {
 
                                     layer.Erase();

@@ -272,7 +272,18 @@ namespace GrxCAD.DatabaseServices
             string.Equals(((SymbolTableRecord)id.store.Get(id.handle)).Name, name, StringComparison.OrdinalIgnoreCase);
     }
 
-    [Serializable] public sealed class LayerTable : SymbolTable { }
+    [Serializable]
+    public sealed class LayerTable : SymbolTable
+    {
+        /// <summary>Sets each layer's IsUsed: whether an entity of any block (model space or a
+        /// block definition) lies on it.</summary>
+        public void GenerateUsageData()
+        {
+            var used = ((BlockTable)id.store.Get(id.store.BlockTableId)).Cast<ObjectId>()
+                .SelectMany(b => ((BlockTableRecord)b.store.Get(b)).Entities).Select(e => e.LayerId).ToList();
+            foreach (ObjectId rid in this) ((LayerTableRecord)rid.store.Get(rid)).IsUsed = used.Contains(rid);
+        }
+    }
     [Serializable] public sealed class BlockTable : SymbolTable { }
     [Serializable] public sealed class TextStyleTable : SymbolTable { }
 
@@ -282,6 +293,7 @@ namespace GrxCAD.DatabaseServices
         public Colors.Color Color { get; set; } = Colors.Color.FromColorIndex(Colors.ColorMethod.ByAci, 7);
         public bool IsOff { get; set; }
         public bool IsLocked { get; set; }
+        public bool IsUsed { get; internal set; }
     }
 
     [Serializable]

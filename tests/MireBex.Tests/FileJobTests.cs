@@ -185,6 +185,7 @@ namespace MireBex.Tests
                 Add(new Line(new Point3d(0, 0, 0), new Point3d(10, 0, 0)), "ROAD");
                 Add(new Line(new Point3d(0, 5, 0), new Point3d(10, 5, 0)), "ROAD");
                 Add(new Line(new Point3d(0, 9, 0), new Point3d(10, 9, 0)), "HOUSE");
+                ((LayerTableRecord)((LayerTable)source.LayerTableId.GetObject(OpenMode.ForRead))["ROAD"].GetObject(OpenMode.ForWrite)).IsLocked = true;
                 source.SaveAs(Path.Combine(from, "P.dwg"), true, DwgVersion.Current, null);
                 var form = Open(new Layerchange_Form());
                 Dialogs(() => Click(form, "button_choose_Click"), from);
@@ -202,8 +203,38 @@ namespace MireBex.Tests
                 Assert.Equal(new[] { "HOUSE" }, ModelSpace(copy).Select(e => e.Layer));
                 var table = (LayerTable)copy.LayerTableId.GetObject(OpenMode.ForRead);
                 Assert.True(table.Has("ROAD") && table.Has("RIVER"));
+                Assert.True(((LayerTableRecord)table["ROAD"].GetObject(OpenMode.ForRead)).IsLocked);
                 Assert.Equal(new[] { "ROAD", "ROAD", "HOUSE" }, ModelSpace(original).Select(e => e.Layer));
                 Assert.Contains("删除成功", output);
+            });
+        }
+
+        [Fact]
+        public void PurgingErasesOnlyTickedLayersThatNothingUsesNotEvenABlockDefinition()
+        {
+            InTempFolder(dir =>
+            {
+                string from = Directory.CreateDirectory(Path.Combine(dir, "from")).FullName, to = Directory.CreateDirectory(Path.Combine(dir, "to")).FullName;
+                Database source = NewDrawing("ROAD", "RIVER", "TREE");
+                Add(new Line(new Point3d(0, 0, 0), new Point3d(10, 0, 0)), "ROAD");
+                SpotHeight("0", 5, 5, 0, "BLK");
+                var tree = new Line(new Point3d(0, 0, 0), new Point3d(1, 1, 0));
+                ((BlockTableRecord)((BlockTable)source.BlockTableId.GetObject(OpenMode.ForRead))["BLK"].GetObject(OpenMode.ForWrite)).AppendEntity(tree);
+                tree.Layer = "TREE";
+                source.SaveAs(Path.Combine(from, "P.dwg"), true, DwgVersion.Current, null);
+                var form = Open(new Layerchange_Form());
+                Dialogs(() => Click(form, "button_choose_Click"), from);
+                var layers = Get<CheckedListBox>(form, "checkedListBox_tc");
+                foreach (string name in new[] { "ROAD", "RIVER", "TREE" }) layers.SetItemChecked(layers.Items.IndexOf(name), true);
+                Set(form, "checkBox_deletnull", true);
+                Set(form, "textBox_savepath", to);
+
+                Console(() => Click(form, "button_ok_Click"));
+
+                var copy = new Database(false, true);
+                copy.ReadDwgFile(Path.Combine(to, "P.dwg"), FileShare.Read, true, null);
+                var table = (LayerTable)copy.LayerTableId.GetObject(OpenMode.ForRead);
+                Assert.Equal(new[] { "0", "ROAD", "TREE" }, table.Cast<ObjectId>().Select(id => ((LayerTableRecord)id.GetObject(OpenMode.ForRead)).Name));
             });
         }
     }
