@@ -106,6 +106,7 @@ namespace MireBex
         private void 缩放至ToolStripMenuItem_Click(object sender, EventArgs e)
         {
             DataGridViewRow row = dataGridView_Info.CurrentRow;
+            if (row == null) return;//表格没有行或没有当前行时不缩放
             // The ID cell, not the row index, locates the ObjectId, so zooming still hits the
             // right entity after the grid has been re-sorted. ID 1 maps to objid_all[0].
             ObjectId ids = objid_all[Convert.ToInt32(row.Cells[0].Value) - 1];
@@ -118,7 +119,8 @@ namespace MireBex
         /// <summary>
         /// Fits the view to the box's XY footprint. The view is centred on the box midpoint and its
         /// height and width match the box, so a box from (0,0) to (10,4) gives a 10 by 4 view
-        /// centred at (5,2). Z is ignored.
+        /// centred at (5,2); a side of zero (a horizontal or vertical line) takes the other side's
+        /// length. Z is ignored.
         /// </summary>
         public static void ZoomToExtent(Extents3d extent)
         {
@@ -132,8 +134,10 @@ namespace MireBex
                 {
                     using (ViewTableRecord view = doc.Editor.GetCurrentView())
                     {
-                        view.Height = Math.Abs(pMin.Y - pMax.Y);
-                        view.Width = Math.Abs(pMin.X - pMax.X);
+                        //水平或竖直直线的范围高或宽为零，取另一边，免得视图退化
+                        double height = Math.Abs(pMin.Y - pMax.Y), width = Math.Abs(pMin.X - pMax.X);
+                        view.Height = height > 0 ? height : width;
+                        view.Width = width > 0 ? width : height;
                         view.CenterPoint = new Point2d((pMin.X + pMax.X) / 2.0, (pMin.Y + pMax.Y) / 2.0);
                         doc.Editor.SetCurrentView(view);
                     }

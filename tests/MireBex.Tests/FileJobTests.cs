@@ -297,6 +297,28 @@ namespace MireBex.Tests
             }
             finally { File.Delete(file); }
         }
+
+        [Fact]
+        public void ZoomDoesNothingOnAnEmptyTableAndGivesAHorizontalLineASquareView()
+        {
+            NewDrawing();
+            new Attributeget().attribt();
+            var form = System.Windows.Forms.Application.OpenForms.OfType<AttributeForm>().Last();
+            Click(form, "缩放至ToolStripMenuItem_Click");
+            form.Close();
+
+            NewDrawing("B");
+            Add(new Line(new Point3d(0, 0, 0), new Point3d(10, 0, 0)), "B");
+            new Attributeget().attribt();
+            form = System.Windows.Forms.Application.OpenForms.OfType<AttributeForm>().Last();
+            var grid = Get<DataGridView>(form, "dataGridView_Info");
+            grid.CurrentCell = grid[0, 0];
+            Click(form, "缩放至ToolStripMenuItem_Click");
+            form.Close();
+
+            var view = GrxCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor.GetCurrentView();
+            Assert.Equal((10.0, 10.0, new Point2d(5, 0)), (view.Width, view.Height, view.CenterPoint));
+        }
     }
 
     public class PickupPointTests
