@@ -88,7 +88,7 @@ namespace MireBex
                 Editor ed = GrxCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;
                 var layTypedVal = new TypedValue[1];
                 // The layer-name filter matches by pattern, so a layer name containing wildcard
-                // characters can also select entities from other layers.
+                // characters can also select entities from other layers; those are skipped below.
                 layTypedVal.SetValue(new TypedValue((int)DxfCode.LayerName, layername), 0);
                 SelectionFilter Layerfilter = new SelectionFilter(layTypedVal);
                 PromptSelectionResult Layerres = ed.SelectAll(Layerfilter);
@@ -103,6 +103,7 @@ namespace MireBex
                     {
                         ObjectId ObjID = objidArr[i];
                         Entity ent = (Entity)trans.GetObject(ObjID, OpenMode.ForRead);
+                        if (ent.Layer != layername) continue;//只列本图层的对象
                         // The ObjectId is recorded only for the six handled types, in the same
                         // order that rows are emitted, so IDs and objid_all stay aligned.
                         if (ent is Polyline || ent is Polyline2d || ent is Line || ent is DBText || ent is BlockReference || ent is Hatch)

@@ -92,10 +92,11 @@ namespace MireBex
             {
                 Editor editor = Application.DocumentManager.MdiActiveDocument.Editor;
                 dataGridView_Update.ReadOnly = true;
-                // Every grid row becomes a record. Empty cells become an empty string or a
-                // distance of 0, so a blank row is also added.
+                // Every grid row but the blank new-entry row at the end becomes a record. Empty
+                // cells become an empty string or a distance of 0.
                 for (int i = 0; i < dataGridView_Update.Rows.Count; i++)
                 {
+                    if (dataGridView_Update.Rows[i].IsNewRow) continue;//末尾供新增的空行不算
                     string original = "";
                     string now = "";
                     string distance = "";
@@ -129,8 +130,9 @@ namespace MireBex
                 foreach (string pt in files)//foreach循环遍历每一个dwg文件  
                 {
                     string filname = Path.GetFileName(pt);
-                    // Matches any name containing ".dwg" anywhere, not only as the extension.
-                    if (!filname.Contains(".dwg"))
+                    // Matches any name containing ".dwg" anywhere, in any case, not only as the
+                    // extension.
+                    if (!filname.ToLower().Contains(".dwg"))
                     {
                         continue;
                     }
@@ -169,9 +171,9 @@ namespace MireBex
                                     DBText ssc = ent as DBText;
                                     ssc.UpgradeOpen();
                                     string ncad = ssc.TextString.Trim();
-                                    // Rows are tried in order and every matching row applies. Two
-                                    // rows with the same original and a replacement shift the text
-                                    // twice, e.g. distances 2 and 3 give +5.
+                                    // Rows are tried in order and every matching row applies until
+                                    // one erases the text. Two rows with the same original and a
+                                    // replacement shift the text twice, e.g. distances 2 and 3 give +5.
                                     for (int j = 0; j < list.Count; j++)
                                     {
                                         if (ncad == list[j].original.Trim())
@@ -185,6 +187,7 @@ namespace MireBex
                                                     ss++;
                                                     yuanshi.Add(ncad + "\t");
                                                     ssc.Erase(true);
+                                                    break;//已删除的文字不再往下改
                                                 }
                                                 else
                                                 {

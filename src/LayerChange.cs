@@ -39,8 +39,8 @@ namespace MireBex
         public void chagly()
         {
            
-            // Only the top folder is searched, and the suffix match is case-sensitive, so a file
-            // ending in ".DWG" is skipped.
+            // Only the top folder is searched; the suffix match ignores case, so a file ending in
+            // ".DWG" is taken too.
             List<string> dwgfiles = GetNameList(dwgpath, ".dwg");
             if(dwgfiles.Count==0)
             {
@@ -57,22 +57,28 @@ namespace MireBex
                     // objects through the editor's selection.
                     Document doc = Application.DocumentManager.Add(file);
 
-                    // Modes 0, 3 and 4 share one method that branches on flag again inside.
-                    if (flag==0||flag==3|| flag == 4)
-                    { 
-                         Delete(lys, doc, dwgfile);
-                    }
-                    else if (flag==1)
+                    try
                     {
-                       Closely(lys, doc, dwgfile) ;
+                        // Modes 0, 3 and 4 share one method that branches on flag again inside.
+                        if (flag==0||flag==3|| flag == 4)
+                        { 
+                             Delete(lys, doc, dwgfile);
+                        }
+                        else if (flag==1)
+                        {
+                           Closely(lys, doc, dwgfile) ;
+                        }
+                        else if (flag==2)
+                        {
+                            Openly(lys, doc, dwgfile);
+                        }
                     }
-                    else if (flag==2)
+                    finally
                     {
-                        Openly(lys, doc, dwgfile);
+                        // The modified copy was already written by SaveAs, so the opened document is
+                        // closed without touching the source file, also when a mode fails.
+                        doc.CloseAndDiscard();//不保存修改图纸
                     }
-                    // The modified copy was already written by SaveAs, so the opened document is
-                    // closed without touching the source file.
-                    doc.CloseAndDiscard();//不保存修改图纸
 
                 }
 
@@ -115,8 +121,8 @@ namespace MireBex
                                 LayerTableRecord ltr = trans.GetObject(lt[lys[i]], OpenMode.ForWrite) as LayerTableRecord;
                                 bool locked = ltr.IsLocked;
                                 ltr.IsLocked = false;
-                                // The filter matches the layer by name, so only objects whose
-                                // layer equals this name are selected.
+                                // The filter matches the layer name as a pattern, so objects of
+                                // other layers that it also matches are skipped below.
                                 TypedValue[] tvs = new TypedValue[] { new TypedValue((int)DxfCode.LayerName, lys[i])};
                                 SelectionFilter sf = new SelectionFilter(tvs);
                                 PromptSelectionResult psr = ed.SelectAll(sf);
@@ -128,6 +134,7 @@ namespace MireBex
                                     ObjectIdCollection idc = new ObjectIdCollection(sset.GetObjectIds());
                                     for (int j = 0; j < idc.Count; j++)
                                     {
+                                        if ((trans.GetObject(idc[j], OpenMode.ForRead) as Entity).LayerId != ltr.ObjectId) continue;//名称中的#、@、.等通配符会选中别的图层
                                         Entity ent = trans.GetObject(idc[j], OpenMode.ForWrite) as Entity;
                                         ent.Erase();
                                     }
@@ -152,14 +159,11 @@ namespace MireBex
                 {
 
                     LayerTable lt = trans.GetObject(db.LayerTableId, OpenMode.ForRead) as LayerTable;
-                    // Every layer is unlocked, even ones that are not in the list and are not
-                    // erased.
                     // 选择集只看模型空间，图层是否被块定义里的对象使用要靠IsUsed判断
                     lt.GenerateUsageData();
                     foreach (ObjectId id in lt)
                     {
                         LayerTableRecord layer = trans.GetObject(id, OpenMode.ForWrite) as LayerTableRecord;
-                        layer.IsLocked = false;//解锁
                         //判断是否为当前图层
                         if (db.Clayer != layer.ObjectId)
                         {
@@ -172,7 +176,7 @@ namespace MireBex
                                 //判断为空图层且在图层列表里
                                 if (psr.Status == PromptStatus.Error && !layer.IsUsed && lys.Contains(layer.Name))
                                 {
-
+                                    layer.IsLocked = false;//解锁
                                     layer.Erase();
                                 }
                             }
@@ -323,7 +327,7 @@ namespace MireBex
         /// <returns></returns>
         private static List<string> GetNameList(string filespath, string filetype)
         {
-            // Same scan as the form uses: top folder only, case-sensitive suffix match, names
+            // Same scan as the form uses: top folder only, suffix match ignoring case, names
             // without path.
             DirectoryInfo dfi = new DirectoryInfo(filespath);
             List<string> namelist = new List<string>();
@@ -332,7 +336,7 @@ namespace MireBex
 
             foreach (FileInfo f in fi)
             {
-                if (!f.Name.EndsWith(filetype, StringComparison.Ordinal))
+                if (!f.Name.EndsWith(filetype, StringComparison.OrdinalIgnoreCase))
                 {
                     continue;
                 }

@@ -46,7 +46,7 @@ namespace MireBex
                 FileInfo[] fi = dfi.GetFiles();
                 foreach (FileInfo f in fi)
                 {
-                    if (!f.Name.EndsWith(".dwg", StringComparison.Ordinal))
+                    if (!f.Name.EndsWith(".dwg", StringComparison.OrdinalIgnoreCase))
                     {
                         continue;
                     }
@@ -59,8 +59,8 @@ namespace MireBex
                     return;
                 }
 
-                // Layer names come only from the first matching file, and they are added on top of
-                // any items already in the list, so choosing a folder twice lists names twice.
+                // Layer names come only from the first matching file; the list is emptied first, so
+                // choosing a folder twice lists each name once.
                 string file = textBox_dwgpath.Text+"\\"+namelist[0];
                 Document doc = Application.DocumentManager.Add(file);
                 Database db = doc.Database;
@@ -77,6 +77,7 @@ namespace MireBex
                     // Sorted by name so the checklist is alphabetical, whatever order the layer
                     // table uses.
                     lys.Sort();
+                    checkedListBox_tc.Items.Clear();
                     for(int i=0;i< lys.Count; i++)
                     {
                         checkedListBox_tc.Items.Add(lys[i]);
