@@ -138,6 +138,47 @@ namespace MireBex.Tests
                 Assert.Equal(logged + "a.dwg\t土调员 王五\t\r\n", File.ReadAllText(log));
             });
         }
+
+        [Fact]
+        public void MissingChoicesAreToldAndEveryDrawingIsChangedEvenWithoutTheLogFolder()
+        {
+            InTempFolder(dir =>
+            {
+                string from = Directory.CreateDirectory(Path.Combine(dir, "from")).FullName, to = Directory.CreateDirectory(Path.Combine(dir, "to")).FullName;
+                Database a = NewDrawing("9800");
+                Text("9800", "测图员 张三", 100, 0);
+                a.SaveAs(Path.Combine(from, "a.dwg"), true, DwgVersion.Current, null);
+                Database b = NewDrawing("K");
+                Text("K", "测图员 张三", 100, 0);
+                ((LayerTableRecord)((LayerTable)b.LayerTableId.GetObject(OpenMode.ForRead))["K"].GetObject(OpenMode.ForWrite)).IsLocked = true;
+                b.SaveAs(Path.Combine(from, "b.dwg"), true, DwgVersion.Current, null);
+                NewDrawing("9800");
+                var form = Open(new Chaginfos());
+                Dialogs(() => Click(form, "btn_BrowseNdupdate_Click"), from);
+                Dialogs(() => Click(form, "btn_BrowseSave_Click"), to);
+                var grid = Get<DataGridView>(form, "dataGridView_Update");
+                grid.Rows.Add("测图员 张三", "测图员 李四", "2.5米");
+
+                Assert.Equal(new[] { "未选择图层！" }, Dialogs(() => Click(form, "btn_Update_Click")));
+                Set(form, "comboBox_layer", Get<ComboBox>(form, "comboBox_layer").Items.IndexOf("9800"));
+                Assert.Equal(new[] { "平移距离须为数字！" }, Dialogs(() => Click(form, "btn_Update_Click")));
+                Assert.False(grid.ReadOnly);
+                Assert.Empty(Directory.GetFiles(to));
+                grid[2, 0].Value = "2.5";
+                if (Directory.Exists("F:")) Directory.Delete("F:", true);
+                string output = Console(() => Click(form, "btn_Update_Click"));
+
+                DBText Saved(string name)
+                {
+                    var db = new Database(false, true);
+                    db.ReadDwgFile(Path.Combine(to, name), FileShare.Read, true, null);
+                    return ModelSpace(db).OfType<DBText>().Single();
+                }
+                Assert.Equal(("测图员 李四", 102.5), (Saved("a.dwg").TextString, Saved("a.dwg").Position.X));
+                Assert.Equal(("K", "测图员 张三"), (Saved("b.dwg").Layer, Saved("b.dwg").TextString));
+                Assert.Contains("修改成功", output);
+            });
+        }
     }
 
     public class LayercgTests
@@ -152,6 +193,7 @@ namespace MireBex.Tests
                 Add(new Line(new Point3d(0, 0, 0), new Point3d(10, 0, 0)), "ROAD");
                 Add(new Line(new Point3d(0, 5, 0), new Point3d(10, 5, 0)), "ROAD");
                 Add(new Line(new Point3d(0, 9, 0), new Point3d(10, 9, 0)), "HOUSE");
+                ((LayerTableRecord)((LayerTable)source.LayerTableId.GetObject(OpenMode.ForRead))["ROAD"].GetObject(OpenMode.ForWrite)).IsLocked = true;
                 source.SaveAs(Path.Combine(from, "P.dwg"), true, DwgVersion.Current, null);
                 var form = Open(new Layerchange_Form());
                 Dialogs(() => Click(form, "button_choose_Click"), from);
@@ -169,8 +211,38 @@ namespace MireBex.Tests
                 Assert.Equal(new[] { "HOUSE" }, ModelSpace(copy).Select(e => e.Layer));
                 var table = (LayerTable)copy.LayerTableId.GetObject(OpenMode.ForRead);
                 Assert.True(table.Has("ROAD") && table.Has("RIVER"));
+                Assert.True(((LayerTableRecord)table["ROAD"].GetObject(OpenMode.ForRead)).IsLocked);
                 Assert.Equal(new[] { "ROAD", "ROAD", "HOUSE" }, ModelSpace(original).Select(e => e.Layer));
                 Assert.Contains("删除成功", output);
+            });
+        }
+
+        [Fact]
+        public void PurgingErasesOnlyTickedLayersThatNothingUsesNotEvenABlockDefinition()
+        {
+            InTempFolder(dir =>
+            {
+                string from = Directory.CreateDirectory(Path.Combine(dir, "from")).FullName, to = Directory.CreateDirectory(Path.Combine(dir, "to")).FullName;
+                Database source = NewDrawing("ROAD", "RIVER", "TREE");
+                Add(new Line(new Point3d(0, 0, 0), new Point3d(10, 0, 0)), "ROAD");
+                SpotHeight("0", 5, 5, 0, "BLK");
+                var tree = new Line(new Point3d(0, 0, 0), new Point3d(1, 1, 0));
+                ((BlockTableRecord)((BlockTable)source.BlockTableId.GetObject(OpenMode.ForRead))["BLK"].GetObject(OpenMode.ForWrite)).AppendEntity(tree);
+                tree.Layer = "TREE";
+                source.SaveAs(Path.Combine(from, "P.dwg"), true, DwgVersion.Current, null);
+                var form = Open(new Layerchange_Form());
+                Dialogs(() => Click(form, "button_choose_Click"), from);
+                var layers = Get<CheckedListBox>(form, "checkedListBox_tc");
+                foreach (string name in new[] { "ROAD", "RIVER", "TREE" }) layers.SetItemChecked(layers.Items.IndexOf(name), true);
+                Set(form, "checkBox_deletnull", true);
+                Set(form, "textBox_savepath", to);
+
+                Console(() => Click(form, "button_ok_Click"));
+
+                var copy = new Database(false, true);
+                copy.ReadDwgFile(Path.Combine(to, "P.dwg"), FileShare.Read, true, null);
+                var table = (LayerTable)copy.LayerTableId.GetObject(OpenMode.ForRead);
+                Assert.Equal(new[] { "0", "ROAD", "TREE" }, table.Cast<ObjectId>().Select(id => ((LayerTableRecord)id.GetObject(OpenMode.ForRead)).Name));
             });
         }
     }
@@ -232,6 +304,28 @@ namespace MireBex.Tests
                 Assert.Equal("数据导出成功!", messages.Last());
             }
             finally { File.Delete(file); }
+        }
+
+        [Fact]
+        public void ZoomDoesNothingOnAnEmptyTableAndGivesAHorizontalLineASquareView()
+        {
+            NewDrawing();
+            new Attributeget().attribt();
+            var form = System.Windows.Forms.Application.OpenForms.OfType<AttributeForm>().Last();
+            Click(form, "缩放至ToolStripMenuItem_Click");
+            form.Close();
+
+            NewDrawing("B");
+            Add(new Line(new Point3d(0, 0, 0), new Point3d(10, 0, 0)), "B");
+            new Attributeget().attribt();
+            form = System.Windows.Forms.Application.OpenForms.OfType<AttributeForm>().Last();
+            var grid = Get<DataGridView>(form, "dataGridView_Info");
+            grid.CurrentCell = grid[0, 0];
+            Click(form, "缩放至ToolStripMenuItem_Click");
+            form.Close();
+
+            var view = GrxCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor.GetCurrentView();
+            Assert.Equal((10.0, 10.0, new Point2d(5, 0)), (view.Width, view.Height, view.CenterPoint));
         }
     }
 
