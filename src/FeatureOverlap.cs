@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using Exception = GrxCAD.Runtime.Exception;
 using static GrxCAD.ApplicationServices.Application;
 using GrxCAD.ApplicationServices;
@@ -108,7 +109,7 @@ namespace MireBex
                     {
                         ObjectId id = acObjIdArray[i];
                         //获取选择集中的图元
-                        Entity ent = (Entity)tr.GetObject(id, OpenMode.ForWrite);
+                        Entity ent = (Entity)tr.GetObject(id, OpenMode.ForRead);
                         if (ent is BlockReference)
                         {
                             BlockReference br = ent as BlockReference;
@@ -292,8 +293,8 @@ namespace MireBex
 
 					//开启事务
 					tr = db.TransactionManager.StartTransaction();
-					// A new transaction and lock are taken per symbol; only the last ones are
-					// released in finally.
+					// A new transaction and lock are taken per symbol and released at the end of its
+					// iteration; finally releases those of an iteration that failed.
 					acLckDoc = Application.DocumentManager.MdiActiveDocument.LockDocument();
 					//以读取方式打开数据库，获取块表
 					BlockTable bt = tr.GetObject(db.BlockTableId, OpenMode.ForRead) as BlockTable;
@@ -316,7 +317,7 @@ namespace MireBex
 						{
 							ObjectId id = acObjIdArray[j];
 							//获取选择集中的图元
-							Entity ent = (Entity)tr.GetObject(id, OpenMode.ForWrite);
+							Entity ent = (Entity)tr.GetObject(id, OpenMode.ForRead);
 							if (ent is BlockReference)
 							{
 								//块参照
@@ -346,7 +347,7 @@ namespace MireBex
 									{
 										BlockReference entitybr = entity as BlockReference;
 										DBText dBText = ent as DBText;
-										if (entitybr.Position.Z.ToString("N1") != dBText.TextString)
+										if (entitybr.Position.Z.ToString("f1", CultureInfo.InvariantCulture) != dBText.TextString)
 											entcount++;
 									}
 								}
@@ -397,6 +398,8 @@ namespace MireBex
 								|| currname == "gc379")
 							
 							{
+								//识别块的事务已结束，图元须在本事务中重新以写方式打开才能移动
+								entity = (Entity)tr.GetObject(entity.ObjectId, OpenMode.ForWrite);
 								// Move is only attempted when the stored entity is write-enabled.
 								if (entity.IsWriteEnabled)
 								{
@@ -445,6 +448,11 @@ namespace MireBex
 					}
 					// Each symbol's transaction is committed before the next one starts.
 					tr.Commit();
+					//释放本块的事务与文档锁
+					tr.Dispose();
+					tr = null;
+					acLckDoc.Dispose();
+					acLckDoc = null;
 				}
 				ed.WriteMessage("\n");
 				ed.WriteMessage("检测到重叠地物:" + number.ToString());
@@ -453,11 +461,12 @@ namespace MireBex
 				// search.
 				number = 0;
 			}
-			catch (Exception)
+			catch (Exception ex)
 			{
 				// Only the transaction of the failing iteration is aborted; earlier symbols'
 				// frames and moves stay committed.
-				tr.Abort();
+				if (tr != null) tr.Abort();
+				DocumentManager.MdiActiveDocument.Editor.WriteMessage("\n检查中断:" + ex.Message + "\n");
 				return;
 			}
 			finally

@@ -88,9 +88,11 @@ namespace MireBex.Tests
         [Fact]
         public void OverlappedSymbolGetsAFrameOnTheOverlapLayer()
         {
-            NewDrawing("3000", "9000");
-            SpotHeight("9000", 100, 100, 45.3, "gc120");
+            Database db = NewDrawing("3000", "9000");
+            var symbol = SpotHeight("9000", 100, 100, 45.3, "gc120");
             Text("3000", "房", 100, 101);
+            // the house's layer is locked: it is only read
+            ((LayerTableRecord)((LayerTable)db.LayerTableId.GetObject(OpenMode.ForRead))["3000"].GetObject(OpenMode.ForWrite)).IsLocked = true;
             var form = Open(new Scale());
             Set(form, "combox_scalesel", "1:1000");
 
@@ -101,6 +103,7 @@ namespace MireBex.Tests
             Assert.IsType<Polyline2d>(frame);
             Extents3d box = frame.GeometricExtents;
             Assert.Equal((99.5, 105.0, 100.5, 107.5), (box.MinPoint.X, box.MinPoint.Y, box.MaxPoint.X, box.MaxPoint.Y));
+            Assert.Equal(new Point3d(100, 105, 45.3), symbol.Position); // gc120 moves up one symbol height
         }
 
         [Fact]
@@ -109,6 +112,8 @@ namespace MireBex.Tests
             NewDrawing("3000", "9000");
             var symbol = SpotHeight("9000", 100, 100, 45.3, "gc120");
             Text("3000", "45.3", 100, 101);
+            SpotHeight("9000", 200, 100, 1045.3, "gc120"); // its label has no group separator
+            Text("3000", "1045.3", 200, 101);
             var form = Open(new Scale());
             Set(form, "combox_scalesel", "1:1000");
 
