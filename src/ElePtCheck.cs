@@ -2,6 +2,7 @@ namespace MireBex
 {
     using System;
     using System.Collections.Generic;
+    using System.Globalization;
     using System.Linq;
     using GrxCAD.ApplicationServices;
     using GrxCAD.DatabaseServices;
@@ -95,45 +96,51 @@ namespace MireBex
             GrxCAD.EditorInput.Editor ed0 = Application.DocumentManager.MdiActiveDocument.Editor;
             using (Transaction trans = db.TransactionManager.StartTransaction())
             {
-                // The document lock is held while entities change and is released only after the
-                // commit.
+                // The document lock is held while entities change and is released after the
+                // commit, or when a change fails.
                 GrxCAD.ApplicationServices.DocumentLock docLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
-                BlockTable bt = trans.GetObject(db.BlockTableId, OpenMode.ForWrite) as BlockTable;
-                for (int i = 0; i < errorpointarrlist.Count; i++)
+                try
                 {
-                    BasicFunction bf = new BasicFunction();
-
-                    BlockReference reference = trans.GetObject(errorpointarrlist[i].objID, OpenMode.ForWrite) as BlockReference;
-                    //修改图层
-                    reference.Layer = "错误高程点";
-
-                    //在原高程点处建立标记
-                    bf.makeflag(errorpointarrlist[i].pt.X, errorpointarrlist[i].pt.Y, 0, flagHeight, "错误高程点标记");
-
-                    //在附近选取高程点注记
-                    GrxCAD.Geometry.Point3d pt1 = new Point3d(errorpointarrlist[i].pt.X - radius, errorpointarrlist[i].pt.Y - radius, 0);
-                    GrxCAD.Geometry.Point3d pt2 = new Point3d(errorpointarrlist[i].pt.X + radius, errorpointarrlist[i].pt.Y + radius, 0);
-                    TypedValue[] ents = new TypedValue[2];
-                    ents.SetValue(new TypedValue((int)DxfCode.Start, "Text"), 0);
-                    ents.SetValue(new TypedValue((int)DxfCode.LayerName, EleLayerName), 1);
-                    SelectionFilter sf = new SelectionFilter(ents);
-                    // Crossing-window selection only finds entities visible in the current view.
-                    PromptSelectionResult psr = ed0.SelectCrossingWindow(pt1, pt2, sf);
-                    if (psr.Status == GrxCAD.EditorInput.PromptStatus.OK)
+                    BlockTable bt = trans.GetObject(db.BlockTableId, OpenMode.ForWrite) as BlockTable;
+                    for (int i = 0; i < errorpointarrlist.Count; i++)
                     {
-                        SelectionSet selectionSet = psr.Value;
-                        ObjectId[] select = new ObjectId[selectionSet.Count];
-                        select = selectionSet.GetObjectIds();
-                        for (int k = 0; k < select.Length; k++)
+                        BasicFunction bf = new BasicFunction();
+
+                        BlockReference reference = trans.GetObject(errorpointarrlist[i].objID, OpenMode.ForWrite) as BlockReference;
+                        //修改图层
+                        reference.Layer = "错误高程点";
+
+                        //在原高程点处建立标记
+                        bf.makeflag(errorpointarrlist[i].pt.X, errorpointarrlist[i].pt.Y, 0, flagHeight, "错误高程点标记");
+
+                        //在附近选取高程点注记
+                        GrxCAD.Geometry.Point3d pt1 = new Point3d(errorpointarrlist[i].pt.X - radius, errorpointarrlist[i].pt.Y - radius, 0);
+                        GrxCAD.Geometry.Point3d pt2 = new Point3d(errorpointarrlist[i].pt.X + radius, errorpointarrlist[i].pt.Y + radius, 0);
+                        TypedValue[] ents = new TypedValue[2];
+                        ents.SetValue(new TypedValue((int)DxfCode.Start, "Text"), 0);
+                        ents.SetValue(new TypedValue((int)DxfCode.LayerName, EleLayerName), 1);
+                        SelectionFilter sf = new SelectionFilter(ents);
+                        // Crossing-window selection only finds entities visible in the current view.
+                        PromptSelectionResult psr = ed0.SelectCrossingWindow(pt1, pt2, sf);
+                        if (psr.Status == GrxCAD.EditorInput.PromptStatus.OK)
                         {
-                            DBText reference1 = (DBText)trans.GetObject(select[k], OpenMode.ForWrite);
-                            //修改标记
-                            reference1.Layer = "错误高程点";
+                            SelectionSet selectionSet = psr.Value;
+                            ObjectId[] select = new ObjectId[selectionSet.Count];
+                            select = selectionSet.GetObjectIds();
+                            for (int k = 0; k < select.Length; k++)
+                            {
+                                DBText reference1 = (DBText)trans.GetObject(select[k], OpenMode.ForWrite);
+                                //修改标记
+                                reference1.Layer = "错误高程点";
+                            }
                         }
                     }
+                    trans.Commit();
                 }
-                trans.Commit();
-                docLock.Dispose();
+                finally
+                {
+                    docLock.Dispose();
+                }
             }
             ed0.WriteMessage("\n共有" + j + "处错误");
         }
@@ -178,7 +185,7 @@ namespace MireBex
                             continue;
                             //注记与高程点不同，则报错误
                         }
-                        else if (pt.Z.ToString("f1") != resultStr || (pt.Z % (ContourInterval / 1000)) == 0)//判断注记是否满足等高线间距
+                        else if (pt.Z.ToString("f1", CultureInfo.InvariantCulture) != resultStr || (pt.Z % (ContourInterval / 1000.0)) == 0)//判断注记是否满足等高线间距
                         {
                             errorpointarrlist.Add(pointarrlist[i]);
                             j = j + 1;
@@ -257,7 +264,7 @@ namespace MireBex
                     for (int j = 0; j < Ids.Length; ++j)
                     {
                         DBText text = GetDBObject(Ids[j]) as DBText;
-                        if (pt.Z.ToString("f1") == text.TextString)
+                        if (pt.Z.ToString("f1", CultureInfo.InvariantCulture) == text.TextString)
                             resultStr = text.TextString;
                     }
                 }

@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using GrxCAD.Colors;
@@ -144,6 +145,24 @@ namespace MireBex.Tests
             Assert.Equal(new[] { "8300", "错误高程点", "错误高程点" }, labels.Select(t => t.Layer));
             var circles = ModelSpace().OfType<Circle>().Select(c => (c.Layer, c.Center.X, c.Center.Y, c.Radius));
             Assert.Equal(new[] { 20.0, 30.0, 40.0 }.Select(x => ("错误高程点标记", x, 10.0, 4.0)), circles);
+        }
+
+        [Fact]
+        public void AHalfMetreHeightIsAnErrorAt1To500AndLabelsMatchUnderACommaCulture()
+        {
+            NewDrawing("8300");
+            BlockReference[] points = { SpotHeight("8300", 10, 10, 45.3), SpotHeight("8300", 20, 10, 45.5) };
+            Text("8300", "45.3", 10.5, 10);
+            Text("8300", "45.5", 20.5, 10);
+            var form = Open(new PtCheck());
+            Set(form, "comboBox_blc", "1:500");
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // the labels keep their '.'
+            try { Console(() => Click(form, "btn_OK_Click")); }
+            finally { CultureInfo.CurrentCulture = culture; }
+
+            // 45.5 lies on a 0.5 m contour; 45.3 matches its label
+            Assert.Equal(new[] { "8300", "错误高程点" }, points.Select(p => p.Layer));
         }
     }
 
