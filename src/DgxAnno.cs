@@ -72,6 +72,11 @@ namespace MireBex
                 System.Windows.Forms.MessageBox.Show("请输入密度！");
             }
             else
+            if (!double.TryParse(textBox_density.Text, out double density))
+            {
+                System.Windows.Forms.MessageBox.Show("密度必须为数字！");
+            }
+            else
             {
                  
 
@@ -79,9 +84,9 @@ namespace MireBex
                 DgxAnnck.ptlayer = comboBox_ptLayer.Text;
                 DgxAnnck.pttype = ptType;
                 DgxAnnck.tklayer = comboBox_gw.Text;
-                // The text is parsed with the current culture, and text that is not a number
-                // throws here. The value is compared with labels per unit area in check.
-                DgxAnnck.density = Convert.ToDouble(textBox_density.Text);
+                // The text was parsed above with the current culture, and text that is not a
+                // number was refused there. The value is compared with labels per unit area in check.
+                DgxAnnck.density = density;
                 // The flag must be set before check runs. If neither box is checked, the method
                 // returns and the form stays open.
                 if (checkBox_below.Checked == true && checkBox_upon.Checked == false)

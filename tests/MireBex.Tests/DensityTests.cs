@@ -113,11 +113,14 @@ namespace MireBex.Tests
         }
 
         [Fact]
-        public void NoBoxTickedAlertsAndChangesNothing()
+        public void NoBoxTickedOrADensityThatIsNoNumberAlertsAndChangesNothing()
         {
             Polyline[] cells = Drawing();
             DgxAnno form = Filled(false, false);
             Assert.Equal(new[] { "请选择“大于密度”/“小于密度”！" }, Dialogs(() => Click(form, "button_ok_Click")));
+            Set(form, "checkBox_below", true);
+            Set(form, "textBox_density", "abc");
+            Assert.Equal(new[] { "密度必须为数字！" }, Dialogs(() => Click(form, "button_ok_Click")));
             Assert.Equal(new[] { "GW", "GW" }, cells.Select(c => c.Layer));
             Assert.True(form.Visible);
             form.Close();
