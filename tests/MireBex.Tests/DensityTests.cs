@@ -104,12 +104,12 @@ namespace MireBex.Tests
         }
 
         [Fact]
-        public void CellExactlyAtTheDensityOrWithoutLabelsKeepsItsLayer()
+        public void CellExactlyAtTheDensityKeepsItsLayerAndOneWithoutLabelsIsMarked()
         {
             Polyline[] cells = Drawing();
-            Polyline empty = Grid.Cell("GW", 200, 0, 300, 100);
+            Polyline empty = Grid.Cell("GW", 200, 0, 300, 100); // density 0 is below 0.0001
             Click(Filled(true, true, "0.0001"), "button_ok_Click");
-            Assert.Equal(new[] { "GW", "不等于密度", "GW" }, cells.Append(empty).Select(c => c.Layer));
+            Assert.Equal(new[] { "GW", "不等于密度", "不等于密度" }, cells.Append(empty).Select(c => c.Layer));
         }
 
         [Fact]
