@@ -35,12 +35,12 @@ namespace MireBex
                 string plc = " ";
                 for (int i = 0; i < arry.Length; i++)
                 {
-                    DocumentLock docLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
+                    using (DocumentLock docLock = Application.DocumentManager.MdiActiveDocument.LockDocument())
                     using (Transaction trans = db.TransactionManager.StartTransaction())
                     {
                         Point3dCollection collection = new Point3dCollection();
                         ObjectId objId = arry[i];
-                        Entity entity = (Entity)trans.GetObject(objId, OpenMode.ForWrite);
+                        Entity entity = (Entity)trans.GetObject(objId, OpenMode.ForRead);
 
                         if (entity is Polyline)
                         {
@@ -86,7 +86,6 @@ namespace MireBex
                         };
                         trans.Commit();
                     };
-                    docLock.Dispose();
                     //点列表
                     for (int j = 0; j < list.Count; j++)
                     {

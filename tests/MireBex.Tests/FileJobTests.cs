@@ -235,14 +235,17 @@ namespace MireBex.Tests
             string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".txt");
             try
             {
-                NewDrawing("8110");
+                Database db = NewDrawing("8110", "8120");
                 Contour("8110", 5, 0, 0, 10, 0, 10, 10);
+                Contour("8120", 10, 1, 1, 2, 2); // on a locked layer: it is only read
+                ((LayerTableRecord)((LayerTable)db.LayerTableId.GetObject(OpenMode.ForRead))["8120"].GetObject(OpenMode.ForWrite)).IsLocked = true;
                 var form = Open(new PicPts());
                 Set(form, "comboBox_Decimal", 2);
 
                 string output = Console(() => Dialogs(() => Click(form, "btn_OK_Click"), file));
 
-                Assert.Equal(new[] { "5", "0.00 0.00 5.00", "10.00 0.00 5.00", "10.00 10.00 5.00" }, File.ReadAllLines(file));
+                Assert.Equal(new[] { "5", "0.00 0.00 5.00", "10.00 0.00 5.00", "10.00 10.00 5.00", "10", "1.00 1.00 10.00", "2.00 2.00 10.00" },
+                             File.ReadAllLines(file));
                 Assert.Contains("保存成功", output);
             }
             finally { File.Delete(file); }
