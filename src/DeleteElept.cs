@@ -299,62 +299,68 @@ namespace MireBex {
             TypedValue[] filList = new TypedValue[2] { new TypedValue((int)DxfCode.LayerName, gcdly),
                 new TypedValue((int)DxfCode.Start,"Insert")};
             SelectionFilter filter = new SelectionFilter(filList);
-            for (int z = 0; z < cjs.Count; z++)
+            try
             {
-                // One transaction per entity; only the polyline branch commits, and a
-                // non-polyline's transaction ends with no change.
-                using (Transaction trans = db.TransactionManager.StartTransaction())
+                for (int z = 0; z < cjs.Count; z++)
                 {
-                    Entity entity = (Entity)trans.GetObject(cjs[z], OpenMode.ForWrite);
-                    if (entity is Polyline) {
-                        Polyline pl = (Polyline)trans.GetObject(cjs[z], OpenMode.ForWrite);
-                        // Only vertices are taken, so arc segments of the outline are treated as
-                        // straight chords between them.
-                        Point3dCollection pts = new Point3dCollection();
-                        for (int c = 0; c < pl.NumberOfVertices; c++)
-                        {
-                            pts.Add(pl.GetPoint3dAt(c));
-                        }
-                        // A crossing selection also takes points that straddle the outline; when
-                        // nothing is found the status is not OK and the outline is skipped.
-                        PromptSelectionResult psr = ed.SelectCrossingPolygon(pts, filter);
-                        if (psr.Status == PromptStatus.OK)
-                        {
-                            SelectionSet selSet = psr.Value;
-                            ObjectId[] selObj = selSet.GetObjectIds();
-                            for (int ii = 0; ii < selObj.Count(); ii++)
+                    // One transaction per entity; only the polyline branch commits, and a
+                    // non-polyline's transaction ends with no change.
+                    using (Transaction trans = db.TransactionManager.StartTransaction())
+                    {
+                        Entity entity = (Entity)trans.GetObject(cjs[z], OpenMode.ForRead);
+                        if (entity is Polyline) {
+                            Polyline pl = (Polyline)trans.GetObject(cjs[z], OpenMode.ForRead);
+                            // Only vertices are taken, so arc segments of the outline are treated as
+                            // straight chords between them.
+                            Point3dCollection pts = new Point3dCollection();
+                            for (int c = 0; c < pl.NumberOfVertices; c++)
                             {
-                                BlockReference br = (BlockReference)trans.GetObject(selObj[ii], OpenMode.ForWrite);
-                                br.Layer = "已删除";
-                                //获取内部点上面的高程数值
-                                // 框选的两点
-                                Point3d pt1 = new Point3d(br.Position.X - radius, br.Position.Y - radius, 0);
-                                Point3d pt2 = new Point3d(br.Position.X + radius, br.Position.Y + radius, 0);
-                                // 创建选择过滤
-                                TypedValue[] filList1 = new TypedValue[2] { new TypedValue((int)DxfCode.Start, "Text"),
-                                    new TypedValue((int)DxfCode.LayerName, gcdly)};
-                                SelectionFilter filter1 = new SelectionFilter(filList1);
-                                // A point or label reached from several outlines is simply
-                                // assigned the same layer again.
-                                PromptSelectionResult psr1 = ed.SelectCrossingWindow(pt1, pt2, filter1);
-                                if (psr1.Status == PromptStatus.OK)
+                                pts.Add(pl.GetPoint3dAt(c));
+                            }
+                            // A crossing selection also takes points that straddle the outline; when
+                            // nothing is found the status is not OK and the outline is skipped.
+                            PromptSelectionResult psr = ed.SelectCrossingPolygon(pts, filter);
+                            if (psr.Status == PromptStatus.OK)
+                            {
+                                SelectionSet selSet = psr.Value;
+                                ObjectId[] selObj = selSet.GetObjectIds();
+                                for (int ii = 0; ii < selObj.Count(); ii++)
                                 {
-                                    SelectionSet ss2 = psr1.Value;
-                                    ObjectId[] idArr2 = ss2.GetObjectIds();
-                                    for (int j = 0; j < idArr2.Count(); j++)
+                                    BlockReference br = (BlockReference)trans.GetObject(selObj[ii], OpenMode.ForWrite);
+                                    br.Layer = "已删除";
+                                    //获取内部点上面的高程数值
+                                    // 框选的两点
+                                    Point3d pt1 = new Point3d(br.Position.X - radius, br.Position.Y - radius, 0);
+                                    Point3d pt2 = new Point3d(br.Position.X + radius, br.Position.Y + radius, 0);
+                                    // 创建选择过滤
+                                    TypedValue[] filList1 = new TypedValue[2] { new TypedValue((int)DxfCode.Start, "Text"),
+                                        new TypedValue((int)DxfCode.LayerName, gcdly)};
+                                    SelectionFilter filter1 = new SelectionFilter(filList1);
+                                    // A point or label reached from several outlines is simply
+                                    // assigned the same layer again.
+                                    PromptSelectionResult psr1 = ed.SelectCrossingWindow(pt1, pt2, filter1);
+                                    if (psr1.Status == PromptStatus.OK)
                                     {
-                                        DBText dbt = trans.GetObject(idArr2[j], OpenMode.ForWrite) as DBText;
-                                        dbt.Layer = "已删除";
+                                        SelectionSet ss2 = psr1.Value;
+                                        ObjectId[] idArr2 = ss2.GetObjectIds();
+                                        for (int j = 0; j < idArr2.Count(); j++)
+                                        {
+                                            DBText dbt = trans.GetObject(idArr2[j], OpenMode.ForWrite) as DBText;
+                                            dbt.Layer = "已删除";
+                                        }
                                     }
                                 }
                             }
+                            trans.Commit();
                         }
-                        trans.Commit();
                     }
                 }
+                ed.WriteMessage("删除完成\n");
             }
-            ed.WriteMessage("删除完成\n");
-            docLock.Dispose();
+            finally
+            {
+                docLock.Dispose();
+            }
         }
         /// <summary> 
         /// 获取插入图层内的所有ID

@@ -142,6 +142,8 @@ namespace MireBex.Tests
         public void SpotHeightsInsideTheOutlineAndTheirLabelsMoveToDeleted()
         {
             var (points, labels) = Drawing();
+            // the outline's layer is locked: it is only read
+            ((LayerTableRecord)((LayerTable)HostApplicationServices.WorkingDatabase.LayerTableId.GetObject(OpenMode.ForRead))["3103"].GetObject(OpenMode.ForWrite)).IsLocked = true;
             var form = Open(new DeleteElept());
             Set(form, "comboBox_blc", 1); // 1:1000
             var layers = Get<CheckedListBox>(form, "checkedListBox_ly");
