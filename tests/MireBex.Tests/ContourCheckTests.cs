@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
 using GrxCAD.Colors;
@@ -110,9 +111,11 @@ namespace MireBex.Tests
         [Fact]
         public void OverlappedSymbolGetsAFrameOnTheOverlapLayer()
         {
-            NewDrawing("3000", "9000");
-            SpotHeight("9000", 100, 100, 45.3, "gc120");
+            Database db = NewDrawing("3000", "9000");
+            var symbol = SpotHeight("9000", 100, 100, 45.3, "gc120");
             Text("3000", "房", 100, 101);
+            // the house's layer is locked: it is only read
+            ((LayerTableRecord)((LayerTable)db.LayerTableId.GetObject(OpenMode.ForRead))["3000"].GetObject(OpenMode.ForWrite)).IsLocked = true;
             var form = Open(new Scale());
             Set(form, "combox_scalesel", "1:1000");
 
@@ -123,6 +126,7 @@ namespace MireBex.Tests
             Assert.IsType<Polyline2d>(frame);
             Extents3d box = frame.GeometricExtents;
             Assert.Equal((99.5, 105.0, 100.5, 107.5), (box.MinPoint.X, box.MinPoint.Y, box.MaxPoint.X, box.MaxPoint.Y));
+            Assert.Equal(new Point3d(100, 105, 45.3), symbol.Position); // gc120 moves up one symbol height
         }
 
         [Fact]
@@ -131,6 +135,8 @@ namespace MireBex.Tests
             NewDrawing("3000", "9000");
             var symbol = SpotHeight("9000", 100, 100, 45.3, "gc120");
             Text("3000", "45.3", 100, 101);
+            SpotHeight("9000", 200, 100, 1045.3, "gc120"); // its label has no group separator
+            Text("3000", "1045.3", 200, 101);
             var form = Open(new Scale());
             Set(form, "combox_scalesel", "1:1000");
 
@@ -161,6 +167,24 @@ namespace MireBex.Tests
             Assert.Equal(new[] { "8300", "错误高程点", "错误高程点" }, labels.Select(t => t.Layer));
             var circles = ModelSpace().OfType<Circle>().Select(c => (c.Layer, c.Center.X, c.Center.Y, c.Radius));
             Assert.Equal(new[] { 20.0, 30.0, 40.0 }.Select(x => ("错误高程点标记", x, 10.0, 4.0)), circles);
+        }
+
+        [Fact]
+        public void AHalfMetreHeightIsAnErrorAt1To500AndLabelsMatchUnderACommaCulture()
+        {
+            NewDrawing("8300");
+            BlockReference[] points = { SpotHeight("8300", 10, 10, 45.3), SpotHeight("8300", 20, 10, 45.5) };
+            Text("8300", "45.3", 10.5, 10);
+            Text("8300", "45.5", 20.5, 10);
+            var form = Open(new PtCheck());
+            Set(form, "comboBox_blc", "1:500");
+            CultureInfo culture = CultureInfo.CurrentCulture;
+            CultureInfo.CurrentCulture = new CultureInfo("de-DE"); // the labels keep their '.'
+            try { Console(() => Click(form, "btn_OK_Click")); }
+            finally { CultureInfo.CurrentCulture = culture; }
+
+            // 45.5 lies on a 0.5 m contour; 45.3 matches its label
+            Assert.Equal(new[] { "8300", "错误高程点" }, points.Select(p => p.Layer));
         }
     }
 

@@ -104,20 +104,23 @@ namespace MireBex.Tests
         }
 
         [Fact]
-        public void CellExactlyAtTheDensityOrWithoutLabelsKeepsItsLayer()
+        public void CellExactlyAtTheDensityKeepsItsLayerAndOneWithoutLabelsIsMarked()
         {
             Polyline[] cells = Drawing();
-            Polyline empty = Grid.Cell("GW", 200, 0, 300, 100);
+            Polyline empty = Grid.Cell("GW", 200, 0, 300, 100); // density 0 is below 0.0001
             Click(Filled(true, true, "0.0001"), "button_ok_Click");
-            Assert.Equal(new[] { "GW", "不等于密度", "GW" }, cells.Append(empty).Select(c => c.Layer));
+            Assert.Equal(new[] { "GW", "不等于密度", "不等于密度" }, cells.Append(empty).Select(c => c.Layer));
         }
 
         [Fact]
-        public void NoBoxTickedAlertsAndChangesNothing()
+        public void NoBoxTickedOrADensityThatIsNoNumberAlertsAndChangesNothing()
         {
             Polyline[] cells = Drawing();
             DgxAnno form = Filled(false, false);
             Assert.Equal(new[] { "请选择“大于密度”/“小于密度”！" }, Dialogs(() => Click(form, "button_ok_Click")));
+            Set(form, "checkBox_below", true);
+            Set(form, "textBox_density", "abc");
+            Assert.Equal(new[] { "密度必须为数字！" }, Dialogs(() => Click(form, "button_ok_Click")));
             Assert.Equal(new[] { "GW", "GW" }, cells.Select(c => c.Layer));
             Assert.True(form.Visible);
             form.Close();
@@ -139,6 +142,8 @@ namespace MireBex.Tests
         public void SpotHeightsInsideTheOutlineAndTheirLabelsMoveToDeleted()
         {
             var (points, labels) = Drawing();
+            // the outline's layer is locked: it is only read
+            ((LayerTableRecord)((LayerTable)HostApplicationServices.WorkingDatabase.LayerTableId.GetObject(OpenMode.ForRead))["3103"].GetObject(OpenMode.ForWrite)).IsLocked = true;
             var form = Open(new DeleteElept());
             Set(form, "comboBox_blc", 1); // 1:1000
             var layers = Get<CheckedListBox>(form, "checkedListBox_ly");
