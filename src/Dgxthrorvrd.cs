@@ -151,6 +151,7 @@ namespace MireBex
                     {
                         GrxCAD.Geometry.Point2d point01 = pll.GetPoint2dAt(i);
                         double bul = pll.GetBulgeAt(i);
+                        double prm = i;//当前最后一个顶点的参数
                         polyline2.AddVertexAt(polyline2.NumberOfVertices, point01, bul, 0.0, 0.0);
 
                         if (sGP.Count > 0 && i == (int)sGP[0])
@@ -165,6 +166,8 @@ namespace MireBex
                                 GrxCAD.Geometry.Point3d point1 = pll.GetPointAtDist(legthPrm);
                                 GrxCAD.Geometry.Point2d point2 = new GrxCAD.Geometry.Point2d(point1.X, point1.Y);
 
+                                //圆弧段在切点处断开，两侧凸度按所占参数折算（凸度为圆心角四分之一的正切）
+                                polyline2.SetBulgeAt(polyline2.NumberOfVertices - 1, Math.Tan((parameter - prm) * Math.Atan(bul)));
                                 polyline2.AddVertexAt(polyline2.NumberOfVertices, point2, 0.0, 0.0, 0.0);
 
                                 GrxCAD.DatabaseServices.BlockTable bt = (GrxCAD.DatabaseServices.BlockTable)trans.GetObject(db.BlockTableId, GrxCAD.DatabaseServices.OpenMode.ForRead);
@@ -183,15 +186,21 @@ namespace MireBex
                                 polyline2.Color = pll.Color;
                                 polyline2.Elevation = pll.Elevation;
 
-                                polyline2.AddVertexAt(0, point2, 0, 0, 0);
+                                polyline2.AddVertexAt(0, point2, Math.Tan((i + 1 - parameter) * Math.Atan(bul)), 0, 0);
+                                prm = parameter;
 
                                 sGP.RemoveAt(0);
                             }
                         }
                     }
 
+                    //闭合等高线的最后一段回到起点
+                    if (pll.Closed)
+                    {
+                        polyline2.AddVertexAt(polyline2.NumberOfVertices, pll.GetPoint2dAt(0), 0, 0, 0);
+                    }
                     //在循环结尾添加删除原始多段线的操作
-                    if (polyline2.NumberOfVertices>0)
+                    if (polyline2.NumberOfVertices>1)
                     {
                         // This is the remainder after the last cut.
                         GrxCAD.DatabaseServices.BlockTable bt = (GrxCAD.DatabaseServices.BlockTable)trans.GetObject(db.BlockTableId, GrxCAD.DatabaseServices.OpenMode.ForRead);

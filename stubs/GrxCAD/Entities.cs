@@ -262,6 +262,7 @@ namespace GrxCAD.DatabaseServices
         public Point2d GetPoint2dAt(int index) => vertices[index].Point;
         public Point3d GetPoint3dAt(int index) => new Point3d(vertices[index].Point.X, vertices[index].Point.Y, Elevation);
         public double GetBulgeAt(int index) => vertices[index].Bulge;
+        public void SetBulgeAt(int index, double bulge) { Vertex v = vertices[index]; v.Bulge = bulge; vertices[index] = v; }
         public LineSegment3d GetLineSegmentAt(int index) => new LineSegment3d(GetPoint3dAt(index), GetPoint3dAt((index + 1) % vertices.Count));
 
         internal override string DxfName => "LWPOLYLINE";

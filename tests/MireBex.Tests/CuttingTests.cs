@@ -202,12 +202,10 @@ namespace MireBex.Tests
 
     public class DgxthrorvrdTests
     {
-        [Fact]
-        public void AContourCrossingARoadIsCutInThreeAndTheMiddleDeleted()
+        /// <summary>Cuts the 8110 contours at the closed rectangle on ROAD through the form; the pieces in order.</summary>
+        static Polyline[] Cut(double x0, double y0, double x1, double y1)
         {
-            NewDrawing("8110", "ROAD");
-            Contour("8110", 12, 0, 50, 100, 50);
-            Contour("ROAD", 0, 40, 40, 60, 40, 60, 60, 40, 60).Closed = true;
+            Contour("ROAD", 0, x0, y0, x1, y0, x1, y1, x0, y1).Closed = true;
             var form = Open(new Dgxthrorvrd_Form());
             var dgx = Get<CheckedListBox>(form, "checkedListBox_dgx");
             var rvrd = Get<CheckedListBox>(form, "checkedListBox_rvrd");
@@ -216,11 +214,36 @@ namespace MireBex.Tests
 
             Click(form, "button_OK_Click");
 
-            var pieces = ModelSpace().OfType<Polyline>().Where(p => p.Layer != "ROAD")
+            return ModelSpace().OfType<Polyline>().Where(p => p.Layer != "ROAD").ToArray();
+        }
+
+        [Fact]
+        public void AContourCrossingARoadIsCutInThreeAndTheMiddleDeleted()
+        {
+            NewDrawing("8110", "ROAD");
+            Contour("8110", 12, 0, 50, 100, 50);
+
+            var pieces = Cut(40, 40, 60, 60)
                 .Select(p => (p.Layer, p.Elevation, p.StartPoint.Plan(), p.EndPoint.Plan())).OrderBy(t => t.Item3.X);
             Assert.Equal(new[] { ("8110", 12.0, new Point2d(0, 50), new Point2d(40, 50)),
                                  ("已删除", 12.0, new Point2d(40, 50), new Point2d(60, 50)),
                                  ("8110", 12.0, new Point2d(60, 50), new Point2d(100, 50)) }, pieces);
+        }
+
+        [Fact]
+        public void ClosedAndArcContoursKeepTheirWholeShape()
+        {
+            NewDrawing("8110", "ROAD");
+            Contour("8110", 12, 0, 0, 100, 0, 100, 100, 0, 100).Closed = true;
+            var pieces = Cut(40, -10, 60, 110);   // a road across the ring: 5 pieces, the closing side kept
+            Assert.Equal(400, pieces.Sum(p => p.Length), 6);
+            Assert.Equal(new[] { 20.0, 20 }, pieces.Where(p => p.Layer == "已删除").Select(p => p.Length));
+
+            NewDrawing("8110", "ROAD");
+            Contour("8110", 12, 0, 50, 100, 50).SetBulgeAt(0, 1);   // a half circle, cut at 0.4 and 0.6
+            pieces = Cut(40, 40, 60, 60);
+            Assert.Equal(new[] { 0.1, 0.05, 0.1 }.Select(a => Math.Round(Math.Tan(a * Math.PI), 9)),
+                         pieces.OrderBy(p => p.StartPoint.X).Select(p => Math.Round(p.GetBulgeAt(0), 9)));
         }
     }
 
