@@ -26,6 +26,8 @@ namespace MireBex
             // The lock is released only at the end of this method, so every database change below
             // happens while the document is locked.
             DocumentLock doclock = Application.DocumentManager.MdiActiveDocument.LockDocument();
+            try
+            {
 
             ObjectId line_Id = new ObjectId();
             PromptPointOptions pPtOpts = new PromptPointOptions("");
@@ -44,6 +46,16 @@ namespace MireBex
                     line_Id = BasicFunction.AddObj(doc, linejig.line_1);//获取实际操作线段图元Id
                     GrxCAD.DatabaseServices.Line line = (GrxCAD.DatabaseServices.Line)BasicFunction.GetDBObject(line_Id);
                     List<ObjectId> Pllid = Pllsort(line);//获取相交图元排序过后的Id
+                    if (Pllid.Count == 0)
+                    {
+                        //未穿过任何等高线，删除辅助线后结束
+                        using (Transaction trans = database.TransactionManager.StartTransaction())
+                        {
+                            trans.GetObject(line_Id, OpenMode.ForWrite).Erase();
+                            trans.Commit();
+                        }
+                        return;
+                    }
                     GrxCAD.DatabaseServices.Polyline plt1 = (GrxCAD.DatabaseServices.Polyline)BasicFunction.GetDBObject(Pllid[0]);
                     GrxCAD.DatabaseServices.Polyline plt2 = (GrxCAD.DatabaseServices.Polyline)BasicFunction.GetDBObject(Pllid[Pllid.Count - 1]);
                     // Step between neighbouring contours, first minus last over the number of
@@ -75,7 +87,11 @@ namespace MireBex
 
                 }
             }
-            doclock.Dispose();
+            }
+            finally
+            {
+                doclock.Dispose();
+            }
 
         }
         //排序

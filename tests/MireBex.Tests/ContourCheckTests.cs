@@ -229,11 +229,12 @@ namespace MireBex.Tests
         }
 
         [Fact]
-        public void CancelledEndPointChangesNothing()
+        public void CancelledEndPointOrALineCrossingNoContourChangesNothing()
         {
             Polyline[] lines = Drawing();
 
             Console(() => new ContourLineFix().Clfix(), "50,-5\n\n");
+            Console(() => new ContourLineFix().Clfix(), "150,-5\n150,45\n");
 
             Assert.Equal(new[] { 100.0, 0, 0, 0, 80 }, lines.Select(l => l.Elevation));
             Assert.Equal(5, ModelSpace().Count);
