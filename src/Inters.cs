@@ -182,11 +182,18 @@ namespace MireBex
                 }
                 for (int i = 0; i < numofvertices - 2; i++)
                 {
-                    LineSegment3d pLineSegment3d1 = pPolyline.GetLineSegmentAt(i);
+                    //圆弧段不能按直线段读取，每段取为带凸度的两点多段线求交
+                    Polyline pLineSegment3d1 = new Polyline { Elevation = pPolyline.Elevation };
+                    pLineSegment3d1.AddVertexAt(0, pPolyline.GetPoint2dAt(i), pPolyline.GetBulgeAt(i), 0, 0);
+                    pLineSegment3d1.AddVertexAt(1, pPolyline.GetPoint2dAt(i + 1), 0, 0, 0);
                     for (int j = i + 1; j < numofvertices - 1; j++)
                     {
-                        LineSegment3d pLineSegment3d2 = pPolyline.GetLineSegmentAt(j);
-                        Point3d[] points = pLineSegment3d1.IntersectWith(pLineSegment3d2);
+                        Polyline pLineSegment3d2 = new Polyline { Elevation = pPolyline.Elevation };
+                        pLineSegment3d2.AddVertexAt(0, pPolyline.GetPoint2dAt(j), pPolyline.GetBulgeAt(j), 0, 0);
+                        pLineSegment3d2.AddVertexAt(1, pPolyline.GetPoint2dAt(j + 1), 0, 0, 0);
+                        Point3dCollection points = new Point3dCollection();
+                        pLineSegment3d1.IntersectWith(pLineSegment3d2, Intersect.OnBothOperands, points, IntPtr.Zero, IntPtr.Zero);
+                        pLineSegment3d2.Dispose();
                         if (points != null)
                         {
                             foreach (Point3d ponit in points)
@@ -195,6 +202,7 @@ namespace MireBex
                             }
                         }
                     }
+                    pLineSegment3d1.Dispose();
                     //合并-去重
                     if(i == 0)
                     {

@@ -113,6 +113,19 @@ namespace MireBex.Tests
         }
 
         [Fact]
+        public void AnArcSegmentIsTestedToo()
+        {
+            NewDrawing("8110", "8120");
+            Contour("8110", 100, 0, 0, 10, 0, 10, 10, 5, -5, 0, -10).SetBulgeAt(3, 0.2);
+
+            string output = Marked.Run("SelfIntersect");
+
+            var circle = Assert.Single(ModelSpace().OfType<Circle>());
+            Assert.True(circle.Center.Plan() == new Point2d(20 / 3.0, 0), circle.Center.ToString());
+            Assert.Contains("有1个交点", output);
+        }
+
+        [Fact]
         public void OkWithoutAScaleAlertsAndMarksNothing()
         {
             NewDrawing("8110", "8120");
