@@ -504,9 +504,9 @@ namespace MireBex
             }
         }
         /// <summary>
-        /// Moves the given entities into a temporary block named "BLK", inserts it so that the
-        /// first entity's start point lands on MoveToPt, explodes it, and erases the block
-        /// definition. Exploding returns new entities that are not yet in the database, so the
+        /// Moves the given entities into a temporary anonymous block, inserts it so that the
+        /// first entity's start point lands on MoveToPt, explodes it, and erases the reference and
+        /// the block definition. Exploding returns new entities that are not yet in the database, so the
         /// caller must append them. idcoll must not be empty and its first id must be a polyline,
         /// because that start point is the block base.
         /// </summary>
@@ -517,14 +517,14 @@ namespace MireBex
             DBObjectCollection bb = new DBObjectCollection();
             ObjectId bt_id;
             bt_id = new ObjectId();
-            DocumentLock docLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
+            using (DocumentLock docLock = Application.DocumentManager.MdiActiveDocument.LockDocument())
             using (Transaction myTrans = db.TransactionManager.StartTransaction())
             {
                 var myBlockTable = myTrans.GetObject(db.BlockTableId, OpenMode.ForWrite) as BlockTable;
                 var btr = new BlockTableRecord();
 
                 Polyline pl = myTrans.GetObject(idcoll[0], OpenMode.ForRead) as Polyline;
-                btr.Name = "BLK";
+                btr.Name = "*U";//匿名块，不与图中已有块重名
                 myBlockTable.UpgradeOpen();
                 bt_id = myBlockTable.Add(btr); //添加块btr到块表bt
                 myTrans.AddNewlyCreatedDBObject(btr, true); //通知事务处理管理器
@@ -549,11 +549,11 @@ namespace MireBex
                 // Exploding the displaced reference gives copies that are already at the shifted
                 // position.
                 br.Explode(bb);//打散
+                br.Erase();//擦除插入的块参照
                 btr.UpgradeOpen();
                 btr.Erase();//擦除没用的块
                 myTrans.Commit();
             }
-            docLock.Dispose();
             return bb;
         }
         /// <summary>

@@ -110,6 +110,7 @@ namespace MireBex.Tests
             Assert.True(circle.Center.Plan() == new Point2d(20 / 3.0, 0), circle.Center.ToString());
             Assert.Contains("有1个交点", output);
             Assert.Equal(before, Marked.Lines());
+            Assert.Empty(ModelSpace().OfType<BlockReference>());
         }
 
         [Fact]
@@ -159,6 +160,7 @@ namespace MireBex.Tests
             Assert.True(circle.Center.Plan() == new Point2d(10, 0), circle.Center.ToString());
             Assert.Contains("有1个交点", output);
             Assert.Equal(before, Marked.Lines());
+            Assert.Empty(ModelSpace().OfType<BlockReference>());
         }
     }
 
