@@ -115,13 +115,19 @@ namespace MireBex
             }
             else
             {
+                double gcc, hlcd, cjjl;
+                if (!double.TryParse(dgxCJ_gcc_te.Text, out gcc) || !double.TryParse(dgxCJ_hlcd_te.Text, out hlcd) || !double.TryParse(dgxCJ_cjjl_te.Text, out cjjl))
+                {
+                    GrxCAD.ApplicationServices.Application.ShowAlertDialog("计曲线高程差、可忽略的裁剪长度和裁剪距离须为数字");
+                    return;
+                }
                 // Settings reach CutContourLine through static fields, so all of them must be set
                 // before ccls runs.
                 CutContourLine.sqxlayer = dgxCJ_sqx_co.Text;
                 CutContourLine.jqxlayer = dgxCJ_jqx_co.Text;
-                CutContourLine.eledvalue = double.Parse(dgxCJ_gcc_te.Text);
-                CutContourLine.lenIgnore = double.Parse(dgxCJ_hlcd_te.Text);
-                CutContourLine.scalelen = double.Parse(dgxCJ_cjjl_te.Text);
+                CutContourLine.eledvalue = gcc;
+                CutContourLine.lenIgnore = hlcd;
+                CutContourLine.scalelen = cjjl;
                 string blc = dgxCJ_blc_co.Text;
                 // Takes the digits after the last colon, e.g. "1:2000" gives index 1, substring
                 // "2000", mapscale 2000.

@@ -206,6 +206,24 @@ namespace MireBex.Tests
         }
 
         [Fact]
+        public void NonNumericTextAlertsAndCutsNothing()
+        {
+            NewDrawing("8110", "8120");
+            var c = Contour("8110", 12, 0, 25, 1000, 25);
+            var form = Open(new CutCountL());
+            Set(form, "dgxCJ_blc_co", 0);
+            Set(form, "dgxCJ_cjjl_te", "5");
+            Set(form, "dgxCJ_hlcd_te", "5 0");
+            Set(form, "dgxCJ_gcc_te", "5");
+
+            string output = Console(() => Click(form, "OK_Click"));
+
+            Assert.Contains("须为数字", output);
+            Assert.True(form.Visible);
+            Assert.Same(c, Assert.Single(ModelSpace()));
+        }
+
+        [Fact]
         public void APolyline2dContourKeepsItsEndPieces()
         {
             Cut(pts => Add(new Polyline2d(Poly2dType.SimplePoly, new Point3dCollection(pts), 12, false, 0, 0, null), "8110"));
