@@ -48,12 +48,14 @@ namespace MireBex
         {
            
             // Locks the active document for the whole run, because the edits below are made
-            // outside a command's own context. The lock is released only at the end of the normal
+            // outside a command's own context. The lock is released in the finally below, on every
             // path.
             DocumentLock doclock = Application.DocumentManager.MdiActiveDocument.LockDocument();//锁定
 
             Document doc = Application.DocumentManager.MdiActiveDocument;
             Database db = doc.Database;
+            try
+            {
             LayerTable ltb = null;
             // Always true here, so the warning branch below never runs.
             Boolean isReady = true;
@@ -732,10 +734,11 @@ namespace MireBex
                     transaction.Dispose();//dispose释放transaction
                 }
             }
-           
-            // Releases the lock taken at the start. The early returns above exit without reaching
-            // it.
-            doclock.Dispose();
+            }
+            finally
+            {
+                doclock.Dispose();
+            }
             doc.Editor.WriteMessage("程序运行结束");
         }
 
