@@ -359,9 +359,9 @@ namespace MireBex
                                             //确定裁剪范围
                                             
                                             double xmin = 9999999999;
-                                            double xmax = 0;
+                                            double xmax = -9999999999;
                                             double ymin = 9999999999;
-                                            double ymax = 0;
+                                            double ymax = -9999999999;
 
                                             foreach (Point3d p3 in ptcollect)
                                             {
@@ -489,8 +489,17 @@ namespace MireBex
                                                                     }
                                                                     catch { }
 
+                                                                    DBObjectCollection lost = collect1;//未采用的一组分割结果不入库，须释放
                                                                     if (collect == null || (collect1 != null && collect1.Count > collect.Count))
+                                                                    {
+                                                                        lost = collect;
                                                                         collect = collect1;
+                                                                    }
+                                                                    if (lost != null)
+                                                                    {
+                                                                        foreach (DBObject lostobj in lost)
+                                                                            lostobj.Dispose();
+                                                                    }
 
                                                                     if (collect == null || collect.Count < 1)
                                                                     {
