@@ -97,7 +97,7 @@ namespace MireBex
                         {
                             Entity tmp;
                             // Erased objects are opened too, because of the third argument.
-                            tmp = trans.GetObject(objId, OpenMode.ForWrite, true) as Entity;
+                            tmp = trans.GetObject(objId, OpenMode.ForRead, true) as Entity;
 
                             if (tmp is Polyline)
                             {

@@ -106,7 +106,7 @@ namespace MireBex
                 for (int i = 0; i < Olds.Count; i++)
                 {
                     // Crossing features that are not lightweight polylines are ignored.
-                    GrxCAD.DatabaseServices.Polyline pollRvRd = trans.GetObject(Olds[i], GrxCAD.DatabaseServices.OpenMode.ForWrite) as GrxCAD.DatabaseServices.Polyline;
+                    GrxCAD.DatabaseServices.Polyline pollRvRd = trans.GetObject(Olds[i], GrxCAD.DatabaseServices.OpenMode.ForRead) as GrxCAD.DatabaseServices.Polyline;
                     if (pollRvRd == null)
                     {
                         continue;
