@@ -48,12 +48,14 @@ namespace MireBex
         {
            
             // Locks the active document for the whole run, because the edits below are made
-            // outside a command's own context. The lock is released only at the end of the normal
+            // outside a command's own context. The lock is released in the finally below, on every
             // path.
             DocumentLock doclock = Application.DocumentManager.MdiActiveDocument.LockDocument();//锁定
 
             Document doc = Application.DocumentManager.MdiActiveDocument;
             Database db = doc.Database;
+            try
+            {
             LayerTable ltb = null;
             // Always true here, so the warning branch below never runs.
             Boolean isReady = true;
@@ -95,7 +97,7 @@ namespace MireBex
                         {
                             Entity tmp;
                             // Erased objects are opened too, because of the third argument.
-                            tmp = trans.GetObject(objId, OpenMode.ForWrite, true) as Entity;
+                            tmp = trans.GetObject(objId, OpenMode.ForRead, true) as Entity;
 
                             if (tmp is Polyline)
                             {
@@ -357,9 +359,9 @@ namespace MireBex
                                             //确定裁剪范围
                                             
                                             double xmin = 9999999999;
-                                            double xmax = 0;
+                                            double xmax = -9999999999;
                                             double ymin = 9999999999;
-                                            double ymax = 0;
+                                            double ymax = -9999999999;
 
                                             foreach (Point3d p3 in ptcollect)
                                             {
@@ -487,8 +489,17 @@ namespace MireBex
                                                                     }
                                                                     catch { }
 
+                                                                    DBObjectCollection lost = collect1;//未采用的一组分割结果不入库，须释放
                                                                     if (collect == null || (collect1 != null && collect1.Count > collect.Count))
+                                                                    {
+                                                                        lost = collect;
                                                                         collect = collect1;
+                                                                    }
+                                                                    if (lost != null)
+                                                                    {
+                                                                        foreach (DBObject lostobj in lost)
+                                                                            lostobj.Dispose();
+                                                                    }
 
                                                                     if (collect == null || collect.Count < 1)
                                                                     {
@@ -732,10 +743,11 @@ namespace MireBex
                     transaction.Dispose();//dispose释放transaction
                 }
             }
-           
-            // Releases the lock taken at the start. The early returns above exit without reaching
-            // it.
-            doclock.Dispose();
+            }
+            finally
+            {
+                doclock.Dispose();
+            }
             doc.Editor.WriteMessage("程序运行结束");
         }
 

@@ -182,11 +182,18 @@ namespace MireBex
                 }
                 for (int i = 0; i < numofvertices - 2; i++)
                 {
-                    LineSegment3d pLineSegment3d1 = pPolyline.GetLineSegmentAt(i);
+                    //圆弧段不能按直线段读取，每段取为带凸度的两点多段线求交
+                    Polyline pLineSegment3d1 = new Polyline { Elevation = pPolyline.Elevation };
+                    pLineSegment3d1.AddVertexAt(0, pPolyline.GetPoint2dAt(i), pPolyline.GetBulgeAt(i), 0, 0);
+                    pLineSegment3d1.AddVertexAt(1, pPolyline.GetPoint2dAt(i + 1), 0, 0, 0);
                     for (int j = i + 1; j < numofvertices - 1; j++)
                     {
-                        LineSegment3d pLineSegment3d2 = pPolyline.GetLineSegmentAt(j);
-                        Point3d[] points = pLineSegment3d1.IntersectWith(pLineSegment3d2);
+                        Polyline pLineSegment3d2 = new Polyline { Elevation = pPolyline.Elevation };
+                        pLineSegment3d2.AddVertexAt(0, pPolyline.GetPoint2dAt(j), pPolyline.GetBulgeAt(j), 0, 0);
+                        pLineSegment3d2.AddVertexAt(1, pPolyline.GetPoint2dAt(j + 1), 0, 0, 0);
+                        Point3dCollection points = new Point3dCollection();
+                        pLineSegment3d1.IntersectWith(pLineSegment3d2, Intersect.OnBothOperands, points, IntPtr.Zero, IntPtr.Zero);
+                        pLineSegment3d2.Dispose();
                         if (points != null)
                         {
                             foreach (Point3d ponit in points)
@@ -195,6 +202,7 @@ namespace MireBex
                             }
                         }
                     }
+                    pLineSegment3d1.Dispose();
                     //合并-去重
                     if(i == 0)
                     {
@@ -496,9 +504,9 @@ namespace MireBex
             }
         }
         /// <summary>
-        /// Moves the given entities into a temporary block named "BLK", inserts it so that the
-        /// first entity's start point lands on MoveToPt, explodes it, and erases the block
-        /// definition. Exploding returns new entities that are not yet in the database, so the
+        /// Moves the given entities into a temporary anonymous block, inserts it so that the
+        /// first entity's start point lands on MoveToPt, explodes it, and erases the reference and
+        /// the block definition. Exploding returns new entities that are not yet in the database, so the
         /// caller must append them. idcoll must not be empty and its first id must be a polyline,
         /// because that start point is the block base.
         /// </summary>
@@ -509,14 +517,14 @@ namespace MireBex
             DBObjectCollection bb = new DBObjectCollection();
             ObjectId bt_id;
             bt_id = new ObjectId();
-            DocumentLock docLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
+            using (DocumentLock docLock = Application.DocumentManager.MdiActiveDocument.LockDocument())
             using (Transaction myTrans = db.TransactionManager.StartTransaction())
             {
                 var myBlockTable = myTrans.GetObject(db.BlockTableId, OpenMode.ForWrite) as BlockTable;
                 var btr = new BlockTableRecord();
 
                 Polyline pl = myTrans.GetObject(idcoll[0], OpenMode.ForRead) as Polyline;
-                btr.Name = "BLK";
+                btr.Name = "*U";//匿名块，不与图中已有块重名
                 myBlockTable.UpgradeOpen();
                 bt_id = myBlockTable.Add(btr); //添加块btr到块表bt
                 myTrans.AddNewlyCreatedDBObject(btr, true); //通知事务处理管理器
@@ -541,11 +549,11 @@ namespace MireBex
                 // Exploding the displaced reference gives copies that are already at the shifted
                 // position.
                 br.Explode(bb);//打散
+                br.Erase();//擦除插入的块参照
                 btr.UpgradeOpen();
                 btr.Erase();//擦除没用的块
                 myTrans.Commit();
             }
-            docLock.Dispose();
             return bb;
         }
         /// <summary>

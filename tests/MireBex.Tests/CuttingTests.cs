@@ -110,6 +110,20 @@ namespace MireBex.Tests
             Assert.True(circle.Center.Plan() == new Point2d(20 / 3.0, 0), circle.Center.ToString());
             Assert.Contains("有1个交点", output);
             Assert.Equal(before, Marked.Lines());
+            Assert.Empty(ModelSpace().OfType<BlockReference>());
+        }
+
+        [Fact]
+        public void AnArcSegmentIsTestedToo()
+        {
+            NewDrawing("8110", "8120");
+            Contour("8110", 100, 0, 0, 10, 0, 10, 10, 5, -5, 0, -10).SetBulgeAt(3, 0.2);
+
+            string output = Marked.Run("SelfIntersect");
+
+            var circle = Assert.Single(ModelSpace().OfType<Circle>());
+            Assert.True(circle.Center.Plan() == new Point2d(20 / 3.0, 0), circle.Center.ToString());
+            Assert.Contains("有1个交点", output);
         }
 
         [Fact]
@@ -146,6 +160,7 @@ namespace MireBex.Tests
             Assert.True(circle.Center.Plan() == new Point2d(10, 0), circle.Center.ToString());
             Assert.Contains("有1个交点", output);
             Assert.Equal(before, Marked.Lines());
+            Assert.Empty(ModelSpace().OfType<BlockReference>());
         }
     }
 
@@ -159,6 +174,8 @@ namespace MireBex.Tests
             Contour("8120", 10, Enumerable.Range(0, 11).SelectMany(i => new double[] { 100 * i, 0 }).ToArray());
             Contour("8120", 15, 0, 50, 300, 50, 400, 2, 500, 2, 600, 2, 700, 50, 1000, 50);
             makeC(new[] { P(0, 25), P(300, 25), P(400, 1), P(600, 1), P(700, 25), P(1000, 25) });
+            // The index contours are only read, so they may be locked.
+            ((LayerTableRecord)((LayerTable)HostApplicationServices.WorkingDatabase.LayerTableId.GetObject(OpenMode.ForRead))["8120"].GetObject(OpenMode.ForWrite)).IsLocked = true;
             var form = Open(new CutCountL());
             Set(form, "dgxCJ_blc_co", 0);     // 1:200; 8110 and 8120 come preselected
             Set(form, "dgxCJ_cjjl_te", "5");  // 裁剪距离
@@ -191,6 +208,24 @@ namespace MireBex.Tests
         }
 
         [Fact]
+        public void NonNumericTextAlertsAndCutsNothing()
+        {
+            NewDrawing("8110", "8120");
+            var c = Contour("8110", 12, 0, 25, 1000, 25);
+            var form = Open(new CutCountL());
+            Set(form, "dgxCJ_blc_co", 0);
+            Set(form, "dgxCJ_cjjl_te", "5");
+            Set(form, "dgxCJ_hlcd_te", "5 0");
+            Set(form, "dgxCJ_gcc_te", "5");
+
+            string output = Console(() => Click(form, "OK_Click"));
+
+            Assert.Contains("须为数字", output);
+            Assert.True(form.Visible);
+            Assert.Same(c, Assert.Single(ModelSpace()));
+        }
+
+        [Fact]
         public void APolyline2dContourKeepsItsEndPieces()
         {
             Cut(pts => Add(new Polyline2d(Poly2dType.SimplePoly, new Point3dCollection(pts), 12, false, 0, 0, null), "8110"));
@@ -202,12 +237,12 @@ namespace MireBex.Tests
 
     public class DgxthrorvrdTests
     {
-        [Fact]
-        public void AContourCrossingARoadIsCutInThreeAndTheMiddleDeleted()
+        /// <summary>Cuts the 8110 contours at the closed rectangle on ROAD through the form; the pieces in order.</summary>
+        static Polyline[] Cut(double x0, double y0, double x1, double y1)
         {
-            NewDrawing("8110", "ROAD");
-            Contour("8110", 12, 0, 50, 100, 50);
-            Contour("ROAD", 0, 40, 40, 60, 40, 60, 60, 40, 60).Closed = true;
+            Contour("ROAD", 0, x0, y0, x1, y0, x1, y1, x0, y1).Closed = true;
+            // Only read, so it may be locked.
+            ((LayerTableRecord)((LayerTable)HostApplicationServices.WorkingDatabase.LayerTableId.GetObject(OpenMode.ForRead))["ROAD"].GetObject(OpenMode.ForWrite)).IsLocked = true;
             var form = Open(new Dgxthrorvrd_Form());
             var dgx = Get<CheckedListBox>(form, "checkedListBox_dgx");
             var rvrd = Get<CheckedListBox>(form, "checkedListBox_rvrd");
@@ -216,11 +251,36 @@ namespace MireBex.Tests
 
             Click(form, "button_OK_Click");
 
-            var pieces = ModelSpace().OfType<Polyline>().Where(p => p.Layer != "ROAD")
+            return ModelSpace().OfType<Polyline>().Where(p => p.Layer != "ROAD").ToArray();
+        }
+
+        [Fact]
+        public void AContourCrossingARoadIsCutInThreeAndTheMiddleDeleted()
+        {
+            NewDrawing("8110", "ROAD");
+            Contour("8110", 12, 0, 50, 100, 50);
+
+            var pieces = Cut(40, 40, 60, 60)
                 .Select(p => (p.Layer, p.Elevation, p.StartPoint.Plan(), p.EndPoint.Plan())).OrderBy(t => t.Item3.X);
             Assert.Equal(new[] { ("8110", 12.0, new Point2d(0, 50), new Point2d(40, 50)),
                                  ("已删除", 12.0, new Point2d(40, 50), new Point2d(60, 50)),
                                  ("8110", 12.0, new Point2d(60, 50), new Point2d(100, 50)) }, pieces);
+        }
+
+        [Fact]
+        public void ClosedAndArcContoursKeepTheirWholeShape()
+        {
+            NewDrawing("8110", "ROAD");
+            Contour("8110", 12, 0, 0, 100, 0, 100, 100, 0, 100).Closed = true;
+            var pieces = Cut(40, -10, 60, 110);   // a road across the ring: 5 pieces, the closing side kept
+            Assert.Equal(400, pieces.Sum(p => p.Length), 6);
+            Assert.Equal(new[] { 20.0, 20 }, pieces.Where(p => p.Layer == "已删除").Select(p => p.Length));
+
+            NewDrawing("8110", "ROAD");
+            Contour("8110", 12, 0, 50, 100, 50).SetBulgeAt(0, 1);   // a half circle, cut at 0.4 and 0.6
+            pieces = Cut(40, 40, 60, 60);
+            Assert.Equal(new[] { 0.1, 0.05, 0.1 }.Select(a => Math.Round(Math.Tan(a * Math.PI), 9)),
+                         pieces.OrderBy(p => p.StartPoint.X).Select(p => Math.Round(p.GetBulgeAt(0), 9)));
         }
     }
 
