@@ -263,9 +263,6 @@ namespace GrxCAD.DatabaseServices
         public Point3d GetPoint3dAt(int index) => new Point3d(vertices[index].Point.X, vertices[index].Point.Y, Elevation);
         public double GetBulgeAt(int index) => vertices[index].Bulge;
         public void SetBulgeAt(int index, double bulge) { Vertex v = vertices[index]; v.Bulge = bulge; vertices[index] = v; }
-        /// <summary>An arc segment is no line segment: the CAD program refuses it.</summary>
-        public LineSegment3d GetLineSegmentAt(int index) => vertices[index].Bulge != 0 ? throw new Exception(ErrorStatus.InvalidInput, "arc segment")
-            : new LineSegment3d(GetPoint3dAt(index), GetPoint3dAt((index + 1) % vertices.Count));
 
         internal override string DxfName => "LWPOLYLINE";
         internal override List<Point3d> Vertices => Enumerable.Range(0, vertices.Count).Select(GetPoint3dAt).ToList();
