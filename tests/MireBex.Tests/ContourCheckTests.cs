@@ -111,11 +111,11 @@ namespace MireBex.Tests
         [Fact]
         public void OverlappedSymbolGetsAFrameOnTheOverlapLayer()
         {
-            Database db = NewDrawing("3000", "9000");
+            NewDrawing("3000", "9000");
             var symbol = SpotHeight("9000", 100, 100, 45.3, "gc120");
             Text("3000", "房", 100, 101);
             // the house's layer is locked: it is only read
-            ((LayerTableRecord)((LayerTable)db.LayerTableId.GetObject(OpenMode.ForRead))["3000"].GetObject(OpenMode.ForWrite)).IsLocked = true;
+            Lock("3000");
             var form = Open(new Scale());
             Set(form, "combox_scalesel", "1:1000");
 
@@ -226,9 +226,9 @@ namespace MireBex.Tests
         [Fact]
         public void ContoursAreSortedForTheNewInterval()
         {
-            Database db = NewDrawing("DGX", "DGX2", "DGX3", "图框");
+            NewDrawing("DGX", "DGX2", "DGX3", "图框");
             Add(new Line(new Point3d(0, -5, 0), new Point3d(10, -5, 0)), "图框");
-            ((LayerTableRecord)((LayerTable)db.LayerTableId.GetObject(OpenMode.ForRead))["图框"].GetObject(OpenMode.ForWrite)).IsLocked = true;
+            Lock("图框");
             string[] names = { "DGX", "DGX2", "DGX3", "DGX" };
             Polyline[] lines = new[] { 10, 12, 25, 27.5 }.Select((z, i) => Contour(names[i], z, 0, i, 10, i)).ToArray();
             var form = Open(new DGXGeneral());

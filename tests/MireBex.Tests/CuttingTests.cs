@@ -175,7 +175,7 @@ namespace MireBex.Tests
             Contour("8120", 15, 0, 50, 300, 50, 400, 2, 500, 2, 600, 2, 700, 50, 1000, 50);
             makeC(new[] { P(0, 25), P(300, 25), P(400, 1), P(600, 1), P(700, 25), P(1000, 25) });
             // The index contours are only read, so they may be locked.
-            ((LayerTableRecord)((LayerTable)HostApplicationServices.WorkingDatabase.LayerTableId.GetObject(OpenMode.ForRead))["8120"].GetObject(OpenMode.ForWrite)).IsLocked = true;
+            Lock("8120");
             var form = Open(new CutCountL());
             Set(form, "dgxCJ_blc_co", 0);     // 1:200; 8110 and 8120 come preselected
             Set(form, "dgxCJ_cjjl_te", "5");  // 裁剪距离
@@ -242,7 +242,7 @@ namespace MireBex.Tests
         {
             Contour("ROAD", 0, x0, y0, x1, y0, x1, y1, x0, y1).Closed = true;
             // Only read, so it may be locked.
-            ((LayerTableRecord)((LayerTable)HostApplicationServices.WorkingDatabase.LayerTableId.GetObject(OpenMode.ForRead))["ROAD"].GetObject(OpenMode.ForWrite)).IsLocked = true;
+            Lock("ROAD");
             var form = Open(new Dgxthrorvrd_Form());
             var dgx = Get<CheckedListBox>(form, "checkedListBox_dgx");
             var rvrd = Get<CheckedListBox>(form, "checkedListBox_rvrd");

@@ -143,7 +143,7 @@ namespace MireBex.Tests
         {
             var (points, labels) = Drawing();
             // the outline's layer is locked: it is only read
-            ((LayerTableRecord)((LayerTable)HostApplicationServices.WorkingDatabase.LayerTableId.GetObject(OpenMode.ForRead))["3103"].GetObject(OpenMode.ForWrite)).IsLocked = true;
+            Lock("3103");
             var form = Open(new DeleteElept());
             Set(form, "comboBox_blc", 1); // 1:1000
             var layers = Get<CheckedListBox>(form, "checkedListBox_ly");

@@ -150,7 +150,7 @@ namespace MireBex.Tests
                 a.SaveAs(Path.Combine(from, "a.dwg"), true, DwgVersion.Current, null);
                 Database b = NewDrawing("K");
                 Text("K", "测图员 张三", 100, 0);
-                ((LayerTableRecord)((LayerTable)b.LayerTableId.GetObject(OpenMode.ForRead))["K"].GetObject(OpenMode.ForWrite)).IsLocked = true;
+                Lock("K");
                 b.SaveAs(Path.Combine(from, "b.dwg"), true, DwgVersion.Current, null);
                 NewDrawing("9800");
                 var form = Open(new Chaginfos());
@@ -193,7 +193,7 @@ namespace MireBex.Tests
                 Add(new Line(new Point3d(0, 0, 0), new Point3d(10, 0, 0)), "ROAD");
                 Add(new Line(new Point3d(0, 5, 0), new Point3d(10, 5, 0)), "ROAD");
                 Add(new Line(new Point3d(0, 9, 0), new Point3d(10, 9, 0)), "HOUSE");
-                ((LayerTableRecord)((LayerTable)source.LayerTableId.GetObject(OpenMode.ForRead))["ROAD"].GetObject(OpenMode.ForWrite)).IsLocked = true;
+                Lock("ROAD");
                 source.SaveAs(Path.Combine(from, "P.dwg"), true, DwgVersion.Current, null);
                 var form = Open(new Layerchange_Form());
                 Dialogs(() => Click(form, "button_choose_Click"), from);
@@ -337,10 +337,10 @@ namespace MireBex.Tests
             string file = Path.Combine(Path.GetTempPath(), Path.GetRandomFileName() + ".txt");
             try
             {
-                Database db = NewDrawing("8110", "8120");
+                NewDrawing("8110", "8120");
                 Contour("8110", 5, 0, 0, 10, 0, 10, 10);
                 Contour("8120", 10, 1, 1, 2, 2); // on a locked layer: it is only read
-                ((LayerTableRecord)((LayerTable)db.LayerTableId.GetObject(OpenMode.ForRead))["8120"].GetObject(OpenMode.ForWrite)).IsLocked = true;
+                Lock("8120");
                 var form = Open(new PicPts());
                 Set(form, "comboBox_Decimal", 2);
 

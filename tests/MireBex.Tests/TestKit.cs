@@ -25,6 +25,10 @@ namespace MireBex.Tests
             return db;
         }
 
+        /// <summary>Locks the layer of the active drawing.</summary>
+        public static void Lock(string layer) =>
+            ((LayerTableRecord)((LayerTable)HostApplicationServices.WorkingDatabase.LayerTableId.GetObject(OpenMode.ForRead))[layer].GetObject(OpenMode.ForWrite)).IsLocked = true;
+
         /// <summary>Appends the entity to model space of the active drawing, on the layer.</summary>
         public static T Add<T>(T entity, string layer) where T : Entity
         {
