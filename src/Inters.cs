@@ -250,8 +250,8 @@ namespace MireBex
                             //去除当前节点
                             foreach (Point3d ponit in myPoint3dCollection)
                             {
-                                // This drops nodepts[i], the start vertex of segment i.
-                                if (ponit == nodepts[i]) continue;
+                                // The last pair shares nodepts[i + 1], the end vertex of segment i.
+                                if (ponit == nodepts[i + 1]) continue;
                                 else
                                 { if (!intersectPoint3Ds.Contains(ponit)) intersectPoint3Ds.Add(ponit); }
                             }
