@@ -73,6 +73,11 @@ namespace MireBex
                             Openly(lys, doc, dwgfile);
                         }
                     }
+                    catch (System.Exception ex)
+                    {
+                        // A drawing that fails is told, and the remaining drawings are still processed.
+                        Application.DocumentManager.MdiActiveDocument.Editor.WriteMessage(dwgfile + "处理失败：" + ex.Message + "\n");
+                    }
                     finally
                     {
                         // The modified copy was already written by SaveAs, so the opened document is
