@@ -106,51 +106,43 @@ namespace MireBex
                     acTrans.Commit();
                 }
                     
-                Transaction blkTrans = blkdb.TransactionManager.StartTransaction();
+                using Transaction blkTrans = blkdb.TransactionManager.StartTransaction();
 
-                DocumentLock docLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
-                try
+                using DocumentLock docLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
+                BlockTable blkTable;
+                blkTable = blkTrans.GetObject(blkdb.BlockTableId, OpenMode.ForWrite) as BlockTable;
+
+                makeflag(errorpointarrlist[i].x, errorpointarrlist[i].y, 0, width, 1);
+                //移到点线矛盾高程点图层
+                Entity entity = (Entity)blkTrans.GetObject(objid, OpenMode.ForWrite);
+                entity.Layer = "点线矛盾高程点图层";
+                Point3d pt1 = new Point3d(errorpoint1.x - 4, errorpoint1.y - 4, 0);
+                Point3d pt2 = new Point3d(errorpoint1.x + 4, errorpoint1.y + 4, 0);
+                TypedValue[] flst = new TypedValue[2];
+                flst.SetValue(new TypedValue((int)DxfCode.Start, "Text"),0);
+                flst.SetValue(new TypedValue((int)DxfCode.LayerName, ChPLContradiction.elevationLayer),1);
+                SelectionFilter filter = new SelectionFilter(flst);
+                PromptSelectionResult acSSPrompt;
+                acSSPrompt = editor.SelectCrossingWindow(pt1, pt2, filter); //交叉窗口选择高程注记
+                if (acSSPrompt.Status == PromptStatus.OK)
                 {
-                    BlockTable blkTable;
-                    blkTable = blkTrans.GetObject(blkdb.BlockTableId, OpenMode.ForWrite) as BlockTable;
+                    SelectionSet acSet = acSSPrompt.Value;
+                    ObjectId[] objIDs = new ObjectId[acSet.Count];
+                    objIDs = acSet.GetObjectIds();
 
-                    makeflag(errorpointarrlist[i].x, errorpointarrlist[i].y, 0, width, 1);
-                    //移到点线矛盾高程点图层
-                    Entity entity = (Entity)blkTrans.GetObject(objid, OpenMode.ForWrite);
-                    entity.Layer = "点线矛盾高程点图层";
-                    Point3d pt1 = new Point3d(errorpoint1.x - 4, errorpoint1.y - 4, 0);
-                    Point3d pt2 = new Point3d(errorpoint1.x + 4, errorpoint1.y + 4, 0);
-                    TypedValue[] flst = new TypedValue[2];
-                    flst.SetValue(new TypedValue((int)DxfCode.Start, "Text"),0);
-                    flst.SetValue(new TypedValue((int)DxfCode.LayerName, ChPLContradiction.elevationLayer),1);
-                    SelectionFilter filter = new SelectionFilter(flst);
-                    PromptSelectionResult acSSPrompt;
-                    acSSPrompt = editor.SelectCrossingWindow(pt1, pt2, filter); //交叉窗口选择高程注记
-                    if (acSSPrompt.Status == PromptStatus.OK)
+                    for (int j = 0; j < objIDs.Length; j++)
                     {
-                        SelectionSet acSet = acSSPrompt.Value;
-                        ObjectId[] objIDs = new ObjectId[acSet.Count];
-                        objIDs = acSet.GetObjectIds();
-
-                        for (int j = 0; j < objIDs.Length; j++)
+                        Entity entity1 = (Entity)blkTrans.GetObject(objIDs[j], OpenMode.ForWrite);
+                        DBText DBTextobj = (DBText)entity1;
+                        double z1;
+                        if(double.TryParse(DBTextobj.TextString, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out z1) && z1 == z)
                         {
-                            Entity entity1 = (Entity)blkTrans.GetObject(objIDs[j], OpenMode.ForWrite);
-                            DBText DBTextobj = (DBText)entity1;
-                            double z1;
-                            if(double.TryParse(DBTextobj.TextString, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out z1) && z1 == z)
-                            {
-                                DBTextobj.Layer = "点线矛盾高程点图层";
-                            }
-
+                            DBTextobj.Layer = "点线矛盾高程点图层";
                         }
+
                     }
-                    blkTrans.Commit();
                 }
-                finally
-                {
-                    docLock.Dispose();
-                    blkTrans.Dispose();
-                }
+                blkTrans.Commit();
             }
 
             for(int i = 0; i < unrecognize.Count; i++)

@@ -138,92 +138,85 @@ namespace MireBex
                     }
                     // A blank database with no document window, so the file can be edited without
                     // opening it in the editor.
-                    GrxCAD.DatabaseServices.Database db = new GrxCAD.DatabaseServices.Database(false, true);
-                    try
+                    using GrxCAD.DatabaseServices.Database db = new GrxCAD.DatabaseServices.Database(false, true);
+                    db.ReadDwgFile(pt, System.IO.FileShare.Read, true, null);
+                    // Loads the whole file into memory, so the source can be released before
+                    // saving to the other folder.
+                    db.CloseInput(true);
+                    yuanshi.Clear();
+                    using (Transaction trans = db.TransactionManager.StartTransaction()) //开启事务
                     {
-                        db.ReadDwgFile(pt, System.IO.FileShare.Read, true, null);
-                        // Loads the whole file into memory, so the source can be released before
-                        // saving to the other folder.
-                        db.CloseInput(true);
-                        yuanshi.Clear();
-                        using (Transaction trans = db.TransactionManager.StartTransaction()) //开启事务
+                        BlockTable blktbl = (BlockTable)trans.GetObject(db.BlockTableId, OpenMode.ForWrite);
+                        BlockTableRecord modelspace = (BlockTableRecord)trans.GetObject(blktbl[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
+
+                        LayerTable lyrtbl = trans.GetObject(db.LayerTableId, OpenMode.ForRead) as LayerTable;
+                        // The layer name comes from the active drawing. A file in the folder that
+                        // lacks that layer has no text to change and is saved as it is.
+                        ObjectId l1layerid = ObjectId.Null;
+                        if (lyrtbl.Has(comboBox_layer.SelectedItem.ToString()))
                         {
-                            BlockTable blktbl = (BlockTable)trans.GetObject(db.BlockTableId, OpenMode.ForWrite);
-                            BlockTableRecord modelspace = (BlockTableRecord)trans.GetObject(blktbl[BlockTableRecord.ModelSpace], OpenMode.ForWrite);
-
-                            LayerTable lyrtbl = trans.GetObject(db.LayerTableId, OpenMode.ForRead) as LayerTable;
-                            // The layer name comes from the active drawing. A file in the folder that
-                            // lacks that layer has no text to change and is saved as it is.
-                            ObjectId l1layerid = ObjectId.Null;
-                            if (lyrtbl.Has(comboBox_layer.SelectedItem.ToString()))
+                            LayerTableRecord layerTableRecord = trans.GetObject(lyrtbl[comboBox_layer.SelectedItem.ToString()], OpenMode.ForRead) as LayerTableRecord;
+                            l1layerid = layerTableRecord.ObjectId;
+                        }
+                        foreach (ObjectId id in modelspace)
+                        {
+                            // 以读打开，锁定图层上的对象也能读；只有要改的文字才提升为写
+                            Entity ent = trans.GetObject(id, OpenMode.ForRead) as Entity;
+                            if (ent != null)//空值判定很有必要
                             {
-                                LayerTableRecord layerTableRecord = trans.GetObject(lyrtbl[comboBox_layer.SelectedItem.ToString()], OpenMode.ForRead) as LayerTableRecord;
-                                l1layerid = layerTableRecord.ObjectId;
-                            }
-                            foreach (ObjectId id in modelspace)
-                            {
-                                // 以读打开，锁定图层上的对象也能读；只有要改的文字才提升为写
-                                Entity ent = trans.GetObject(id, OpenMode.ForRead) as Entity;
-                                if (ent != null)//空值判定很有必要
+                                // Exact type-name comparison, so only plain single-line text is
+                                // handled. Text in blocks or other spaces is never visited.
+                                if (ent.GetType().ToString() == "GrxCAD.DatabaseServices.DBText" && ent.LayerId == l1layerid) //切换条件
                                 {
-                                    // Exact type-name comparison, so only plain single-line text is
-                                    // handled. Text in blocks or other spaces is never visited.
-                                    if (ent.GetType().ToString() == "GrxCAD.DatabaseServices.DBText" && ent.LayerId == l1layerid) //切换条件
+                                    DBText ssc = ent as DBText;
+                                    ssc.UpgradeOpen();
+                                    string ncad = ssc.TextString.Trim();
+                                    // Rows are tried in order and every matching row applies until
+                                    // one erases the text. Two rows with the same original and a
+                                    // replacement shift the text twice, e.g. distances 2 and 3 give +5.
+                                    for (int j = 0; j < list.Count; j++)
                                     {
-                                        DBText ssc = ent as DBText;
-                                        ssc.UpgradeOpen();
-                                        string ncad = ssc.TextString.Trim();
-                                        // Rows are tried in order and every matching row applies until
-                                        // one erases the text. Two rows with the same original and a
-                                        // replacement shift the text twice, e.g. distances 2 and 3 give +5.
-                                        for (int j = 0; j < list.Count; j++)
+                                        if (ncad == list[j].original.Trim())
                                         {
-                                            if (ncad == list[j].original.Trim())
+                                            // An empty replacement means delete. Only deletions
+                                            // are written to the log.
+                                            if (String.IsNullOrEmpty(list[j].now))
                                             {
-                                                // An empty replacement means delete. Only deletions
-                                                // are written to the log.
-                                                if (String.IsNullOrEmpty(list[j].now))
+                                                if (ssc.LayerId == l1layerid)
                                                 {
-                                                    if (ssc.LayerId == l1layerid)
-                                                    {
-                                                        ss++;
-                                                        yuanshi.Add(ncad + "\t");
-                                                        ssc.Erase(true);
-                                                        break;//已删除的文字不再往下改
-                                                    }
-                                                    else
-                                                    {
-
-                                                    }   
+                                                    ss++;
+                                                    yuanshi.Add(ncad + "\t");
+                                                    ssc.Erase(true);
+                                                    break;//已删除的文字不再往下改
                                                 }
                                                 else
                                                 {
-                                                    ss++;
-                                                    ssc.TextString = list[j].now;
-                                                    // The shift is along X only, and Z is reset to 0.
-                                                    // Example: X 100 with distance 2.5 becomes 102.5.
-                                                    ssc.Position = new Point3d(ssc.Position.X + list[j].distance, ssc.Position.Y, 0);
-                                                }
+
+                                                }   
                                             }
                                             else
                                             {
-
+                                                ss++;
+                                                ssc.TextString = list[j].now;
+                                                // The shift is along X only, and Z is reset to 0.
+                                                // Example: X 100 with distance 2.5 becomes 102.5.
+                                                ssc.Position = new Point3d(ssc.Position.X + list[j].distance, ssc.Position.Y, 0);
                                             }
                                         }
+                                        else
+                                        {
+
+                                        }
                                     }
-                                } 
-                            }
-                            trans.Commit();
+                                }
+                            } 
                         }
-                        Document doc = Application.DocumentManager.MdiActiveDocument;
-                        // Written as AC1021 under the original name, overwriting any file of that name
-                        // in the save folder.
-                        db.SaveAs(path_Save + "\\" + filname, true, DwgVersion.AC1021, doc.Database.SecurityParameters);
+                        trans.Commit();
                     }
-                    finally
-                    {
-                        db.Dispose();
-                    }
+                    Document doc = Application.DocumentManager.MdiActiveDocument;
+                    // Written as AC1021 under the original name, overwriting any file of that name
+                    // in the save folder.
+                    db.SaveAs(path_Save + "\\" + filname, true, DwgVersion.AC1021, doc.Database.SecurityParameters);
 
                     // Log line per file: name, then sorted deleted texts, each followed by a tab.
                     // Example: "a.dwg\tA\tB\t\r\n". Files with no deletions still get a line.

@@ -102,80 +102,72 @@ namespace MireBex
             using (Transaction transaction = database.TransactionManager.StartTransaction())
             {
                 //文档锁定
-                DocumentLock imp;
-                imp = Application.DocumentManager.MdiActiveDocument.LockDocument();
-                try
+                using DocumentLock imp = Application.DocumentManager.MdiActiveDocument.LockDocument();
+                BlockTable BoltsTable = transaction.GetObject(database.BlockTableId, OpenMode.ForWrite) as BlockTable;
+                string formatstr = "";
+                // The label format must match how the drawing writes heights, because labels are
+                // found by exact text comparison below. Scales 1:2000 and 1:5000 use one decimal,
+                // the others two.
+                if (blc == 2000 || blc == 5000)
                 {
-                    BlockTable BoltsTable = transaction.GetObject(database.BlockTableId, OpenMode.ForWrite) as BlockTable;
-                    string formatstr = "";
-                    // The label format must match how the drawing writes heights, because labels are
-                    // found by exact text comparison below. Scales 1:2000 and 1:5000 use one decimal,
-                    // the others two.
-                    if (blc == 2000 || blc == 5000)
+                    formatstr = "F1";
+                }
+                else
+                {
+                    formatstr = "F2";
+                }
+                for (int i = 0; i < errorpointarrlist.Count; i++)
+                {
+                    CPoint point = errorpointarrlist[i];
+                    //点线重叠标记符号
+                    BasicFunction basicfunction = new BasicFunction();
+                    basicfunction.makeflag(point.x, point.y, 0, len, "点线重叠标记符号");
+                    ObjectId blkId = (ObjectId)point.objID;
+                    Entity entity = (Entity)transaction.GetObject(blkId, OpenMode.ForWrite);
+                    entity.Layer = "点线重叠高程点";
+                    //高程点数值
+                    double wert = point.z;
+                    // Must equal the label text character for character, e.g. 12.3 formatted as F2
+                    // gives "12.30".
+                    string z = wert.ToString(formatstr, System.Globalization.CultureInfo.InvariantCulture);
+                    // 窗口选择只作用于当前视图，先将视图移到该点
+                    ViewTableRecord view = editor.GetCurrentView();
+                    view.CenterPoint = new Point2d(point.x, point.y);
+                    view.ViewDirection = new Vector3d(0.0, 0.0, 1.0);
+                    view.Width = windowwidth;
+                    view.Height = windowheight;
+                    editor.SetCurrentView(view);
+                    // The label search box is 10 wide and 5 high, spanning x to x+10 and y±2.5, so
+                    // only labels to the right of the point are found.
+                    Point3d newP1 = new Point3d(point.x, point.y - 2.5, 0);
+                    Point3d newP2 = new Point3d(point.x + 10, point.y + 2.5, 0);
+                    TypedValue[] tvs = new TypedValue[2]
                     {
-                        formatstr = "F1";
-                    }
-                    else
+                            new TypedValue((int)DxfCode.Start,"Text"),
+                            new TypedValue((int)DxfCode.LayerName,EleLayerName)
+                    };
+                    SelectionFilter sf = new SelectionFilter(tvs);
+                    PromptSelectionResult selRes = editor.SelectCrossingWindow(newP1, newP2, sf);
+                    if (selRes.Status == PromptStatus.OK)
                     {
-                        formatstr = "F2";
-                    }
-                    for (int i = 0; i < errorpointarrlist.Count; i++)
-                    {
-                        CPoint point = errorpointarrlist[i];
-                        //点线重叠标记符号
-                        BasicFunction basicfunction = new BasicFunction();
-                        basicfunction.makeflag(point.x, point.y, 0, len, "点线重叠标记符号");
-                        ObjectId blkId = (ObjectId)point.objID;
-                        Entity entity = (Entity)transaction.GetObject(blkId, OpenMode.ForWrite);
-                        entity.Layer = "点线重叠高程点";
-                        //高程点数值
-                        double wert = point.z;
-                        // Must equal the label text character for character, e.g. 12.3 formatted as F2
-                        // gives "12.30".
-                        string z = wert.ToString(formatstr, System.Globalization.CultureInfo.InvariantCulture);
-                        // 窗口选择只作用于当前视图，先将视图移到该点
-                        ViewTableRecord view = editor.GetCurrentView();
-                        view.CenterPoint = new Point2d(point.x, point.y);
-                        view.ViewDirection = new Vector3d(0.0, 0.0, 1.0);
-                        view.Width = windowwidth;
-                        view.Height = windowheight;
-                        editor.SetCurrentView(view);
-                        // The label search box is 10 wide and 5 high, spanning x to x+10 and y±2.5, so
-                        // only labels to the right of the point are found.
-                        Point3d newP1 = new Point3d(point.x, point.y - 2.5, 0);
-                        Point3d newP2 = new Point3d(point.x + 10, point.y + 2.5, 0);
-                        TypedValue[] tvs = new TypedValue[2]
+                        SelectionSet set = selRes.Value;
+                        ObjectId[] ids = new ObjectId[set.Count];
+                        ids = set.GetObjectIds();
+                        for (int j = 0; j < ids.Length; j++)
                         {
-                                new TypedValue((int)DxfCode.Start,"Text"),
-                                new TypedValue((int)DxfCode.LayerName,EleLayerName)
-                        };
-                        SelectionFilter sf = new SelectionFilter(tvs);
-                        PromptSelectionResult selRes = editor.SelectCrossingWindow(newP1, newP2, sf);
-                        if (selRes.Status == PromptStatus.OK)
-                        {
-                            SelectionSet set = selRes.Value;
-                            ObjectId[] ids = new ObjectId[set.Count];
-                            ids = set.GetObjectIds();
-                            for (int j = 0; j < ids.Length; j++)
+                            Entity entitytmp = (Entity)transaction.GetObject(ids[j], OpenMode.ForWrite);
+                            // The filter admits only Text entities, so this cast is only reached
+                            // for single-line text.
+                            DBText dBText = (DBText)entitytmp;
+                            if (dBText.TextString == z)
                             {
-                                Entity entitytmp = (Entity)transaction.GetObject(ids[j], OpenMode.ForWrite);
-                                // The filter admits only Text entities, so this cast is only reached
-                                // for single-line text.
-                                DBText dBText = (DBText)entitytmp;
-                                if (dBText.TextString == z)
-                                {
-                                    dBText.Layer = "点线重叠高程点";
-                                    dBText.Color = Color.FromRgb(255, 0, 255);
-                                }
+                                dBText.Layer = "点线重叠高程点";
+                                dBText.Color = Color.FromRgb(255, 0, 255);
                             }
                         }
                     }
-                    transaction.Commit();
                 }
-                finally
-                {
-                    imp.Dispose();
-                }
+                transaction.Commit();
             }
             sw.Stop();
             var sec = sw.ElapsedMilliseconds;

@@ -293,74 +293,67 @@ namespace MireBex {
             }
             Database db = HostApplicationServices.WorkingDatabase;
             // The lock covers all writes below and is released after the final message.
-            DocumentLock docLock = GrxCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.LockDocument();//文档锁
+            using DocumentLock docLock = GrxCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.LockDocument();//文档锁
             Editor ed = GrxCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;//对象编辑器获取
             //创建筛选模式，筛选高程点
             TypedValue[] filList = new TypedValue[2] { new TypedValue((int)DxfCode.LayerName, gcdly),
                 new TypedValue((int)DxfCode.Start,"Insert")};
             SelectionFilter filter = new SelectionFilter(filList);
-            try
+            for (int z = 0; z < cjs.Count; z++)
             {
-                for (int z = 0; z < cjs.Count; z++)
+                // One transaction per entity; only the polyline branch commits, and a
+                // non-polyline's transaction ends with no change.
+                using (Transaction trans = db.TransactionManager.StartTransaction())
                 {
-                    // One transaction per entity; only the polyline branch commits, and a
-                    // non-polyline's transaction ends with no change.
-                    using (Transaction trans = db.TransactionManager.StartTransaction())
-                    {
-                        Entity entity = (Entity)trans.GetObject(cjs[z], OpenMode.ForRead);
-                        if (entity is Polyline) {
-                            Polyline pl = (Polyline)trans.GetObject(cjs[z], OpenMode.ForRead);
-                            // Only vertices are taken, so arc segments of the outline are treated as
-                            // straight chords between them.
-                            Point3dCollection pts = new Point3dCollection();
-                            for (int c = 0; c < pl.NumberOfVertices; c++)
+                    Entity entity = (Entity)trans.GetObject(cjs[z], OpenMode.ForRead);
+                    if (entity is Polyline) {
+                        Polyline pl = (Polyline)trans.GetObject(cjs[z], OpenMode.ForRead);
+                        // Only vertices are taken, so arc segments of the outline are treated as
+                        // straight chords between them.
+                        Point3dCollection pts = new Point3dCollection();
+                        for (int c = 0; c < pl.NumberOfVertices; c++)
+                        {
+                            pts.Add(pl.GetPoint3dAt(c));
+                        }
+                        // A crossing selection also takes points that straddle the outline; when
+                        // nothing is found the status is not OK and the outline is skipped.
+                        PromptSelectionResult psr = ed.SelectCrossingPolygon(pts, filter);
+                        if (psr.Status == PromptStatus.OK)
+                        {
+                            SelectionSet selSet = psr.Value;
+                            ObjectId[] selObj = selSet.GetObjectIds();
+                            for (int ii = 0; ii < selObj.Count(); ii++)
                             {
-                                pts.Add(pl.GetPoint3dAt(c));
-                            }
-                            // A crossing selection also takes points that straddle the outline; when
-                            // nothing is found the status is not OK and the outline is skipped.
-                            PromptSelectionResult psr = ed.SelectCrossingPolygon(pts, filter);
-                            if (psr.Status == PromptStatus.OK)
-                            {
-                                SelectionSet selSet = psr.Value;
-                                ObjectId[] selObj = selSet.GetObjectIds();
-                                for (int ii = 0; ii < selObj.Count(); ii++)
+                                BlockReference br = (BlockReference)trans.GetObject(selObj[ii], OpenMode.ForWrite);
+                                br.Layer = "已删除";
+                                //获取内部点上面的高程数值
+                                // 框选的两点
+                                Point3d pt1 = new Point3d(br.Position.X - radius, br.Position.Y - radius, 0);
+                                Point3d pt2 = new Point3d(br.Position.X + radius, br.Position.Y + radius, 0);
+                                // 创建选择过滤
+                                TypedValue[] filList1 = new TypedValue[2] { new TypedValue((int)DxfCode.Start, "Text"),
+                                    new TypedValue((int)DxfCode.LayerName, gcdly)};
+                                SelectionFilter filter1 = new SelectionFilter(filList1);
+                                // A point or label reached from several outlines is simply
+                                // assigned the same layer again.
+                                PromptSelectionResult psr1 = ed.SelectCrossingWindow(pt1, pt2, filter1);
+                                if (psr1.Status == PromptStatus.OK)
                                 {
-                                    BlockReference br = (BlockReference)trans.GetObject(selObj[ii], OpenMode.ForWrite);
-                                    br.Layer = "已删除";
-                                    //获取内部点上面的高程数值
-                                    // 框选的两点
-                                    Point3d pt1 = new Point3d(br.Position.X - radius, br.Position.Y - radius, 0);
-                                    Point3d pt2 = new Point3d(br.Position.X + radius, br.Position.Y + radius, 0);
-                                    // 创建选择过滤
-                                    TypedValue[] filList1 = new TypedValue[2] { new TypedValue((int)DxfCode.Start, "Text"),
-                                        new TypedValue((int)DxfCode.LayerName, gcdly)};
-                                    SelectionFilter filter1 = new SelectionFilter(filList1);
-                                    // A point or label reached from several outlines is simply
-                                    // assigned the same layer again.
-                                    PromptSelectionResult psr1 = ed.SelectCrossingWindow(pt1, pt2, filter1);
-                                    if (psr1.Status == PromptStatus.OK)
+                                    SelectionSet ss2 = psr1.Value;
+                                    ObjectId[] idArr2 = ss2.GetObjectIds();
+                                    for (int j = 0; j < idArr2.Count(); j++)
                                     {
-                                        SelectionSet ss2 = psr1.Value;
-                                        ObjectId[] idArr2 = ss2.GetObjectIds();
-                                        for (int j = 0; j < idArr2.Count(); j++)
-                                        {
-                                            DBText dbt = trans.GetObject(idArr2[j], OpenMode.ForWrite) as DBText;
-                                            dbt.Layer = "已删除";
-                                        }
+                                        DBText dbt = trans.GetObject(idArr2[j], OpenMode.ForWrite) as DBText;
+                                        dbt.Layer = "已删除";
                                     }
                                 }
                             }
-                            trans.Commit();
                         }
+                        trans.Commit();
                     }
                 }
-                ed.WriteMessage("删除完成\n");
             }
-            finally
-            {
-                docLock.Dispose();
-            }
+            ed.WriteMessage("删除完成\n");
         }
         /// <summary> 
         /// 获取插入图层内的所有ID

@@ -26,7 +26,7 @@ namespace MireBex
             ObjectId[] pts = TKget();//获得格网表格中的格网
             Database db = HostApplicationServices.WorkingDatabase;
             // The lock covers every cell and is released after the loop, or when a cell fails.
-            DocumentLock mLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
+            using DocumentLock mLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
             Editor ed = Application.DocumentManager.MdiActiveDocument.Editor;
             TypedValue[] filList = new TypedValue[2]
             {
@@ -36,96 +36,89 @@ namespace MireBex
             SelectionFilter sF = new SelectionFilter(filList);
 
             //循环进行每一个矩形图幅的检查工作
-            try
+            for (int m = 0; m < pts.Length; m++)
             {
-                for (int m = 0; m < pts.Length; m++)
+                Entity ent2 = BasicFunction.GetDBObject(pts[m]);
+                // Crossing-polygon selection only finds objects inside the current view, so the
+                // view is fitted to each cell before selecting.
+                ZoomToExtent(ent2.GeometricExtents);
+                using (Transaction trans = db.TransactionManager.StartTransaction())
                 {
-                    Entity ent2 = BasicFunction.GetDBObject(pts[m]);
-                    // Crossing-polygon selection only finds objects inside the current view, so the
-                    // view is fitted to each cell before selecting.
-                    ZoomToExtent(ent2.GeometricExtents);
-                    using (Transaction trans = db.TransactionManager.StartTransaction())
+                    // Every entity on the grid layer must be a lightweight Polyline, or this cast
+                    // throws. It is opened for write because its layer may change.
+                    Polyline gw = (Polyline)trans.GetObject(pts[m], OpenMode.ForWrite);//获取格网信息
+                    Point3dCollection polPnts = new Point3dCollection();//存储格网坐标
+                    for (int n = 0; n < gw.NumberOfVertices; n++)
                     {
-                        // Every entity on the grid layer must be a lightweight Polyline, or this cast
-                        // throws. It is opened for write because its layer may change.
-                        Polyline gw = (Polyline)trans.GetObject(pts[m], OpenMode.ForWrite);//获取格网信息
-                        Point3dCollection polPnts = new Point3dCollection();//存储格网坐标
-                        for (int n = 0; n < gw.NumberOfVertices; n++)
-                        {
-                            polPnts.Add(gw.GetPoint3dAt(n));
-                        }
-                        // A label that touches two cells is counted in both.
-                        PromptSelectionResult res = ed.SelectCrossingPolygon(polPnts, sF);//选择相交的注记文字
-                        // A cell with no labels gives an Error result and no selection set; it counts 0
-                        // labels, so its density 0 is compared like any other.
-                        if (res.Status == PromptStatus.OK || res.Status == PromptStatus.Error)
-                        {
-                            SelectionSet set = res.Value;
-                            int texCount = set == null ? 0 : set.Count;
-                            // This is labels per unit of drawing area, and an int divided by a double
-                            // gives a double. For example, 12 labels in a 500 by 500 cell give 12 /
-                            // 250000 = 0.000048.
-                            double density0 = texCount / gw.Area;
-                            if (density0 < density && flag == 1)
-                            {
-                                LayerControl layer1 = new LayerControl();
-                                string LayerName1 = "小于密度";
-                                // The colour is applied only when the layer is created. A layer that
-                                // already exists keeps its own colour.
-                                if (!layer1.haslayername(LayerName1))
-                                {
-                                    colorgb rgb1 = new colorgb(0, 0, 255);
-                                    layer1.creatlayer(LayerName1, rgb1);
-                                    gw.Layer = "小于密度";
-                                }
-                                else
-                                {
-                                    gw.Layer = "小于密度";
-                                }
-                            }
-                            else if (density0 > density && flag == 2)
-                            {
-                                LayerControl layer1 = new LayerControl();
-                                string LayerName1 = "大于密度";
-                                if (!layer1.haslayername(LayerName1))
-                                {
-                                    colorgb rgb1 = new colorgb(255, 0, 0);
-                                    layer1.creatlayer(LayerName1, rgb1);
-                                    gw.Layer = "大于密度";
-                                }
-                                else
-                                {
-                                    gw.Layer = "大于密度";
-                                }
-                            }
-                            else if (flag == 3)
-                            {
-                                // Both comparisons are strict, so a cell exactly at the target density
-                                // keeps its layer under every flag.
-                                if (density0 < density || density0 > density)
-                                {
-                                    LayerControl layer2 = new LayerControl();
-                                    string LayerName2 = "不等于密度";
-                                    if (!layer2.haslayername(LayerName2))
-                                    {
-                                        colorgb rgb2 = new colorgb(255, 255, 0);
-                                        layer2.creatlayer(LayerName2, rgb2);
-                                        gw.Layer = "不等于密度";
-                                    }
-                                    else
-                                    {
-                                        gw.Layer = "不等于密度";
-                                    }
-                                }
-                            }
-                        }
-                        trans.Commit();
+                        polPnts.Add(gw.GetPoint3dAt(n));
                     }
+                    // A label that touches two cells is counted in both.
+                    PromptSelectionResult res = ed.SelectCrossingPolygon(polPnts, sF);//选择相交的注记文字
+                    // A cell with no labels gives an Error result and no selection set; it counts 0
+                    // labels, so its density 0 is compared like any other.
+                    if (res.Status == PromptStatus.OK || res.Status == PromptStatus.Error)
+                    {
+                        SelectionSet set = res.Value;
+                        int texCount = set == null ? 0 : set.Count;
+                        // This is labels per unit of drawing area, and an int divided by a double
+                        // gives a double. For example, 12 labels in a 500 by 500 cell give 12 /
+                        // 250000 = 0.000048.
+                        double density0 = texCount / gw.Area;
+                        if (density0 < density && flag == 1)
+                        {
+                            LayerControl layer1 = new LayerControl();
+                            string LayerName1 = "小于密度";
+                            // The colour is applied only when the layer is created. A layer that
+                            // already exists keeps its own colour.
+                            if (!layer1.haslayername(LayerName1))
+                            {
+                                colorgb rgb1 = new colorgb(0, 0, 255);
+                                layer1.creatlayer(LayerName1, rgb1);
+                                gw.Layer = "小于密度";
+                            }
+                            else
+                            {
+                                gw.Layer = "小于密度";
+                            }
+                        }
+                        else if (density0 > density && flag == 2)
+                        {
+                            LayerControl layer1 = new LayerControl();
+                            string LayerName1 = "大于密度";
+                            if (!layer1.haslayername(LayerName1))
+                            {
+                                colorgb rgb1 = new colorgb(255, 0, 0);
+                                layer1.creatlayer(LayerName1, rgb1);
+                                gw.Layer = "大于密度";
+                            }
+                            else
+                            {
+                                gw.Layer = "大于密度";
+                            }
+                        }
+                        else if (flag == 3)
+                        {
+                            // Both comparisons are strict, so a cell exactly at the target density
+                            // keeps its layer under every flag.
+                            if (density0 < density || density0 > density)
+                            {
+                                LayerControl layer2 = new LayerControl();
+                                string LayerName2 = "不等于密度";
+                                if (!layer2.haslayername(LayerName2))
+                                {
+                                    colorgb rgb2 = new colorgb(255, 255, 0);
+                                    layer2.creatlayer(LayerName2, rgb2);
+                                    gw.Layer = "不等于密度";
+                                }
+                                else
+                                {
+                                    gw.Layer = "不等于密度";
+                                }
+                            }
+                        }
+                    }
+                    trans.Commit();
                 }
-            }
-            finally
-            {
-                mLock.Dispose();
             }
         }
         /// <summary>

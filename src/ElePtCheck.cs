@@ -98,49 +98,42 @@ namespace MireBex
             {
                 // The document lock is held while entities change and is released after the
                 // commit, or when a change fails.
-                GrxCAD.ApplicationServices.DocumentLock docLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
-                try
+                using GrxCAD.ApplicationServices.DocumentLock docLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
+                BlockTable bt = trans.GetObject(db.BlockTableId, OpenMode.ForWrite) as BlockTable;
+                for (int i = 0; i < errorpointarrlist.Count; i++)
                 {
-                    BlockTable bt = trans.GetObject(db.BlockTableId, OpenMode.ForWrite) as BlockTable;
-                    for (int i = 0; i < errorpointarrlist.Count; i++)
+                    BasicFunction bf = new BasicFunction();
+
+                    BlockReference reference = trans.GetObject(errorpointarrlist[i].objID, OpenMode.ForWrite) as BlockReference;
+                    //修改图层
+                    reference.Layer = "错误高程点";
+
+                    //在原高程点处建立标记
+                    bf.makeflag(errorpointarrlist[i].pt.X, errorpointarrlist[i].pt.Y, 0, flagHeight, "错误高程点标记");
+
+                    //在附近选取高程点注记
+                    GrxCAD.Geometry.Point3d pt1 = new Point3d(errorpointarrlist[i].pt.X - radius, errorpointarrlist[i].pt.Y - radius, 0);
+                    GrxCAD.Geometry.Point3d pt2 = new Point3d(errorpointarrlist[i].pt.X + radius, errorpointarrlist[i].pt.Y + radius, 0);
+                    TypedValue[] ents = new TypedValue[2];
+                    ents.SetValue(new TypedValue((int)DxfCode.Start, "Text"), 0);
+                    ents.SetValue(new TypedValue((int)DxfCode.LayerName, EleLayerName), 1);
+                    SelectionFilter sf = new SelectionFilter(ents);
+                    // Crossing-window selection only finds entities visible in the current view.
+                    PromptSelectionResult psr = ed0.SelectCrossingWindow(pt1, pt2, sf);
+                    if (psr.Status == GrxCAD.EditorInput.PromptStatus.OK)
                     {
-                        BasicFunction bf = new BasicFunction();
-
-                        BlockReference reference = trans.GetObject(errorpointarrlist[i].objID, OpenMode.ForWrite) as BlockReference;
-                        //修改图层
-                        reference.Layer = "错误高程点";
-
-                        //在原高程点处建立标记
-                        bf.makeflag(errorpointarrlist[i].pt.X, errorpointarrlist[i].pt.Y, 0, flagHeight, "错误高程点标记");
-
-                        //在附近选取高程点注记
-                        GrxCAD.Geometry.Point3d pt1 = new Point3d(errorpointarrlist[i].pt.X - radius, errorpointarrlist[i].pt.Y - radius, 0);
-                        GrxCAD.Geometry.Point3d pt2 = new Point3d(errorpointarrlist[i].pt.X + radius, errorpointarrlist[i].pt.Y + radius, 0);
-                        TypedValue[] ents = new TypedValue[2];
-                        ents.SetValue(new TypedValue((int)DxfCode.Start, "Text"), 0);
-                        ents.SetValue(new TypedValue((int)DxfCode.LayerName, EleLayerName), 1);
-                        SelectionFilter sf = new SelectionFilter(ents);
-                        // Crossing-window selection only finds entities visible in the current view.
-                        PromptSelectionResult psr = ed0.SelectCrossingWindow(pt1, pt2, sf);
-                        if (psr.Status == GrxCAD.EditorInput.PromptStatus.OK)
+                        SelectionSet selectionSet = psr.Value;
+                        ObjectId[] select = new ObjectId[selectionSet.Count];
+                        select = selectionSet.GetObjectIds();
+                        for (int k = 0; k < select.Length; k++)
                         {
-                            SelectionSet selectionSet = psr.Value;
-                            ObjectId[] select = new ObjectId[selectionSet.Count];
-                            select = selectionSet.GetObjectIds();
-                            for (int k = 0; k < select.Length; k++)
-                            {
-                                DBText reference1 = (DBText)trans.GetObject(select[k], OpenMode.ForWrite);
-                                //修改标记
-                                reference1.Layer = "错误高程点";
-                            }
+                            DBText reference1 = (DBText)trans.GetObject(select[k], OpenMode.ForWrite);
+                            //修改标记
+                            reference1.Layer = "错误高程点";
                         }
                     }
-                    trans.Commit();
                 }
-                finally
-                {
-                    docLock.Dispose();
-                }
+                trans.Commit();
             }
             ed0.WriteMessage("\n共有" + j + "处错误");
         }
