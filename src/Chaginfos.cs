@@ -9,12 +9,11 @@ using GrxCAD.Geometry;
 using GrxCAD.DatabaseServices;
 using GrxCAD.ApplicationServices;
 using GrxCAD.EditorInput;
-using TextForm = System.Windows.Forms.Form;
 using Application = GrxCAD.ApplicationServices.Application;
 
 namespace MireBex
 {
-    public partial class Chaginfos : TextForm
+    public partial class Chaginfos : Form
     {
         /// <summary>
         /// One row of the edit grid: text to match, replacement text, and the X offset applied with

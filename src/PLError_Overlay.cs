@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
-using Sys = GrxCAD;
+using Application = GrxCAD.ApplicationServices.Application;
 using GrxCAD.EditorInput;
 using GrxCAD.Geometry;
 using GrxCAD.DatabaseServices;
@@ -260,22 +260,22 @@ namespace MireBex
             {
                 if (comboBox_ElePoint.Text == "")
                 {
-                    Sys.ApplicationServices.Application.ShowAlertDialog("请选择高程点图层");
+                    Application.ShowAlertDialog("请选择高程点图层");
                     return;
                 }
                 if (comboBox_blc.Text == "")
                 {
-                    Sys.ApplicationServices.Application.ShowAlertDialog("请选择比例尺");
+                    Application.ShowAlertDialog("请选择比例尺");
                     return;
                 }
                 if (comboBox_sqx.Text == "")
                 {
-                    Sys.ApplicationServices.Application.ShowAlertDialog("请选择首曲线图层");
+                    Application.ShowAlertDialog("请选择首曲线图层");
                     return;
                 }
                 if (comboBox_jqx.Text == "")
                 {
-                    Sys.ApplicationServices.Application.ShowAlertDialog("请选择计曲线图层");
+                    Application.ShowAlertDialog("请选择计曲线图层");
                     return;
                 }
 
@@ -301,19 +301,19 @@ namespace MireBex
             {
                 if (comboBox_ElePoint.Text == "")
                 {
-                    Sys.ApplicationServices.Application.ShowAlertDialog("请选择高程点图层");
+                    Application.ShowAlertDialog("请选择高程点图层");
                 }
                 else if (comboBox_blc.Text == "")
                 {
-                    Sys.ApplicationServices.Application.ShowAlertDialog("请选择比例尺");
+                    Application.ShowAlertDialog("请选择比例尺");
                 }
                 else if (comboBox_sqx.Text == "")
                 {
-                    Sys.ApplicationServices.Application.ShowAlertDialog("请选择首曲线图层");
+                    Application.ShowAlertDialog("请选择首曲线图层");
                 }
                 else if (comboBox_jqx.Text == "")
                 {
-                    Sys.ApplicationServices.Application.ShowAlertDialog("请选择计曲线图层");
+                    Application.ShowAlertDialog("请选择计曲线图层");
                 }
                 else
                 {

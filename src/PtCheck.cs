@@ -5,7 +5,6 @@ using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
 using System.Linq;
-using Sys = GrxCAD;
 using Application = GrxCAD.ApplicationServices.Application;
 using System.Windows.Forms;
 
@@ -170,11 +169,11 @@ namespace MireBex
             // Alerts leave the dialog open, and only the first missing selection is reported.
             if (comboBox_ElePoint.Text == "")
             {
-                Sys.ApplicationServices.Application.ShowAlertDialog("请选择高程点图层");
+                Application.ShowAlertDialog("请选择高程点图层");
             }
             else if (comboBox_blc.Text == "")
             {
-                Sys.ApplicationServices.Application.ShowAlertDialog("请选择比例尺");
+                Application.ShowAlertDialog("请选择比例尺");
             }
             else
             {

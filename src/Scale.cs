@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.ComponentModel;
 using System.Drawing;
-using Sys = GrxCAD;
 using System.Windows.Forms;
 using Application = GrxCAD.ApplicationServices.Application;
 
@@ -107,7 +106,7 @@ namespace MireBex
         {
             if (combox_scalesel.Text == "")
             {
-                Sys::ApplicationServices.Application.ShowAlertDialog("请选择比例尺");
+                Application.ShowAlertDialog("请选择比例尺");
             }
             else
             {

@@ -8,7 +8,6 @@ using GrxCAD.Geometry;
 using GrxCAD.Runtime;
 using GrxCAD.Colors;
 using System.Windows.Forms;
-using TextForm = System.Windows.Forms.Form;
 using Application = GrxCAD.ApplicationServices.Application;
 
 namespace MireBex
@@ -99,7 +98,7 @@ namespace MireBex
         }
 
     }
-    public partial class CheckL : TextForm
+    public partial class CheckL : Form
     {
         public CheckL()
         {
