@@ -109,8 +109,8 @@ namespace MireBex
             if (row == null) return;//表格没有行或没有当前行时不缩放
             // The ID cell, not the row index, locates the ObjectId, so zooming still hits the
             // right entity after the grid has been re-sorted. ID 1 maps to objid_all[0].
-            ObjectId ids = objid_all[Convert.ToInt32(row.Cells[0].Value) - 1];
-            Entity ent = BasicFunction.GetDBObject(ids);
+            ObjectId id = objid_all[Convert.ToInt32(row.Cells[0].Value) - 1];
+            Entity ent = BasicFunction.GetDBObject(id);
             ent.Highlight();
             ZoomToExtent(ent.GeometricExtents);
         }

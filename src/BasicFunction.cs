@@ -68,15 +68,15 @@ namespace MireBex
             // Filter entries are combined with AND: the entity must be on LayerName and be of type
             // LWPOLYLINE.
             SelectionFilter filter = new SelectionFilter(value);
-            PromptSelectionResult out_Renamed = ed.GetSelection(filter);
+            PromptSelectionResult psr = ed.GetSelection(filter);
             //判断选择是否成功
-            if (out_Renamed.Status == PromptStatus.OK)
+            if (psr.Status == PromptStatus.OK)
             {
                 // The transaction opens no objects; the ids come straight from the selection set.
                 using (Transaction trans = db.TransactionManager.StartTransaction())
                 {
                     //将要返回的物体存放起来
-                    SelectionSet acSSet = out_Renamed.Value;
+                    SelectionSet acSSet = psr.Value;
                     ids = acSSet.GetObjectIds();
                     trans.Commit();
                 }
@@ -102,14 +102,14 @@ namespace MireBex
             // A comma inside one DxfCode.Start value means "either type", so a single entry
             // matches both polyline kinds.
             SelectionFilter filter = new SelectionFilter(value);
-            PromptSelectionResult out_Renamed = ed.GetSelection(filter);
+            PromptSelectionResult psr = ed.GetSelection(filter);
             //判断选择是否成功
-            if (out_Renamed.Status == PromptStatus.OK)
+            if (psr.Status == PromptStatus.OK)
             {
                 using (Transaction trans = db.TransactionManager.StartTransaction())
                 {
                     //将要返回的物体存放起来
-                    SelectionSet acSSet = out_Renamed.Value;
+                    SelectionSet acSSet = psr.Value;
                     ids = acSSet.GetObjectIds();
                     trans.Commit();
                 }

@@ -636,11 +636,10 @@ namespace MireBex
                     new TypedValue((int)DxfCode.LayerName, jxx)
                 };
                 SelectionFilter filter = new SelectionFilter(flst);
-                var connMdiAcadApp = Application.AcadApplication;
-                dynamic connMdiAcadDoc = connMdiAcadApp;
-                connMdiAcadDoc.ZoomExtents();
+                dynamic acadApp = Application.AcadApplication;
+                acadApp.ZoomExtents();
                 PromptSelectionResult psr = editor.SelectFence(pointlist, filter);
-                connMdiAcadDoc.ZoomPrevious();
+                acadApp.ZoomPrevious();
 
                 if (psr.Status == PromptStatus.OK)//对象存在
                 {
@@ -776,11 +775,10 @@ namespace MireBex
                 };
                 SelectionFilter filter = new SelectionFilter(flst);
 
-                var connMdiAcadApp = Application.AcadApplication;
-                dynamic connMdiAcadDoc = connMdiAcadApp;
-                connMdiAcadDoc.ZoomExtents();
+                dynamic acadApp = Application.AcadApplication;
+                acadApp.ZoomExtents();
                 PromptSelectionResult psr = editor.SelectCrossingWindow(pt1, pt2, filter);
-                connMdiAcadDoc.ZoomPrevious();
+                acadApp.ZoomPrevious();
 
                 if (psr.Status == PromptStatus.OK)
                 {

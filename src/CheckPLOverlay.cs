@@ -102,8 +102,8 @@ namespace MireBex
             using (Transaction transaction = database.TransactionManager.StartTransaction())
             {
                 //文档锁定
-                using DocumentLock imp = Application.DocumentManager.MdiActiveDocument.LockDocument();
-                BlockTable BoltsTable = transaction.GetObject(database.BlockTableId, OpenMode.ForWrite) as BlockTable;
+                using DocumentLock docLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
+                BlockTable blockTable = transaction.GetObject(database.BlockTableId, OpenMode.ForWrite) as BlockTable;
                 string formatstr = "";
                 // The label format must match how the drawing writes heights, because labels are
                 // found by exact text comparison below. Scales 1:2000 and 1:5000 use one decimal,
@@ -126,10 +126,9 @@ namespace MireBex
                     Entity entity = (Entity)transaction.GetObject(blkId, OpenMode.ForWrite);
                     entity.Layer = "点线重叠高程点";
                     //高程点数值
-                    double wert = point.z;
                     // Must equal the label text character for character, e.g. 12.3 formatted as F2
                     // gives "12.30".
-                    string z = wert.ToString(formatstr, System.Globalization.CultureInfo.InvariantCulture);
+                    string z = point.z.ToString(formatstr, System.Globalization.CultureInfo.InvariantCulture);
                     // 窗口选择只作用于当前视图，先将视图移到该点
                     ViewTableRecord view = editor.GetCurrentView();
                     view.CenterPoint = new Point2d(point.x, point.y);
@@ -170,8 +169,7 @@ namespace MireBex
                 transaction.Commit();
             }
             sw.Stop();
-            var sec = sw.ElapsedMilliseconds;
-            editor.WriteMessage("\n耗时：" + sec.ToString() + "毫秒");
+            editor.WriteMessage("\n耗时：" + sw.ElapsedMilliseconds.ToString() + "毫秒");
             editor.WriteMessage("\n检测到压线高程点" + errorpointarrlist.Count.ToString());
             editor.WriteMessage("\n");
         }
@@ -219,8 +217,8 @@ namespace MireBex
         {
             Database database = HostApplicationServices.WorkingDatabase;
             Editor editor = Application.DocumentManager.MdiActiveDocument.Editor;
-            DocumentLock imp;
-            imp = Application.DocumentManager.MdiActiveDocument.LockDocument();
+            DocumentLock docLock;
+            docLock = Application.DocumentManager.MdiActiveDocument.LockDocument();
             using (Transaction transaction = database.TransactionManager.StartTransaction())
             {
                 // Window selection only sees what is displayed, so the view is centred and zoomed
@@ -238,8 +236,8 @@ namespace MireBex
             List<double> zz = new List<double>();
             try
             {
-                BlockTable BoltsTable = myT.GetObject(database.BlockTableId, OpenMode.ForWrite) as BlockTable;
-                BlockTableRecord ms = myT.GetObject(BoltsTable[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
+                BlockTable blockTable = myT.GetObject(database.BlockTableId, OpenMode.ForWrite) as BlockTable;
+                BlockTableRecord ms = myT.GetObject(blockTable[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
                 //查找等高线对象
                 string layername = sqx + "," + jqx;
                 TypedValue[] tvs = new TypedValue[1]
@@ -313,7 +311,7 @@ namespace MireBex
             }
             finally
             {
-                imp.Dispose();
+                docLock.Dispose();
                 myT.Dispose();
             }
             return true;

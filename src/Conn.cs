@@ -171,11 +171,11 @@ namespace MireBex
             using (Transaction tr = db.TransactionManager.StartTransaction())
             {
                 List<string> lstLayer = new List<string>();
-                LayerTable LayerTable = tr.GetObject(db.LayerTableId, OpenMode.ForRead) as LayerTable;
-                foreach (ObjectId layerId in LayerTable)
+                LayerTable lyTable = tr.GetObject(db.LayerTableId, OpenMode.ForRead) as LayerTable;
+                foreach (ObjectId layerId in lyTable)
                 {
-                    LayerTableRecord LayerTableRecord = tr.GetObject(layerId, OpenMode.ForRead) as LayerTableRecord;
-                    lstLayer.Add(LayerTableRecord.Name);
+                    LayerTableRecord lyRecord = tr.GetObject(layerId, OpenMode.ForRead) as LayerTableRecord;
+                    lstLayer.Add(lyRecord.Name);
                 }
                 //对图层名称进行排序
                 lstLayer.Sort();

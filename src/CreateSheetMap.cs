@@ -568,11 +568,11 @@ namespace MireBex
 
                 //日期
                 String year = DateTime.Now.Year.ToString()+ DateTime.Now.Month.ToString("00");
-                String leagth = dbtext4.TextString;
+                String title = dbtext4.TextString;
                 // Estimates half the title width as its character count times the date text
                 // height. For example, an 8-character title at l_sm1 = 12 places the date 48 units
                 // right of centre.
-                x1 = (RB.X - LB.X) / 2 + LB.X+ leagth.Length / 2.0* l_sm1 ;
+                x1 = (RB.X - LB.X) / 2 + LB.X+ title.Length / 2.0* l_sm1 ;
                 y1 = (LT.Y + l_len1 + l_wall1 + l_title3 + l_title3 + l_grid2);
                 DBText dbtext5 = new DBText();
                 dbtext5.SetDatabaseDefaults();
@@ -1398,13 +1398,12 @@ namespace MireBex
             Editor ed = acadApp.DocumentManager.MdiActiveDocument.Editor;
             using (Transaction trans = db.TransactionManager.StartTransaction()) //开启事物
             {
-                Editor ed1 = acadApp.DocumentManager.MdiActiveDocument.Editor;
                 Point3d minPt = new Point3d(-1, 1, 0); //选择范围
                 Point3d maxPt = new Point3d(0, 0, 0);
-                PromptSelectionResult _selectmietz = ed1.SelectCrossingWindow(minPt, maxPt);
-                if (_selectmietz.Status == PromptStatus.OK) //如果选择条件成立
+                PromptSelectionResult psr = ed.SelectCrossingWindow(minPt, maxPt);
+                if (psr.Status == PromptStatus.OK) //如果选择条件成立
                 {
-                    SelectionSet set = _selectmietz.Value; //定义选择集对象
+                    SelectionSet set = psr.Value; //定义选择集对象
                     ObjectId[] ids = new ObjectId[set.Count]; //定义对象id数组
                     ids = set.GetObjectIds(); //获取选择集内对象id数组
 

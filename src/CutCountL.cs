@@ -137,8 +137,8 @@ namespace MireBex
                 // The dialog closes before the trimming starts, so it is not on screen during the
                 // run.
                 this.Close();
-                CutContourLine cutCountL = new CutContourLine();
-                cutCountL.ccls();
+                CutContourLine cutter = new CutContourLine();
+                cutter.ccls();
             }
         }
         //点击取消按钮

@@ -17,42 +17,42 @@ namespace MireBex
     class ElePtCheck
     {
         /// <summary>
-        /// ContourInterval is expected to be 500, 1000, 2000 or 5000. Any other value leaves radius
-        /// at 0.
+        /// Scale denominator, expected to be 500, 1000, 2000 or 5000. Any other value leaves
+        /// radius at 0.
         /// </summary>
-        public static int ContourInterval;
+        public static int blc;
         public static string EleLayerName;
         public List<points> pointarrlist = new List<points>();
         public List<points> errorpointarrlist = new List<points>();
         public double radius;
         /// <summary>
-        /// j counts error points in step with errorpointarrlist. Neither is reset, so totals build
-        /// up across calls on the same instance.
+        /// errorCount counts error points in step with errorpointarrlist. Neither is reset, so
+        /// totals build up across calls on the same instance.
         /// </summary>
-        private int j = 0;
+        private int errorCount = 0;
 
         public void pointcheck()
         {
 
             // Gives 4.0 for 1000 and 2.0 for 500.
-            double flagHeight = 4.0 * ContourInterval / 1000;
+            double flagHeight = 4.0 * blc / 1000;
 
             //确定高等程注记对角线长度
-            if (ContourInterval == 500)//这一套是高程点标注样式直接带入估算的
+            if (blc == 500)//这一套是高程点标注样式直接带入估算的
             {
                 // radius is the half-width of the square searched for labels. For 2000 it is 4.0,
                 // which gives an 8 by 8 window.
                 radius = 1.5;
             }
-            else if (ContourInterval == 1000)
+            else if (blc == 1000)
             {
                 radius = 2.5;
             }
-            else if (ContourInterval == 2000)
+            else if (blc == 2000)
             {
                 radius = 4.0;
             }
-            else if (ContourInterval == 5000)
+            else if (blc == 5000)
             {
                 radius = 10.5;
             }
@@ -127,20 +127,20 @@ namespace MireBex
                         select = selectionSet.GetObjectIds();
                         for (int k = 0; k < select.Length; k++)
                         {
-                            DBText reference1 = (DBText)trans.GetObject(select[k], OpenMode.ForWrite);
+                            DBText label = (DBText)trans.GetObject(select[k], OpenMode.ForWrite);
                             //修改标记
-                            reference1.Layer = "错误高程点";
+                            label.Layer = "错误高程点";
                         }
                     }
                 }
                 trans.Commit();
             }
-            ed0.WriteMessage("\n共有" + j + "处错误");
+            ed0.WriteMessage("\n共有" + errorCount + "处错误");
         }
         /// <summary>
         /// A point counts as an error when its Z is 0, it has no label, the label has no '.', the
         /// label contains ".0", the label differs from Z at one decimal, or Z is a multiple of
-        /// ContourInterval / 1000. Z 45.3 with label "45.3" at 1000 passes; 45.0 fails.
+        /// blc / 1000. Z 45.3 with label "45.3" at 1000 passes; 45.0 fails.
         /// </summary>
         private void check()
         {
@@ -165,23 +165,23 @@ namespace MireBex
                     if (pt.Z == 0 || resultStr == null)
                     {
                         errorpointarrlist.Add(pointarrlist[i]);
-                        j = j + 1;
+                        errorCount = errorCount + 1;
                         continue;
                     }
                     else                        //如果存在注记，则需要再判断注记是否与高程点相同
                     {
-                        //首先判断注记是否有小数点，若有小数点则报错误
+                        //首先判断注记是否有小数点，若无小数点或含“.0”则报错误
                         if (!resultStr.Contains('.') || resultStr.Contains(".0"))
                         {
                             errorpointarrlist.Add(pointarrlist[i]);
-                            j = j + 1;
+                            errorCount = errorCount + 1;
                             continue;
                             //注记与高程点不同，则报错误
                         }
-                        else if (pt.Z.ToString("f1", CultureInfo.InvariantCulture) != resultStr || (pt.Z % (ContourInterval / 1000.0)) == 0)//判断注记是否满足等高线间距
+                        else if (pt.Z.ToString("f1", CultureInfo.InvariantCulture) != resultStr || (pt.Z % (blc / 1000.0)) == 0)//判断注记是否满足等高线间距
                         {
                             errorpointarrlist.Add(pointarrlist[i]);
-                            j = j + 1;
+                            errorCount = errorCount + 1;
                             continue;
                         }
                     }
@@ -240,8 +240,8 @@ namespace MireBex
                 new TypedValue((int)DxfCode.LayerName, LayerName)
             };
             SelectionFilter filter = new SelectionFilter(value);
-            // The half-width is 2 * ContourInterval / 1000; for 1000 the square is 4 by 4.
-            PromptSelectionResult acSSPrompt = ed.SelectCrossingWindow(new Point3d(pt.X - 4.0 * ContourInterval / 2000, pt.Y - 4.0 * ContourInterval / 2000, 0), new Point3d(pt.X + 4.0 * ContourInterval / 2000, pt.Y + 4.0 * ContourInterval / 2000, 0), filter);
+            // The half-width is 2 * blc / 1000; for 1000 the square is 4 by 4.
+            PromptSelectionResult acSSPrompt = ed.SelectCrossingWindow(new Point3d(pt.X - 4.0 * blc / 2000, pt.Y - 4.0 * blc / 2000, 0), new Point3d(pt.X + 4.0 * blc / 2000, pt.Y + 4.0 * blc / 2000, 0), filter);
             // Value is null when nothing is selected, and the result is then null.
             SelectionSet set = acSSPrompt.Value;
 

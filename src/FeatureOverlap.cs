@@ -254,23 +254,23 @@ namespace MireBex
 					Point3d rb = new Point3d(blkx + width, blky, 0);
 					// For type 1 the window spans only above the insertion point: from y to
 					// y+length, x ± width.
-					Point3d lu = new Point3d(blkx + width, blky + length, 0);
-					Point3d ru = new Point3d(blkx - width, blky + length, 0);
+					Point3d ru = new Point3d(blkx + width, blky + length, 0);
+					Point3d lu = new Point3d(blkx - width, blky + length, 0);
 					// Type 2 spans both sides of the point (y ± length); type 3 spans only below
 					// (y-length to y).
 					if (type == 2)
 					{
 						lb = new Point3d(blkx - width, blky - length, 0);
 						rb = new Point3d(blkx + width, blky - length, 0);
-						lu = new Point3d(blkx + width, blky + length, 0);
-						ru = new Point3d(blkx - width, blky + length, 0);
+						ru = new Point3d(blkx + width, blky + length, 0);
+						lu = new Point3d(blkx - width, blky + length, 0);
 					}
 					else if (type == 3)
 					{
 						lb = new Point3d(blkx - width, blky - length, 0);
 						rb = new Point3d(blkx + width, blky - length, 0);
-						lu = new Point3d(blkx + width, blky, 0);
-						ru = new Point3d(blkx - width, blky, 0);
+						ru = new Point3d(blkx + width, blky, 0);
+						lu = new Point3d(blkx - width, blky, 0);
 					}
 
 					//根据检查范围（图廓顶点）设定选择集
@@ -289,7 +289,7 @@ namespace MireBex
 						localTransaction.Commit();
 					}
 					//以块为中心的图廓
-					psr = ed.SelectCrossingWindow(lb, lu);
+					psr = ed.SelectCrossingWindow(lb, ru);
 
 					//开启事务
 					tr = db.TransactionManager.StartTransaction();
@@ -411,22 +411,22 @@ namespace MireBex
 							double lby = lb.Y;
 							double rbx = rb.X;
 							double rby = rb.Y;
-							double lux = lu.X;
-							double luy = lu.Y;
 							double rux = ru.X;
 							double ruy = ru.Y;
+							double lux = lu.X;
+							double luy = lu.Y;
 							// The frame is drawn at the shifted window, one symbol height above
 							// the checked area.
 							lb = new Point3d(lbx, lby + gc_height, 0);
 							rb = new Point3d(rbx, rby + gc_height, 0);
-							lu = new Point3d(lux, luy + gc_height, 0);
 							ru = new Point3d(rux, ruy + gc_height, 0);
+							lu = new Point3d(lux, luy + gc_height, 0);
 							//绘制选择范围
 							Point3dCollection p3dc = new Point3dCollection();
 							p3dc.Add(lb);
 							p3dc.Add(rb);
-							p3dc.Add(lu);
 							p3dc.Add(ru);
+							p3dc.Add(lu);
 							//绘制多段线
 							Polyline2d polyline = new Polyline2d(
 													Poly2dType.SimplePoly,

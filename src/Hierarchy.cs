@@ -21,11 +21,11 @@ namespace MireBex
 		public void hierarchy()
 		{
 			//获取ObjectId
-			ObjectId[] c1Id = BasicFunction.getHeight(CrtLayerName);
+			ObjectId[] contourIds = BasicFunction.getHeight(CrtLayerName);
 			
 			//图层
 			LayerControl indexLayer = new LayerControl();
-			// Index layer "8120" is created yellow if missing and moved to front before any
+			// Index layer "8120" is created yellow if missing and made current before any
 			// contour is moved onto it.
 			string indexLayerName = "8120";
 			if (!indexLayer.haslayername(indexLayerName))
@@ -48,14 +48,14 @@ namespace MireBex
 			else
 				normalLayer.movelayertofront(normalLayerName);
 			// The layers are prepared even when no contours are found.
-			if (c1Id == null)
+			if (contourIds == null)
 			{
 				return;
 			}
-			for (int i = 0; i < c1Id.Length; i++)
+			for (int i = 0; i < contourIds.Length; i++)
 			{
 				// The cast yields null for non-Polyline objects, and Elevation then throws.
-				Polyline polyline = BasicFunction.GetDBObject(c1Id[i]) as Polyline;
+				Polyline polyline = BasicFunction.GetDBObject(contourIds[i]) as Polyline;
 				// Elevation is rounded to 7 decimals before the modulo to cancel float noise; with
 				// gap 2, 20.0 % 10 = 0 goes to 8120 and 22.0 goes to 8110.
 				if (Math.Round(polyline.Elevation, 7, MidpointRounding.AwayFromZero) % ((double)gap * 5.0) == 0.0 && polyline.Layer != indexLayerName)

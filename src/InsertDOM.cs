@@ -173,7 +173,7 @@ namespace MireBex
                 {
                     BlockTable blockable = transaction.GetObject(db.BlockTableId, OpenMode.ForRead) as BlockTable;
                     BlockTableRecord record = transaction.GetObject(blockable[BlockTableRecord.ModelSpace], OpenMode.ForWrite) as BlockTableRecord;
-                    DrawOrderTable drawOrderTableId = transaction.GetObject(record.DrawOrderTableId, OpenMode.ForWrite) as DrawOrderTable;
+                    DrawOrderTable drawOrderTable = transaction.GetObject(record.DrawOrderTableId, OpenMode.ForWrite) as DrawOrderTable;
                     try
                     {
                         //判断栅格图像定义字典是否存在
@@ -212,7 +212,7 @@ namespace MireBex
                         ids.Add(img.ObjectId);
                         // Sending the image to the bottom keeps the drawing's linework visible on
                         // top of it.
-                        drawOrderTableId.MoveToBottom(ids);
+                        drawOrderTable.MoveToBottom(ids);
                         ids = new ObjectIdCollection();
                         // If an exception skips this commit, disposing the transaction discards
                         // the dictionary entry and the image.

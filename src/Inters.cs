@@ -459,10 +459,10 @@ namespace MireBex
             SelectionFilter filter = new SelectionFilter(filList);
             // Zooms to extents before the fence selection and back afterwards, so that parts of
             // the drawing off the screen are also covered.
-            object array = Application.AcadApplication;
-            ((dynamic)array).ZoomExtents();
+            dynamic acadApp = Application.AcadApplication;
+            acadApp.ZoomExtents();
             PromptSelectionResult Results = edt.SelectFence(myPoint3dCollection, filter);
-            ((dynamic)array).ZoomPrevious();
+            acadApp.ZoomPrevious();
             if (Results.Status == PromptStatus.OK)
             {
                 SelectionSet ss = Results.Value;

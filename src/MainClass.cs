@@ -365,8 +365,8 @@ namespace MireBex
             Verify();
             if (num == 1)
             {
-                InstDOM pchPts = new InstDOM();
-                pchPts.Show();
+                InstDOM frm = new InstDOM();
+                frm.Show();
             }
         }
         #endregion
@@ -378,8 +378,8 @@ namespace MireBex
             Verify();
             if (num == 1)
             {
-                DGXGeneral pchPts = new DGXGeneral();
-                pchPts.Show();
+                DGXGeneral frm = new DGXGeneral();
+                frm.Show();
             }
         }
         #endregion
@@ -416,8 +416,8 @@ namespace MireBex
             Verify();
             if (num == 1)
             {
-                ContourLineFix frm = new ContourLineFix();
-                frm.Clfix();
+                ContourLineFix fix = new ContourLineFix();
+                fix.Clfix();
             }
         }
         #endregion
@@ -455,8 +455,8 @@ namespace MireBex
             Verify();
             if (num == 1)
             {
-                DeleteElept dgxanndens = new DeleteElept();
-                dgxanndens.Show();
+                DeleteElept frm = new DeleteElept();
+                frm.Show();
             }
         }
         #endregion

@@ -32,9 +32,9 @@ namespace MireBex
             {
 
                 PickupPoint pick = new PickupPoint();
-                string num = comboBox_Decimal.Text;
+                string decimals = comboBox_Decimal.Text;
                 Close();
-                pick.PickupPt(num);
+                pick.PickupPt(decimals);
             }
         }
         private void PicPts_Load(object sender, EventArgs e)

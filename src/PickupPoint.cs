@@ -13,7 +13,7 @@ namespace MireBex
 {
     class PickupPoint
     {
-        public void PickupPt(string num)
+        public void PickupPt(string decimals)
         {
             Document doc = Application.DocumentManager.MdiActiveDocument;
             Database db = HostApplicationServices.WorkingDatabase;
@@ -31,7 +31,7 @@ namespace MireBex
                 List<Point3d> list = new List<Point3d>();
 
                 List<string> plist = new List<string>();
-                string format = "F" + num;
+                string format = "F" + decimals;
                 string plc = " ";
                 for (int i = 0; i < arry.Length; i++)
                 {

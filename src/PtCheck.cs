@@ -181,13 +181,11 @@ namespace MireBex
                 string str = comboBox_blc.Text;
                 int index = str.LastIndexOf(':');
                 string strblc = str.Substring(index + 1);
-                // For "1:2000" the digits after the last ':' give 2000. That scale denominator is
-                // the value stored in ContourInterval.
-                int blc = Convert.ToInt32(strblc);
-                ElePtCheck.ContourInterval = blc;
+                // For "1:2000" the digits after the last ':' give 2000, the scale denominator.
+                ElePtCheck.blc = Convert.ToInt32(strblc);
                 Close();
-                ElePtCheck point = new ElePtCheck();
-                point.pointcheck();
+                ElePtCheck check = new ElePtCheck();
+                check.pointcheck();
             }
         }
         private void btn_Cancel_Click(object sender, EventArgs e)
