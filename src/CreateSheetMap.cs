@@ -219,86 +219,86 @@ namespace MireBex
         {
             var scale = TKInfo.BLC;
             //十字线及图廓短线长度
-            double l_reg1 = 10;
+            double tickLength = 10;
             //外图廓到内图廓距离
-            double l_len1 = 22;
+            double frameGap = 22;
             //外图廓偏移
-            double l_len2 = 1;
+            double outerOffset = 1;
             //外图廓线宽
-            double l_wall1 = 2;
+            double outerWidth = 2;
             //坐标前缀文字高度
-            double l_out1 = 3;
+            double prefixTextHeight = 3;
             //文字行间距
-            double l_out2 = 4;
+            double lineSpacing = 4;
             //坐标文字高度
-            double l_city1 = 4.8;
+            double coordTextHeight = 4.8;
             //接图表文字高度
-            double l_grid1 = 5;
+            double sheetTableTextHeight = 5;
             //注记文字高度
-            double l_grid2 = 6;
+            double noteTextHeight = 6;
             //坐标注记偏移
-            double l_title1 = 7;
+            double coordLabelOffset = 7;
             //单位名称文字高度
-            double l_title2 = 8;
+            double unitTextHeight = 8;
             //图号文字高度
-            double l_title3 = 10;
+            double numberTextHeight = 10;
             //日期文字高度
-            double l_sm1 = 12;
+            double dateTextHeight = 12;
             //右下角文字宽度
-            double l_sm2 = 140;
+            double creditsWidth = 140;
             //接图表宽度
-            double l_sm3 = 90;
+            double sheetTableWidth = 90;
             //接图表高度
-            double l_sm4 = 48;
+            double sheetTableHeight = 48;
             //斜线起点偏移
-            double l_sm5 = 1.625;
+            double hatchOffset = 1.625;
             //斜线间距
-            double l_sm6 = Math.Sqrt(8);
+            double hatchSpacing = Math.Sqrt(8);
 
 
             // The base sizes are for 1:2000 and are scaled with the sheet size. For example,
-            // l_len1 is 22 at 1:2000, 11 at 1:1000 and 5.5 at 1:500.
+            // frameGap is 22 at 1:2000, 11 at 1:1000 and 5.5 at 1:500.
             if (scale == 1000)
             {
-                l_reg1 /= 2;
-                l_len1 /= 2;
-                l_len2 /= 2;
-                l_wall1 /= 2;
-                l_out1 /= 2;
-                l_out2 /= 2;
-                l_city1 /= 2;
-                l_grid1 /= 2;
-                l_grid2 /= 2;
-                l_title1 /= 2;
-                l_title2 /= 2;
-                l_title3 /= 2;
-                l_sm1 /= 2;
-                l_sm2 /= 2;
-                l_sm3 /= 2;
-                l_sm4 /= 2;
-                l_sm5 /= 2;
-                l_sm6 /= 2;
+                tickLength /= 2;
+                frameGap /= 2;
+                outerOffset /= 2;
+                outerWidth /= 2;
+                prefixTextHeight /= 2;
+                lineSpacing /= 2;
+                coordTextHeight /= 2;
+                sheetTableTextHeight /= 2;
+                noteTextHeight /= 2;
+                coordLabelOffset /= 2;
+                unitTextHeight /= 2;
+                numberTextHeight /= 2;
+                dateTextHeight /= 2;
+                creditsWidth /= 2;
+                sheetTableWidth /= 2;
+                sheetTableHeight /= 2;
+                hatchOffset /= 2;
+                hatchSpacing /= 2;
             }
             if (scale == 500)
             {
-                l_reg1 /= 4;
-                l_len1 /= 4;
-                l_len2 /= 4;
-                l_wall1 /= 4;
-                l_out1 /= 4;
-                l_out2 /= 4;
-                l_city1 /= 4;
-                l_grid1 /= 4;
-                l_grid2 /= 4;
-                l_title1 /= 4;
-                l_title2 /= 4;
-                l_title3 /= 4;
-                l_sm1 /= 4;
-                l_sm2 /= 4;
-                l_sm3 /= 4;
-                l_sm4 /= 4;
-                l_sm5 /= 4;
-                l_sm6 /= 4;
+                tickLength /= 4;
+                frameGap /= 4;
+                outerOffset /= 4;
+                outerWidth /= 4;
+                prefixTextHeight /= 4;
+                lineSpacing /= 4;
+                coordTextHeight /= 4;
+                sheetTableTextHeight /= 4;
+                noteTextHeight /= 4;
+                coordLabelOffset /= 4;
+                unitTextHeight /= 4;
+                numberTextHeight /= 4;
+                dateTextHeight /= 4;
+                creditsWidth /= 4;
+                sheetTableWidth /= 4;
+                sheetTableHeight /= 4;
+                hatchOffset /= 4;
+                hatchSpacing /= 4;
             }
             //获取文字样式
             ObjectId textst_HZ = gettextstyleID("HZ");
@@ -319,10 +319,10 @@ namespace MireBex
             try //异常处理
             {
                 Point3dCollection pts = new Point3dCollection(); //坐标集合创建实例
-                // Each inner-frame edge is a separate two-point line, extended by l_len1 + l_len2
+                // Each inner-frame edge is a separate two-point line, extended by frameGap + outerOffset
                 // at both ends so that it meets the outer frame.
-                pts.Add(new Point3d(LT.X, LT.Y + l_len1 + l_len2, 0)); //获取坐标值
-                pts.Add(new Point3d(LB.X, LB.Y - l_len1 - l_len2, 0));
+                pts.Add(new Point3d(LT.X, LT.Y + frameGap + outerOffset, 0)); //获取坐标值
+                pts.Add(new Point3d(LB.X, LB.Y - frameGap - outerOffset, 0));
                 Polyline2d poly = new Polyline2d(Poly2dType.SimplePoly, pts, 0, true, 0, 0, null); //多段线类创建实例
                 poly.SetDatabaseDefaults(); //设置多段线为默认环境 
                 poly.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
@@ -333,8 +333,8 @@ namespace MireBex
 
                 // This line gets no layer assignment, unlike the other three edges.
                 Point3dCollection pts1 = new Point3dCollection(); //坐标集合创建实例
-                pts1.Add(new Point3d(LB.X - l_len1 - l_len2, LB.Y, 0)); //获取坐标值
-                pts1.Add(new Point3d(RB.X + l_len1 + l_len2, RB.Y, 0));
+                pts1.Add(new Point3d(LB.X - frameGap - outerOffset, LB.Y, 0)); //获取坐标值
+                pts1.Add(new Point3d(RB.X + frameGap + outerOffset, RB.Y, 0));
                 Polyline2d poly1 = new Polyline2d(Poly2dType.SimplePoly, pts1, 0, true, 0, 0, null); //多段线类创建实例
                 poly1.SetDatabaseDefaults(); //设置多段线为默认环境 
                 poly1.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
@@ -344,8 +344,8 @@ namespace MireBex
 
 
                 Point3dCollection pts2 = new Point3dCollection(); //坐标集合创建实例
-                pts2.Add(new Point3d(RT.X, RT.Y + l_len1 + l_len2, 0)); //获取坐标值
-                pts2.Add(new Point3d(RB.X, RB.Y - l_len1 - l_len2, 0));
+                pts2.Add(new Point3d(RT.X, RT.Y + frameGap + outerOffset, 0)); //获取坐标值
+                pts2.Add(new Point3d(RB.X, RB.Y - frameGap - outerOffset, 0));
                 Polyline2d poly2 = new Polyline2d(Poly2dType.SimplePoly, pts2, 0, true, 0, 0, null); //多段线类创建实例
                 poly2.SetDatabaseDefaults(); //设置多段线为默认环境 
                 poly2.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
@@ -355,8 +355,8 @@ namespace MireBex
 
 
                 Point3dCollection pts3 = new Point3dCollection(); //坐标集合创建实例
-                pts3.Add(new Point3d(LT.X - l_len1 - l_len2, LT.Y, 0)); //获取坐标值
-                pts3.Add(new Point3d(RT.X + l_len1 + l_len2, RT.Y, 0));
+                pts3.Add(new Point3d(LT.X - frameGap - outerOffset, LT.Y, 0)); //获取坐标值
+                pts3.Add(new Point3d(RT.X + frameGap + outerOffset, RT.Y, 0));
                 Polyline2d poly3 = new Polyline2d(Poly2dType.SimplePoly, pts3, 0, true, 0, 0, null); //多段线类创建实例
                 poly3.SetDatabaseDefaults(); //设置多段线为默认环境 
                 poly3.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
@@ -364,15 +364,15 @@ namespace MireBex
                 btr.AppendEntity(poly3); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(poly3, true); //将实体添加到数据库
 
-                // Outer frame: a closed loop offset by l_len1 + l_len2 and drawn with width
-                // l_wall1.
+                // Outer frame: a closed loop offset by frameGap + outerOffset and drawn with width
+                // outerWidth.
                 Point3dCollection pts4 = new Point3dCollection(); //坐标集合创建实例
-                pts4.Add(new Point3d(LT.X - l_len1 - l_len2, LT.Y + l_len1 + l_len2, 0)); //获取坐标值
-                pts4.Add(new Point3d(LB.X - l_len1 - l_len2, LB.Y - l_len1 - l_len2, 0));
-                pts4.Add(new Point3d(RB.X + l_len1 + l_len2, RB.Y - l_len1 - l_len2, 0));
-                pts4.Add(new Point3d(RT.X + l_len1 + l_len2, RT.Y + l_len1 + l_len2, 0));
-                pts4.Add(new Point3d(LT.X - l_len1 - l_len2, LT.Y + l_len1 + l_len2, 0));
-                Polyline2d poly4 = new Polyline2d(Poly2dType.SimplePoly, pts4, 0, true, l_wall1, l_wall1, null); //多段线类创建实例
+                pts4.Add(new Point3d(LT.X - frameGap - outerOffset, LT.Y + frameGap + outerOffset, 0)); //获取坐标值
+                pts4.Add(new Point3d(LB.X - frameGap - outerOffset, LB.Y - frameGap - outerOffset, 0));
+                pts4.Add(new Point3d(RB.X + frameGap + outerOffset, RB.Y - frameGap - outerOffset, 0));
+                pts4.Add(new Point3d(RT.X + frameGap + outerOffset, RT.Y + frameGap + outerOffset, 0));
+                pts4.Add(new Point3d(LT.X - frameGap - outerOffset, LT.Y + frameGap + outerOffset, 0));
+                Polyline2d poly4 = new Polyline2d(Poly2dType.SimplePoly, pts4, 0, true, outerWidth, outerWidth, null); //多段线类创建实例
                 poly4.SetDatabaseDefaults(); //设置多段线为默认环境 
                 poly4.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
                 poly4.Layer = layername;//设置所属图层
@@ -386,8 +386,8 @@ namespace MireBex
                     {
                         double x = LB.X + i * dist;
                         double y = LB.Y + j * dist;
-                        Point3d p1 = new Point3d(x - l_reg1, y, 0);
-                        Point3d p2 = new Point3d(x + l_reg1, y, 0);
+                        Point3d p1 = new Point3d(x - tickLength, y, 0);
+                        Point3d p2 = new Point3d(x + tickLength, y, 0);
                         Point3dCollection pts0 = new Point3dCollection(); //坐标集合创建实例
                         pts0.Add(p1);
                         pts0.Add(p2);
@@ -398,8 +398,8 @@ namespace MireBex
                         btr.AppendEntity(poly0); //将当前多段线写入块表记录
                         trans.AddNewlyCreatedDBObject(poly0, true); //将实体添加到数据库
 
-                        p1 = new Point3d(x, y - l_reg1, 0);
-                        p2 = new Point3d(x, y + l_reg1, 0);
+                        p1 = new Point3d(x, y - tickLength, 0);
+                        p2 = new Point3d(x, y + tickLength, 0);
                         pts0 = new Point3dCollection(); //坐标集合创建实例
                         pts0.Add(p1);
                         pts0.Add(p2);
@@ -416,7 +416,7 @@ namespace MireBex
                 {
                     double x = LB.X;
                     double y = LB.Y;
-                    Point3d p1 = new Point3d(x + i * dist, y + l_reg1, 0);
+                    Point3d p1 = new Point3d(x + i * dist, y + tickLength, 0);
                     Point3d p2 = new Point3d(x + i * dist, y, 0);
                     Point3dCollection pts0 = new Point3dCollection(); //坐标集合创建实例
                     pts0.Add(p1);
@@ -430,7 +430,7 @@ namespace MireBex
 
                     x = LB.X;
                     y = LT.Y;
-                    p1 = new Point3d(x + i * dist, y - l_reg1, 0);
+                    p1 = new Point3d(x + i * dist, y - tickLength, 0);
                     p2 = new Point3d(x + i * dist, y, 0);
                     pts0 = new Point3dCollection(); //坐标集合创建实例
                     pts0.Add(p1);
@@ -445,7 +445,7 @@ namespace MireBex
                     x = LB.X;
                     y = LB.Y;
                     p1 = new Point3d(x, y + i * dist, 0);
-                    p2 = new Point3d(x + l_reg1, y + i * dist, 0);
+                    p2 = new Point3d(x + tickLength, y + i * dist, 0);
                     pts0 = new Point3dCollection(); //坐标集合创建实例
                     pts0.Add(p1);
                     pts0.Add(p2);
@@ -459,7 +459,7 @@ namespace MireBex
                     x = RB.X;
                     y = LB.Y;
                     p1 = new Point3d(x, y + i * dist, 0);
-                    p2 = new Point3d(x - l_reg1, y + i * dist, 0);
+                    p2 = new Point3d(x - tickLength, y + i * dist, 0);
                     pts0 = new Point3dCollection(); //坐标集合创建实例
                     pts0.Add(p1);
                     pts0.Add(p2);
@@ -475,10 +475,10 @@ namespace MireBex
                 //作业人员
                 double x1 = RB.X;
                 double y1 = RB.Y;
-                // The credits block starts l_sm2 to the left of the bottom-right corner, below the
+                // The credits block starts creditsWidth to the left of the bottom-right corner, below the
                 // outer frame.
-                x1 -= l_sm1 * 0.75 * 0 + l_sm2;
-                y1 = y1 - l_len1 - l_wall1 - l_grid2;
+                x1 -= dateTextHeight * 0.75 * 0 + creditsWidth;
+                y1 = y1 - frameGap - outerWidth - noteTextHeight;
                 List<string> list = new List<string>();
                 string str = "";
                 str = "测图员 " + TKInfo.CTY;
@@ -498,30 +498,30 @@ namespace MireBex
                 list.Add(str);
                 for (int i = 0; i < list.Count; i++)
                 {
-                    // Each line steps down by l_grid2 before it is drawn and by l_out2 after it.
-                    y1 -= l_grid2;
+                    // Each line steps down by noteTextHeight before it is drawn and by lineSpacing after it.
+                    y1 -= noteTextHeight;
                     //图框右下角文字
                     DBText dbtext1 = new DBText();
                     dbtext1.SetDatabaseDefaults();
                     dbtext1.TextString = list[i];        //设置文字内容
                     dbtext1.Position = new Point3d(x1, y1, 0);   //设置文字位置
-                    dbtext1.Height = l_grid2;         //设置文字高度
+                    dbtext1.Height = noteTextHeight;         //设置文字高度
                     dbtext1.Color = Color.FromColorIndex(ColorMethod.ByColor, 4);//设置多段线颜色
                     dbtext1.Layer = layername;
                     dbtext1.TextStyleId = textst_HZ;//设置文字样式
                     btr.AppendEntity(dbtext1); //将当前多段线写入块表记录
                     trans.AddNewlyCreatedDBObject(dbtext1, true); //将实体添加到数据库
-                    y1 -= l_out2;
+                    y1 -= lineSpacing;
                 }
                 // The scale text is centred on the sheet, below the outer frame.
                 x1 = (RB.X - LB.X) / 2 + LB.X;
-                y1 = (LB.Y - l_len1 - l_wall1 - l_title3 - l_title2);
+                y1 = (LB.Y - frameGap - outerWidth - numberTextHeight - unitTextHeight);
                 //比例尺
                 DBText dbtext2 = new DBText();
                 dbtext2.SetDatabaseDefaults();
                 dbtext2.TextString = "1:" + scale;      //设置文字内容
                 dbtext2.Position = new Point3d(x1, y1, 0);   //设置文字位置
-                dbtext2.Height = l_grid2;         //设置文字高度
+                dbtext2.Height = noteTextHeight;         //设置文字高度
                 dbtext2.Color = Color.FromColorIndex(ColorMethod.ByColor, 2);//设置多段线颜色
                 dbtext2.Layer = layername;
                 dbtext2.HorizontalMode = TextHorizontalMode.TextCenter;
@@ -532,14 +532,14 @@ namespace MireBex
                 trans.AddNewlyCreatedDBObject(dbtext2, true); //将实体添加到数据库
                 //图号
                 x1 = (RB.X - LB.X) / 2 + LB.X;
-                y1 = (LT.Y + l_len1 + l_wall1 + l_title3);
+                y1 = (LT.Y + frameGap + outerWidth + numberTextHeight);
                 DBText dbtext3 = new DBText();
                 dbtext3.SetDatabaseDefaults();
                 // The sheet number in parentheses is centred above the frame. The title is placed
-                // one more l_title3 + l_grid2 higher.
+                // one more numberTextHeight + noteTextHeight higher.
                 dbtext3.TextString = "(" + Number.ToString() + ")";      //设置文字内容
                 dbtext3.Position = new Point3d(x1, y1, 0);   //设置文字位置
-                dbtext3.Height = l_title3;         //设置文字高度
+                dbtext3.Height = numberTextHeight;         //设置文字高度
                 dbtext3.Color = Color.FromColorIndex(ColorMethod.ByColor, 2);//设置多段线颜色
                 dbtext3.Layer = layername;
                 dbtext3.HorizontalMode = TextHorizontalMode.TextCenter;
@@ -551,12 +551,12 @@ namespace MireBex
 
                 //图名
                 x1 = (RB.X - LB.X) / 2 + LB.X;
-                y1 = (LT.Y + l_len1 + l_wall1 + l_title3 + l_title3 + l_grid2);
+                y1 = (LT.Y + frameGap + outerWidth + numberTextHeight + numberTextHeight + noteTextHeight);
                 DBText dbtext4 = new DBText();
                 dbtext4.SetDatabaseDefaults();
                 dbtext4.TextString = TKInfo.name;      //设置文字内容
                 dbtext4.Position = new Point3d(x1, y1, 0);   //设置文字位置
-                dbtext4.Height = l_title3;         //设置文字高度
+                dbtext4.Height = numberTextHeight;         //设置文字高度
                 dbtext4.Color = Color.FromColorIndex(ColorMethod.ByColor, 6);//设置多段线颜色
                 dbtext4.Layer = layername;
                 dbtext4.HorizontalMode = TextHorizontalMode.TextCenter;
@@ -570,15 +570,15 @@ namespace MireBex
                 String year = DateTime.Now.Year.ToString()+ DateTime.Now.Month.ToString("00");
                 String title = dbtext4.TextString;
                 // Estimates half the title width as its character count times the date text
-                // height. For example, an 8-character title at l_sm1 = 12 places the date 48 units
+                // height. For example, an 8-character title at dateTextHeight = 12 places the date 48 units
                 // right of centre.
-                x1 = (RB.X - LB.X) / 2 + LB.X+ title.Length / 2.0* l_sm1 ;
-                y1 = (LT.Y + l_len1 + l_wall1 + l_title3 + l_title3 + l_grid2);
+                x1 = (RB.X - LB.X) / 2 + LB.X+ title.Length / 2.0* dateTextHeight ;
+                y1 = (LT.Y + frameGap + outerWidth + numberTextHeight + numberTextHeight + noteTextHeight);
                 DBText dbtext5 = new DBText();
                 dbtext5.SetDatabaseDefaults();
                 dbtext5.TextString ="(" + year+")";      //设置文字内容
                 dbtext5.Position = new Point3d(x1, y1, 0);   //设置文字位置
-                dbtext5.Height = l_sm1;         //设置文字高度
+                dbtext5.Height = dateTextHeight;         //设置文字高度
                 dbtext5.Color = Color.FromColorIndex(ColorMethod.ByColor, 2);//设置多段线颜色
                 dbtext5.Layer = layername;
                 dbtext5.HorizontalMode = TextHorizontalMode.TextLeft;
@@ -596,11 +596,11 @@ namespace MireBex
                 String[] list1 = mystr.Split(split);
 
                 x1 = LB.X;
-                y1 = (LB.Y - l_len1 - l_wall1 - l_grid2);
+                y1 = (LB.Y - frameGap - outerWidth - noteTextHeight);
                 for (int i = 0; i < list1.Length; i++)
                 {
                     x1 = LB.X;
-                    y1 -= l_grid2;
+                    y1 -= noteTextHeight;
                     // The third-from-last and second-from-last entries are always replaced by the
                     // fixed text pairs below, whatever the note contains there. A note with fewer
                     // than three entries never reaches the first of these branches.
@@ -610,26 +610,26 @@ namespace MireBex
                         dbtext6.SetDatabaseDefaults();
                         dbtext6.TextString = "GB/T20257.1-2007";      //设置文字内容
                         dbtext6.Position = new Point3d(x1, y1, 0);   //设置文字位置
-                        dbtext6.Height = l_grid2;         //设置文字高度
+                        dbtext6.Height = noteTextHeight;         //设置文字高度
                         dbtext6.Color = Color.FromColorIndex(ColorMethod.ByColor, 4);//设置多段线颜色
                         dbtext6.Layer = layername;
                         dbtext6.TextStyleId = textst_HZ;//设置文字样式
                         dbtext6.WidthFactor = 0.8;
                         btr.AppendEntity(dbtext6); //将当前多段线写入块表记录
                         trans.AddNewlyCreatedDBObject(dbtext6, true); //将实体添加到数据库
-                        x1 += l_sm2 / 2;
+                        x1 += creditsWidth / 2;
                         DBText dbtext7 = new DBText();
                         dbtext7.SetDatabaseDefaults();
                         dbtext7.TextString = "国家基本比例尺地图图式 第一部分:";      //设置文字内容
                         dbtext7.Position = new Point3d(x1, y1, 0);   //设置文字位置
-                        dbtext7.Height = l_grid2;         //设置文字高度
+                        dbtext7.Height = noteTextHeight;         //设置文字高度
                         dbtext7.Color = Color.FromColorIndex(ColorMethod.ByColor, 4);//设置多段线颜色
                         dbtext7.Layer = layername;
                         dbtext7.TextStyleId = textst_HZ;//设置文字样式
                         dbtext7.WidthFactor = 1;
                         btr.AppendEntity(dbtext7); //将当前多段线写入块表记录
                         trans.AddNewlyCreatedDBObject(dbtext7, true); //将实体添加到数据库
-                        y1 -= l_out2;
+                        y1 -= lineSpacing;
                     }
                     else if(i== list1.Length - 2)
                     {
@@ -637,26 +637,26 @@ namespace MireBex
                         dbtext6.SetDatabaseDefaults();
                         dbtext6.TextString = "1:500 1:1000 1:2000";      //设置文字内容
                         dbtext6.Position = new Point3d(x1, y1, 0);   //设置文字位置
-                        dbtext6.Height = l_grid2;         //设置文字高度
+                        dbtext6.Height = noteTextHeight;         //设置文字高度
                         dbtext6.Color = Color.FromColorIndex(ColorMethod.ByColor, 4);//设置多段线颜色
                         dbtext6.Layer = layername;
                         dbtext6.TextStyleId = textst_HZ;//设置文字样式
                         dbtext6.WidthFactor = 0.8;
                         btr.AppendEntity(dbtext6); //将当前多段线写入块表记录
                         trans.AddNewlyCreatedDBObject(dbtext6, true); //将实体添加到数据库
-                        x1 += l_sm3;
+                        x1 += sheetTableWidth;
                         DBText dbtext7 = new DBText();
                         dbtext7.SetDatabaseDefaults();
                         dbtext7.TextString = "地形图图式";      //设置文字内容
                         dbtext7.Position = new Point3d(x1, y1, 0);   //设置文字位置
-                        dbtext7.Height = l_grid2;         //设置文字高度
+                        dbtext7.Height = noteTextHeight;         //设置文字高度
                         dbtext7.Color = Color.FromColorIndex(ColorMethod.ByColor, 4);//设置多段线颜色
                         dbtext7.Layer = layername;
                         dbtext7.TextStyleId = textst_HZ;//设置文字样式
                         dbtext7.WidthFactor = 1;
                         btr.AppendEntity(dbtext7); //将当前多段线写入块表记录
                         trans.AddNewlyCreatedDBObject(dbtext7, true); //将实体添加到数据库
-                        y1 -= l_out2;
+                        y1 -= lineSpacing;
                     }
                     else
                     {
@@ -664,47 +664,47 @@ namespace MireBex
                         dbtext6.SetDatabaseDefaults();
                         dbtext6.TextString = list1[i];      //设置文字内容
                         dbtext6.Position = new Point3d(x1, y1, 0);   //设置文字位置
-                        dbtext6.Height = l_grid2;         //设置文字高度
+                        dbtext6.Height = noteTextHeight;         //设置文字高度
                         dbtext6.Color = Color.FromColorIndex(ColorMethod.ByColor, 4);//设置多段线颜色
                         dbtext6.Layer = layername;
                         dbtext6.TextStyleId = textst_HZ;//设置文字样式
                         dbtext6.WidthFactor = 1;
                         btr.AppendEntity(dbtext6); //将当前多段线写入块表记录
                         trans.AddNewlyCreatedDBObject(dbtext6, true); //将实体添加到数据库
-                        y1 -= l_out2;
+                        y1 -= lineSpacing;
                     }
                 }
                 //单位名称竖排
                 String str1 = "示范图件制作单位";
-                x1 = LB.X - l_len1 - l_wall1 - l_grid2 - l_title2;
+                x1 = LB.X - frameGap - outerWidth - noteTextHeight - unitTextHeight;
                 y1 = LB.Y;
                 // Drawn from the last character up to the first, with each character above the
-                // previous one, so the name reads top to bottom. Each step is l_title2 + l_wall1.
+                // previous one, so the name reads top to bottom. Each step is unitTextHeight + outerWidth.
                 for (int i = str1.Length - 1; i >= 0; i--)
                 {
                     DBText dbtext8 = new DBText();
                     dbtext8.SetDatabaseDefaults();
                     dbtext8.TextString = str1[i].ToString();      //设置文字内容
                     dbtext8.Position = new Point3d(x1, y1, 0);   //设置文字位置
-                    dbtext8.Height = l_title2;         //设置文字高度
+                    dbtext8.Height = unitTextHeight;         //设置文字高度
                     dbtext8.Color = Color.FromColorIndex(ColorMethod.ByColor, 2);//设置多段线颜色
                     dbtext8.Layer = layername;
                     dbtext8.TextStyleId = textst_HZ;//设置文字样式
                     dbtext8.WidthFactor = 1;
                     btr.AppendEntity(dbtext8); //将当前多段线写入块表记录
                     trans.AddNewlyCreatedDBObject(dbtext8, true); //将实体添加到数据库
-                    y1 = y1 + l_title2 + l_wall1;
+                    y1 = y1 + unitTextHeight + outerWidth;
 
                 }
 
 
                 //创建接图表
                 x1 = LT.X;
-                y1 = LT.Y + l_len1 + l_wall1 + l_grid2;
+                y1 = LT.Y + frameGap + outerWidth + noteTextHeight;
                 for (int i = 0; i < 2; i++)
                 {
                     Point3dCollection pts5 = new Point3dCollection(); //坐标集合创建实例
-                    pts5.Add(new Point3d(x1, y1 + l_sm4, 0)); //获取坐标值
+                    pts5.Add(new Point3d(x1, y1 + sheetTableHeight, 0)); //获取坐标值
                     pts5.Add(new Point3d(x1, y1 , 0));
                     Polyline2d poly5 = new Polyline2d(Poly2dType.SimplePoly, pts5, 0, true, 0, 0, null); //多段线类创建实例
                     poly5.SetDatabaseDefaults(); //设置多段线为默认环境 
@@ -712,58 +712,58 @@ namespace MireBex
                     poly5.Layer = layername;//设置所属图层
                     btr.AppendEntity(poly5); //将当前多段线写入块表记录
                     trans.AddNewlyCreatedDBObject(poly5, true); //将实体添加到数据库
-                    x1 += l_sm3;
+                    x1 += sheetTableWidth;
 
                 }
                 x1 = LT.X;
-                y1 = LT.Y+l_len1+l_wall1+l_grid2;
+                y1 = LT.Y+frameGap+outerWidth+noteTextHeight;
                 // Four horizontal lines, at 0, 1/3, 2/3 and the full height.
                 for (int i = 0; i < 4; i++)
                 {
                     Point3dCollection pts6 = new Point3dCollection(); //坐标集合创建实例
                     pts6.Add(new Point3d(x1, y1, 0)); //获取坐标值
-                    pts6.Add(new Point3d(x1+ l_sm3, y1, 0));
+                    pts6.Add(new Point3d(x1+ sheetTableWidth, y1, 0));
                     Polyline2d poly6 = new Polyline2d(Poly2dType.SimplePoly, pts6, 0, true, 0, 0, null); //多段线类创建实例
                     poly6.SetDatabaseDefaults(); //设置多段线为默认环境 
                     poly6.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
                     poly6.Layer = layername;//设置所属图层
                     btr.AppendEntity(poly6); //将当前多段线写入块表记录
                     trans.AddNewlyCreatedDBObject(poly6, true); //将实体添加到数据库
-                    y1 += l_sm4 / 3;
+                    y1 += sheetTableHeight / 3;
                 }
                 x1 = LT.X;
-                y1 = LT.Y + l_len1 + l_wall1 + l_grid2;
-                // The two inner verticals. Both loops start at l_sm3 / 3 because x1 is advanced
+                y1 = LT.Y + frameGap + outerWidth + noteTextHeight;
+                // The two inner verticals, at one and two thirds of sheetTableWidth: x1 is advanced
                 // after each line.
                 for (int i = 0; i < 2; i++)
                 {
                     Point3dCollection pts6 = new Point3dCollection(); //坐标集合创建实例
-                    pts6.Add(new Point3d(x1 + l_sm3/3, y1, 0)); //获取坐标值
-                    pts6.Add(new Point3d(x1 + l_sm3 / 3, y1+l_sm4, 0));
+                    pts6.Add(new Point3d(x1 + sheetTableWidth/3, y1, 0)); //获取坐标值
+                    pts6.Add(new Point3d(x1 + sheetTableWidth / 3, y1+sheetTableHeight, 0));
                     Polyline2d poly6 = new Polyline2d(Poly2dType.SimplePoly, pts6, 0, true, 0, 0, null); //多段线类创建实例
                     poly6.SetDatabaseDefaults(); //设置多段线为默认环境 
                     poly6.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);//设置多段线颜色
                     poly6.Layer = layername;//设置所属图层
                     btr.AppendEntity(poly6); //将当前多段线写入块表记录
                     trans.AddNewlyCreatedDBObject(poly6, true); //将实体添加到数据库
-                    x1 += l_sm3 / 3;
+                    x1 += sheetTableWidth / 3;
 
                 }
                 // The centre cell stands for this sheet. poly7 is never added to the drawing; it
                 // serves only as the clip boundary for the hatch lines below.
-                x1 = LT.X + l_sm3 / 3;
-                y1 = LT.Y + l_len1 + l_wall1 + l_grid2 + l_sm4 / 3 * 2;
+                x1 = LT.X + sheetTableWidth / 3;
+                y1 = LT.Y + frameGap + outerWidth + noteTextHeight + sheetTableHeight / 3 * 2;
                 Point3dCollection pts7 = new Point3dCollection(); //坐标集合创建实例
                 pts7.Add(new Point3d(x1, y1, 0));
-                pts7.Add(new Point3d(x1, y1 - l_sm4 / 3, 0));
-                pts7.Add(new Point3d(x1 + l_sm3 / 3, y1 - l_sm4 / 3, 0));
-                pts7.Add(new Point3d(x1 + l_sm3 / 3, y1, 0));
+                pts7.Add(new Point3d(x1, y1 - sheetTableHeight / 3, 0));
+                pts7.Add(new Point3d(x1 + sheetTableWidth / 3, y1 - sheetTableHeight / 3, 0));
+                pts7.Add(new Point3d(x1 + sheetTableWidth / 3, y1, 0));
                 pts7.Add(new Point3d(x1, y1, 0));
                 Polyline2d poly7 = new Polyline2d(Poly2dType.SimplePoly, pts7, 0, false, 0, 0, null); //多段线类创建实例
 
 
                 //射线求交
-                x1 += l_sm5;
+                x1 += hatchOffset;
                 for (int i = 0; i < 30; i++)
                 {
                     Line line = new Line();
@@ -778,7 +778,7 @@ namespace MireBex
                     poly8.Color = Color.FromColorIndex(ColorMethod.ByColor, 1);
                     btr.AppendEntity(poly8); //将当前多段线写入块表记录
                     trans.AddNewlyCreatedDBObject(poly8, true); //将实体添加到数据库
-                    x1 += l_sm6;
+                    x1 += hatchSpacing;
                 }
 
 
@@ -786,14 +786,14 @@ namespace MireBex
                 if (!string.IsNullOrEmpty(Left_Number))
                 {
                     x1 = LT.X;
-                    y1 = LT.Y + l_len1 + l_wall1 + l_grid2;
-                    double xx2 = x1 + l_sm3 / 3 / 2;
-                    double yy2 = y1 + l_sm4 / 3 * 1.5;
+                    y1 = LT.Y + frameGap + outerWidth + noteTextHeight;
+                    double xx2 = x1 + sheetTableWidth / 3 / 2;
+                    double yy2 = y1 + sheetTableHeight / 3 * 1.5;
                     DBText dbtext14 = new DBText();
                     dbtext14.SetDatabaseDefaults();
                     dbtext14.TextString = Left_Number;      //设置文字内容
                     dbtext14.Position = new Point3d(xx2, yy2, 0);   //设置文字位置
-                    dbtext14.Height = l_grid1;         //设置文字高度
+                    dbtext14.Height = sheetTableTextHeight;         //设置文字高度
                     dbtext14.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
                     dbtext14.Layer = layername;
                     dbtext14.TextStyleId = textst_HZ;//设置文字样式
@@ -807,14 +807,14 @@ namespace MireBex
                 if (!string.IsNullOrEmpty(Right_Number))
                 {
                     x1 = LT.X;
-                    y1 = LT.Y + l_len1 + l_wall1 + l_grid2;
-                    double xx2 = x1 + l_sm3 / 3 * 2.5;
-                    double yy2 = y1 + l_sm4/3 * 1.5;
+                    y1 = LT.Y + frameGap + outerWidth + noteTextHeight;
+                    double xx2 = x1 + sheetTableWidth / 3 * 2.5;
+                    double yy2 = y1 + sheetTableHeight/3 * 1.5;
                     DBText dbtext15 = new DBText();
                     dbtext15.SetDatabaseDefaults();
                     dbtext15.TextString = Right_Number;      //设置文字内容
                     dbtext15.Position = new Point3d(xx2, yy2, 0);   //设置文字位置
-                    dbtext15.Height = l_grid1;         //设置文字高度
+                    dbtext15.Height = sheetTableTextHeight;         //设置文字高度
                     dbtext15.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
                     dbtext15.Layer = layername;
                     dbtext15.TextStyleId = textst_HZ;//设置文字样式
@@ -828,62 +828,62 @@ namespace MireBex
                 if (!string.IsNullOrEmpty(Leftup_Number))
                 {
                     x1 = LT.X;
-                    y1 = LT.Y + l_len1 + l_wall1 + l_grid2;
-                    double xx2 = x1 + l_sm3 / 3 /2;
-                    double yy2 = y1 + l_sm4 / 3 * 2.5;
+                    y1 = LT.Y + frameGap + outerWidth + noteTextHeight;
+                    double xx2 = x1 + sheetTableWidth / 3 /2;
+                    double yy2 = y1 + sheetTableHeight / 3 * 2.5;
 
-                    filjtb(Leftup_Number, trans, textst_HZ, btr, xx2, yy2, l_grid1);
+                    filjtb(Leftup_Number, trans, textst_HZ, btr, xx2, yy2, sheetTableTextHeight);
                 }
                 //中上编号
                 if (!string.IsNullOrEmpty(Centrolup_Number))
                 {
                     x1 = LT.X;
-                    y1 = LT.Y + l_len1 + l_wall1 + l_grid2;
-                    double xx2 = x1 + l_sm3 / 3 * 1.5;
-                    double yy2 = y1 + l_sm4 / 3 * 2.5;
-                    filjtb(Centrolup_Number, trans, textst_HZ, btr, xx2, yy2, l_grid1);
+                    y1 = LT.Y + frameGap + outerWidth + noteTextHeight;
+                    double xx2 = x1 + sheetTableWidth / 3 * 1.5;
+                    double yy2 = y1 + sheetTableHeight / 3 * 2.5;
+                    filjtb(Centrolup_Number, trans, textst_HZ, btr, xx2, yy2, sheetTableTextHeight);
                 }
                 //右上角编号
                 if (!string.IsNullOrEmpty(Rightup_Number))
                 {
                     x1 = LT.X;
-                    y1 = LT.Y + l_len1 + l_wall1 + l_grid2;
-                    double xx2 = x1 + l_sm3 / 3 * 2.5;
-                    double yy2 = y1 + l_sm4 / 3 * 2.5;
-                    filjtb(Rightup_Number, trans, textst_HZ, btr, xx2, yy2, l_grid1);
+                    y1 = LT.Y + frameGap + outerWidth + noteTextHeight;
+                    double xx2 = x1 + sheetTableWidth / 3 * 2.5;
+                    double yy2 = y1 + sheetTableHeight / 3 * 2.5;
+                    filjtb(Rightup_Number, trans, textst_HZ, btr, xx2, yy2, sheetTableTextHeight);
                 }
                 //左下角编号
                 if (!string.IsNullOrEmpty(Leftdown_Number))
                 {
                     x1 = LT.X;
-                    y1 = LT.Y + l_len1 + l_wall1 + l_grid2;
-                    double xx2 = x1 + l_sm3 / 3 / 2;
-                    double yy2 = y1 + l_sm4 / 3 / 2;
-                    filjtb(Leftdown_Number, trans, textst_HZ, btr, xx2, yy2, l_grid1);
+                    y1 = LT.Y + frameGap + outerWidth + noteTextHeight;
+                    double xx2 = x1 + sheetTableWidth / 3 / 2;
+                    double yy2 = y1 + sheetTableHeight / 3 / 2;
+                    filjtb(Leftdown_Number, trans, textst_HZ, btr, xx2, yy2, sheetTableTextHeight);
                 }
                 //中下编号
                 if (!string.IsNullOrEmpty(Centroldown_Number))
                 {
                     x1 = LT.X;
-                    y1 = LT.Y + l_len1 + l_wall1 + l_grid2;
-                    double xx2 = x1 + l_sm3 / 3 * 1.5;
-                    double yy2 = y1 + l_sm4 / 3 / 2;
-                    filjtb(Centroldown_Number, trans, textst_HZ, btr, xx2, yy2, l_grid1);
+                    y1 = LT.Y + frameGap + outerWidth + noteTextHeight;
+                    double xx2 = x1 + sheetTableWidth / 3 * 1.5;
+                    double yy2 = y1 + sheetTableHeight / 3 / 2;
+                    filjtb(Centroldown_Number, trans, textst_HZ, btr, xx2, yy2, sheetTableTextHeight);
                 }
                 //右下角编号
                 if (!string.IsNullOrEmpty(Rightdown_Number))
                 {
                     x1 = LT.X;
-                    y1 = LT.Y + l_len1 + l_wall1 + l_grid2;
-                    double xx2 = x1 + l_sm3 / 3 * 2.5;
-                    double yy2 = y1 + l_sm4 / 3 / 2;
-                    filjtb(Rightdown_Number, trans, textst_HZ, btr, xx2, yy2, l_grid1);
+                    y1 = LT.Y + frameGap + outerWidth + noteTextHeight;
+                    double xx2 = x1 + sheetTableWidth / 3 * 2.5;
+                    double yy2 = y1 + sheetTableHeight / 3 / 2;
+                    filjtb(Rightdown_Number, trans, textst_HZ, btr, xx2, yy2, sheetTableTextHeight);
                 }
                 //左上
                 x1 = LT.X;
                 y1 = LT.Y;
-                double x2 = x1 - l_city1 * 0.75 * 2 - l_len2;
-                double y2 = y1 + l_len1 - l_title1;
+                double x2 = x1 - coordTextHeight * 0.75 * 2 - outerOffset;
+                double y2 = y1 + frameGap - coordLabelOffset;
                 DBText dbtext16 = new DBText();
                 dbtext16.SetDatabaseDefaults();
                 // Kilometres modulo 100, with one decimal, padded to four characters. For example,
@@ -895,7 +895,7 @@ namespace MireBex
                 }
                 dbtext16.TextString = s16;      //设置文字内容
                 dbtext16.Position = new Point3d(x2, y2, 0);   //设置文字位置
-                dbtext16.Height = l_city1;         //设置文字高度
+                dbtext16.Height = coordTextHeight;         //设置文字高度
                 dbtext16.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
                 dbtext16.Layer = layername;
                 dbtext16.TextStyleId = textst_HZ;//设置文字样式
@@ -903,8 +903,8 @@ namespace MireBex
                 btr.AppendEntity(dbtext16); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext16, true); //将实体添加到数据库
                 //横坐标
-                x2 = x1 - l_city1 * 0.75 * 2 - l_out1 * 0.75 * 3 - l_wall1;
-                y2 = y1 + l_len1 - l_title1 + (l_city1 - l_out1);
+                x2 = x1 - coordTextHeight * 0.75 * 2 - prefixTextHeight * 0.75 * 3 - outerWidth;
+                y2 = y1 + frameGap - coordLabelOffset + (coordTextHeight - prefixTextHeight);
                 int h_BH=0;
                 // A TKInfo.DH of -1 means no zone prefix. The (int) cast applies before the
                 // divisions, so the divisions are integer. For example, x = 3456200 gives 34, or
@@ -921,21 +921,21 @@ namespace MireBex
                 dbtext17.SetDatabaseDefaults();
                 dbtext17.TextString = h_BH.ToString();      //设置文字内容
                 dbtext17.Position = new Point3d(x2, y2, 0);   //设置文字位置
-                dbtext17.Height = l_out1;         //设置文字高度
+                dbtext17.Height = prefixTextHeight;         //设置文字高度
                 dbtext17.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
                 dbtext17.Layer = layername;
                 dbtext17.HorizontalMode = TextHorizontalMode.TextRight;
                 dbtext17.VerticalMode = TextVerticalMode.TextTop;
-                double xx1 = x1 - l_city1 * 0.75 * 2 - l_wall1;
-                double yy1 = y1 + l_len1 - l_title1 + l_city1;
+                double xx1 = x1 - coordTextHeight * 0.75 * 2 - outerWidth;
+                double yy1 = y1 + frameGap - coordLabelOffset + coordTextHeight;
                 dbtext17.AlignmentPoint = new Point3d(xx1, yy1, 0);
                 dbtext17.TextStyleId = textst_HZ;//设置文字样式
                 dbtext17.WidthFactor = 0.75;
                 btr.AppendEntity(dbtext17); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext17, true); //将实体添加到数据库
                 //左上
-                x2 = x1 - l_city1 * 0.75 * 4 - l_len2;
-                y2 = y1 + l_wall1;
+                x2 = x1 - coordTextHeight * 0.75 * 4 - outerOffset;
+                y2 = y1 + outerWidth;
                 DBText dbtext18 = new DBText();
                 dbtext18.SetDatabaseDefaults();
                 string s17 = (y1 / 1000 % 100).ToString("F1");
@@ -945,7 +945,7 @@ namespace MireBex
                 }
                 dbtext18.TextString = s17;      //设置文字内容
                 dbtext18.Position = new Point3d(x2, y2, 0);   //设置文字位置
-                dbtext18.Height = l_city1;         //设置文字高度
+                dbtext18.Height = coordTextHeight;         //设置文字高度
                 dbtext18.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
                 dbtext18.Layer = layername;
                 dbtext18.TextStyleId = textst_HZ;//设置文字样式
@@ -955,18 +955,18 @@ namespace MireBex
                 //纵坐标
                 DBText dbtext19 = new DBText();
                 dbtext19.SetDatabaseDefaults();
-                y2 = y1 + l_wall1 + l_city1 - l_out1;
-                x2 = x1 - l_city1 * 0.75 * 4 - l_len2;
+                y2 = y1 + outerWidth + coordTextHeight - prefixTextHeight;
+                x2 = x1 - coordTextHeight * 0.75 * 4 - outerOffset;
                 // The hundreds-of-kilometres part of the northing, truncated toward zero.
                 dbtext19.TextString = ((int)(y1 / 1000 / 100)).ToString();      //设置文字内容
                 dbtext19.Position = new Point3d(x2, y2, 0);   //设置文字位置
-                dbtext19.Height = l_out1;         //设置文字高度
+                dbtext19.Height = prefixTextHeight;         //设置文字高度
                 dbtext19.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
                 dbtext19.Layer = layername;
                 dbtext19.HorizontalMode = TextHorizontalMode.TextRight;
                 dbtext19.VerticalMode = TextVerticalMode.TextTop;
-                xx1 = x1 - l_city1 * 0.75 * 4 - l_len2;
-                yy1 = y1 + l_wall1 + l_city1;
+                xx1 = x1 - coordTextHeight * 0.75 * 4 - outerOffset;
+                yy1 = y1 + outerWidth + coordTextHeight;
                 dbtext19.AlignmentPoint = new Point3d(xx1, yy1, 0);
                 dbtext19.TextStyleId = textst_HZ;//设置文字样式
                 dbtext19.WidthFactor = 0.75;
@@ -976,8 +976,8 @@ namespace MireBex
                 //左下
                 x1 = LB.X;
                 y1 = LB.Y;
-                x2 = x1 - l_city1 * 0.75 * 2 - l_len2;
-                y2 = y1 - l_len1 + l_wall1;
+                x2 = x1 - coordTextHeight * 0.75 * 2 - outerOffset;
+                y2 = y1 - frameGap + outerWidth;
                 DBText dbtext20 = new DBText();
                 dbtext20.SetDatabaseDefaults();
                 string s20 = (x1 / 1000 % 100).ToString("F1");
@@ -987,15 +987,15 @@ namespace MireBex
                 }
                 dbtext20.TextString = s20;      //设置文字内容
                 dbtext20.Position = new Point3d(x2, y2, 0);   //设置文字位置
-                dbtext20.Height = l_city1;         //设置文字高度
+                dbtext20.Height = coordTextHeight;         //设置文字高度
                 dbtext20.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
                 dbtext20.Layer = layername;
                 dbtext20.TextStyleId = textst_HZ;//设置文字样式
                 dbtext20.WidthFactor = 0.75;
                 btr.AppendEntity(dbtext20); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext20, true); //将实体添加到数据库
-                x2 = x1 - l_city1 * 0.75 * 2 - l_out1 * 0.75 * 3 - l_wall1;
-                y2 = y1 - l_len1 + l_title1 - (l_city1 - l_out1);
+                x2 = x1 - coordTextHeight * 0.75 * 2 - prefixTextHeight * 0.75 * 3 - outerWidth;
+                y2 = y1 - frameGap + coordLabelOffset - (coordTextHeight - prefixTextHeight);
                 if (TKInfo.DH != -1)
                 {
                     h_BH = TKInfo.DH * 10 + (int)x1 / 1000 / 100;
@@ -1009,21 +1009,21 @@ namespace MireBex
                 dbtext21.SetDatabaseDefaults();
                 dbtext21.TextString = h_BH.ToString();      //设置文字内容
                 dbtext21.Position = new Point3d(x2, y2, 0);   //设置文字位置
-                dbtext21.Height = l_out1;         //设置文字高度
+                dbtext21.Height = prefixTextHeight;         //设置文字高度
                 dbtext21.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
                 dbtext21.Layer = layername;
                 dbtext21.HorizontalMode = TextHorizontalMode.TextRight;
                 dbtext21.VerticalMode = TextVerticalMode.TextTop;
-                xx1 = x1 - l_city1 * 0.75 * 2 - l_wall1;
-                yy1 = y1 - l_len1 + l_title1;
+                xx1 = x1 - coordTextHeight * 0.75 * 2 - outerWidth;
+                yy1 = y1 - frameGap + coordLabelOffset;
                 dbtext21.AlignmentPoint = new Point3d(xx1, yy1, 0);
                 dbtext21.TextStyleId = textst_HZ;//设置文字样式
                 dbtext21.WidthFactor = 0.75;
                 btr.AppendEntity(dbtext21); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext21, true); //将实体添加到数据库
                 //左下
-                x2 = x1 - l_city1 * 0.75 * 4 - l_len2;
-                y2 = y1 + l_wall1;
+                x2 = x1 - coordTextHeight * 0.75 * 4 - outerOffset;
+                y2 = y1 + outerWidth;
                 DBText dbtext22 = new DBText();
                 dbtext22.SetDatabaseDefaults();
                 string s22 = (y1 / 1000 % 100).ToString("F1");
@@ -1033,7 +1033,7 @@ namespace MireBex
                 }
                 dbtext22.TextString = s22;      //设置文字内容
                 dbtext22.Position = new Point3d(x2, y2, 0);   //设置文字位置
-                dbtext22.Height = l_city1;         //设置文字高度
+                dbtext22.Height = coordTextHeight;         //设置文字高度
                 dbtext22.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
                 dbtext22.Layer = layername;
                 dbtext22.TextStyleId = textst_HZ;//设置文字样式
@@ -1043,17 +1043,17 @@ namespace MireBex
                 //纵坐标
                 DBText dbtext23 = new DBText();
                 dbtext23.SetDatabaseDefaults();
-                y2 = y1 + l_wall1 + l_city1 - l_out1;
-                x2 = x1 - l_city1 * 0.75 * 4 - l_len2;
+                y2 = y1 + outerWidth + coordTextHeight - prefixTextHeight;
+                x2 = x1 - coordTextHeight * 0.75 * 4 - outerOffset;
                 dbtext23.TextString = ((int)(LB.Y / 1000 / 100)).ToString();      //设置文字内容
                 dbtext23.Position = new Point3d(x2, y2, 0);   //设置文字位置
-                dbtext23.Height = l_out1;         //设置文字高度
+                dbtext23.Height = prefixTextHeight;         //设置文字高度
                 dbtext23.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
                 dbtext23.Layer = layername;
                 dbtext23.HorizontalMode = TextHorizontalMode.TextRight;
                 dbtext23.VerticalMode = TextVerticalMode.TextTop;
-                xx1 = x1 - l_city1 * 0.75 * 4 - l_len2;
-                yy1 = y1 + l_wall1 + l_city1;
+                xx1 = x1 - coordTextHeight * 0.75 * 4 - outerOffset;
+                yy1 = y1 + outerWidth + coordTextHeight;
                 dbtext23.AlignmentPoint = new Point3d(xx1, yy1, 0);
                 dbtext23.TextStyleId = textst_HZ;//设置文字样式
                 dbtext23.WidthFactor = 0.75;
@@ -1063,8 +1063,8 @@ namespace MireBex
                 //右上
                 x1 = RT.X;
                 y1 = RT.Y;
-                x2 = x1 - l_city1 * 0.75 * 2 - l_len2;
-                y2 = y1 + l_len1 - l_title1;
+                x2 = x1 - coordTextHeight * 0.75 * 2 - outerOffset;
+                y2 = y1 + frameGap - coordLabelOffset;
                 DBText dbtext24 = new DBText();
                 dbtext24.SetDatabaseDefaults();
                 string s24 = (RT.X / 1000 % 100).ToString("F1");
@@ -1074,7 +1074,7 @@ namespace MireBex
                 }
                 dbtext24.TextString = s24;      //设置文字内容
                 dbtext24.Position = new Point3d(x2, y2, 0);   //设置文字位置
-                dbtext24.Height = l_city1;         //设置文字高度
+                dbtext24.Height = coordTextHeight;         //设置文字高度
                 dbtext24.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
                 dbtext24.Layer = layername;
                 dbtext24.TextStyleId = textst_HZ;//设置文字样式
@@ -1082,8 +1082,8 @@ namespace MireBex
                 btr.AppendEntity(dbtext24); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext24, true); //将实体添加到数据库
                                                                //横坐标
-                x2 = x1 - l_city1 * 0.75 * 2 - l_out1 * 0.75 * 3 - l_wall1;
-                y2 = y1 + l_len1 - l_title1 + (l_city1 - l_out1);
+                x2 = x1 - coordTextHeight * 0.75 * 2 - prefixTextHeight * 0.75 * 3 - outerWidth;
+                y2 = y1 + frameGap - coordLabelOffset + (coordTextHeight - prefixTextHeight);
                 if (TKInfo.DH != -1)
                 {
                     // For an axis-aligned frame, RT.X equals RB.X and x1.
@@ -1097,21 +1097,21 @@ namespace MireBex
                 dbtext25.SetDatabaseDefaults();
                 dbtext25.TextString = h_BH.ToString();      //设置文字内容
                 dbtext25.Position = new Point3d(x2, y2, 0);   //设置文字位置
-                dbtext25.Height = l_out1;         //设置文字高度
+                dbtext25.Height = prefixTextHeight;         //设置文字高度
                 dbtext25.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
                 dbtext25.Layer = layername;
                 dbtext25.HorizontalMode = TextHorizontalMode.TextRight;
                 dbtext25.VerticalMode = TextVerticalMode.TextTop;
-                xx1 = x1 - l_city1 * 0.75 * 2 - l_wall1;
-                yy1 = y1 + l_len1 - l_title1 + l_city1;
+                xx1 = x1 - coordTextHeight * 0.75 * 2 - outerWidth;
+                yy1 = y1 + frameGap - coordLabelOffset + coordTextHeight;
                 dbtext25.AlignmentPoint = new Point3d(xx1, yy1, 0);
                 dbtext25.TextStyleId = textst_HZ;//设置文字样式
                 dbtext25.WidthFactor = 0.75;
                 btr.AppendEntity(dbtext25); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext25, true); //将实体添加到数据库
                                                                //右上
-                x2 = x1 + l_title1;
-                y2 = y1 + l_wall1;
+                x2 = x1 + coordLabelOffset;
+                y2 = y1 + outerWidth;
                 DBText dbtext26 = new DBText();
                 dbtext26.SetDatabaseDefaults();
                 string s26 = (RT.Y / 1000 % 100).ToString("F1");
@@ -1121,7 +1121,7 @@ namespace MireBex
                 }
                 dbtext26.TextString = s26;      //设置文字内容
                 dbtext26.Position = new Point3d(x2, y2, 0);   //设置文字位置
-                dbtext26.Height = l_city1;         //设置文字高度
+                dbtext26.Height = coordTextHeight;         //设置文字高度
                 dbtext26.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
                 dbtext26.Layer = layername;
                 dbtext26.TextStyleId = textst_HZ;//设置文字样式
@@ -1131,17 +1131,17 @@ namespace MireBex
                                                                //纵坐标
                 DBText dbtext27 = new DBText();
                 dbtext27.SetDatabaseDefaults();
-                y2 = y1 + l_wall1 + l_city1 - l_out1;
-                x2 = x1 + l_title1;
+                y2 = y1 + outerWidth + coordTextHeight - prefixTextHeight;
+                x2 = x1 + coordLabelOffset;
                 dbtext27.TextString = ((int)(RT.Y / 1000 / 100)).ToString();      //设置文字内容
                 dbtext27.Position = new Point3d(x2, y2, 0);   //设置文字位置
-                dbtext27.Height = l_out1;         //设置文字高度
+                dbtext27.Height = prefixTextHeight;         //设置文字高度
                 dbtext27.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
                 dbtext27.Layer = layername;
                 dbtext27.HorizontalMode = TextHorizontalMode.TextRight;
                 dbtext27.VerticalMode = TextVerticalMode.TextTop;
-                xx1 = x1 + l_title1;
-                yy1 = y1 + l_wall1 + l_city1;
+                xx1 = x1 + coordLabelOffset;
+                yy1 = y1 + outerWidth + coordTextHeight;
                 dbtext27.AlignmentPoint = new Point3d(xx1, yy1, 0);
                 dbtext27.TextStyleId = textst_HZ;//设置文字样式
                 dbtext27.WidthFactor = 0.75;
@@ -1151,8 +1151,8 @@ namespace MireBex
                 //右下
                 x1 = RB.X;
                 y1 = RB.Y;
-                x2 = x1 - l_city1 * 0.75 * 2 - l_len2;
-                y2 = y1 - l_len1 + l_wall1;
+                x2 = x1 - coordTextHeight * 0.75 * 2 - outerOffset;
+                y2 = y1 - frameGap + outerWidth;
                 DBText dbtext28 = new DBText();
                 dbtext28.SetDatabaseDefaults();
                 string s28 = (RB.X / 1000 % 100).ToString("F1");
@@ -1162,15 +1162,15 @@ namespace MireBex
                 }
                 dbtext28.TextString = s28;      //设置文字内容
                 dbtext28.Position = new Point3d(x2, y2, 0);   //设置文字位置
-                dbtext28.Height = l_city1;         //设置文字高度
+                dbtext28.Height = coordTextHeight;         //设置文字高度
                 dbtext28.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
                 dbtext28.Layer = layername;
                 dbtext28.TextStyleId = textst_HZ;//设置文字样式
                 dbtext28.WidthFactor = 0.75;
                 btr.AppendEntity(dbtext28); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext28, true); //将实体添加到数据库
-                x2 = x1 - l_city1 * 0.75 * 2 - l_out1 * 0.75 * 3 - l_wall1;
-                y2 = y1 - l_len1 + l_title1 - l_out1;
+                x2 = x1 - coordTextHeight * 0.75 * 2 - prefixTextHeight * 0.75 * 3 - outerWidth;
+                y2 = y1 - frameGap + coordLabelOffset - prefixTextHeight;
                 if (TKInfo.DH != -1)
                 {
                     // The bottom-right label uses RT.X, which equals RB.X for an axis-aligned
@@ -1186,21 +1186,21 @@ namespace MireBex
                 dbtext29.SetDatabaseDefaults();
                 dbtext29.TextString = h_BH.ToString();      //设置文字内容
                 dbtext29.Position = new Point3d(x2, y2, 0);   //设置文字位置
-                dbtext29.Height = l_out1;         //设置文字高度
+                dbtext29.Height = prefixTextHeight;         //设置文字高度
                 dbtext29.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
                 dbtext29.Layer = layername;
                 dbtext29.HorizontalMode = TextHorizontalMode.TextRight;
                 dbtext29.VerticalMode = TextVerticalMode.TextTop;
-                xx1 = x1 - l_city1 * 0.75 * 2 - l_wall1;
-                yy1 = y1 - l_len1 + l_title1;
+                xx1 = x1 - coordTextHeight * 0.75 * 2 - outerWidth;
+                yy1 = y1 - frameGap + coordLabelOffset;
                 dbtext29.AlignmentPoint = new Point3d(xx1, yy1, 0);
                 dbtext29.TextStyleId = textst_HZ;//设置文字样式
                 dbtext29.WidthFactor = 0.75;
                 btr.AppendEntity(dbtext29); //将当前多段线写入块表记录
                 trans.AddNewlyCreatedDBObject(dbtext29, true); //将实体添加到数据库
                                                                //右下
-                x2 = x1 + l_title1;
-                y2 = y1 + l_wall1;
+                x2 = x1 + coordLabelOffset;
+                y2 = y1 + outerWidth;
                 DBText dbtext30 = new DBText();
                 dbtext30.SetDatabaseDefaults();
                 string s30 = (RB.Y / 1000 % 100).ToString("F1");
@@ -1210,7 +1210,7 @@ namespace MireBex
                 }
                 dbtext30.TextString = s30;      //设置文字内容
                 dbtext30.Position = new Point3d(x2, y2, 0);   //设置文字位置
-                dbtext30.Height = l_city1;         //设置文字高度
+                dbtext30.Height = coordTextHeight;         //设置文字高度
                 dbtext30.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
                 dbtext30.Layer = layername;
                 dbtext30.TextStyleId = textst_HZ;//设置文字样式
@@ -1220,17 +1220,17 @@ namespace MireBex
                                                                //纵坐标
                 DBText dbtext31 = new DBText();
                 dbtext31.SetDatabaseDefaults();
-                y2 = y1 + l_wall1 + l_city1 - l_out1;
-                x2 = x1 + l_title1;
+                y2 = y1 + outerWidth + coordTextHeight - prefixTextHeight;
+                x2 = x1 + coordLabelOffset;
                 dbtext31.TextString = ((int)(RB.Y / 1000 / 100)).ToString();      //设置文字内容
                 dbtext31.Position = new Point3d(x2, y2, 0);   //设置文字位置
-                dbtext31.Height = l_out1;         //设置文字高度
+                dbtext31.Height = prefixTextHeight;         //设置文字高度
                 dbtext31.Color = Color.FromColorIndex(ColorMethod.ByColor, 3);//设置多段线颜色
                 dbtext31.Layer = layername;
                 dbtext31.HorizontalMode = TextHorizontalMode.TextRight;
                 dbtext31.VerticalMode = TextVerticalMode.TextTop;
-                xx1 = x1 + l_title1;
-                yy1 = y1 + l_wall1 + l_city1;
+                xx1 = x1 + coordLabelOffset;
+                yy1 = y1 + outerWidth + coordTextHeight;
                 dbtext31.AlignmentPoint = new Point3d(xx1, yy1, 0);
                 dbtext31.TextStyleId = textst_HZ;//设置文字样式
                 dbtext31.WidthFactor = 0.75;
