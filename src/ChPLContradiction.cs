@@ -132,8 +132,7 @@ namespace MireBex
 
                     for (int j = 0; j < objIDs.Length; j++)
                     {
-                        Entity entity1 = (Entity)blkTrans.GetObject(objIDs[j], OpenMode.ForWrite);
-                        DBText DBTextobj = (DBText)entity1;
+                        DBText DBTextobj = (DBText)blkTrans.GetObject(objIDs[j], OpenMode.ForWrite);
                         double z1;
                         if(double.TryParse(DBTextobj.TextString, System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out z1) && z1 == z)
                         {
@@ -691,8 +690,7 @@ namespace MireBex
             }
             catch (GrxCAD.Runtime.Exception e)
             {
-                string ex = e.ToString();
-                Application.ShowAlertDialog(ex);
+                Application.ShowAlertDialog(e.ToString());
                 return exitnumber;
             }
         }

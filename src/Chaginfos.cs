@@ -115,7 +115,7 @@ namespace MireBex
                     {
                         distance = obj3.ToString();
                     }
-                    if (!String.IsNullOrEmpty(distance) && !double.TryParse(distance.ToString(), out dis))
+                    if (!String.IsNullOrEmpty(distance) && !double.TryParse(distance, out dis))
                     {
                         System.Windows.Forms.MessageBox.Show(@"平移距离须为数字！", "提示");
                         dataGridView_Update.ReadOnly = false;

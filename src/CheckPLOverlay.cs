@@ -122,7 +122,7 @@ namespace MireBex
                     //点线重叠标记符号
                     BasicFunction basicfunction = new BasicFunction();
                     basicfunction.makeflag(point.x, point.y, 0, len, "点线重叠标记符号");
-                    ObjectId blkId = (ObjectId)point.objID;
+                    ObjectId blkId = point.objID;
                     Entity entity = (Entity)transaction.GetObject(blkId, OpenMode.ForWrite);
                     entity.Layer = "点线重叠高程点";
                     //高程点数值
@@ -154,10 +154,9 @@ namespace MireBex
                         ids = set.GetObjectIds();
                         for (int j = 0; j < ids.Length; j++)
                         {
-                            Entity entitytmp = (Entity)transaction.GetObject(ids[j], OpenMode.ForWrite);
                             // The filter admits only Text entities, so this cast is only reached
                             // for single-line text.
-                            DBText dBText = (DBText)entitytmp;
+                            DBText dBText = (DBText)transaction.GetObject(ids[j], OpenMode.ForWrite);
                             if (dBText.TextString == z)
                             {
                                 dBText.Layer = "点线重叠高程点";
@@ -303,8 +302,7 @@ namespace MireBex
             }
             catch (GrxCAD.Runtime.Exception ex)
             {
-                string str = ex.ToString();
-                GrxCAD.ApplicationServices.Application.ShowAlertDialog(str);
+                GrxCAD.ApplicationServices.Application.ShowAlertDialog(ex.ToString());
                 // When the CAD raises an error, the point is counted as passing, so it is not
                 // reported.
                 return true;

@@ -123,7 +123,7 @@ namespace MireBex
                 // Also saved inside draw under the same path. This later save keeps the view set
                 // by zoom. The file name is the sheet number, so two sheets with the same number
                 // write to the same file.
-                acCurDb.SaveAs(TKInfo.SV + "\\" + Number.ToString() + ".dwg", true, DwgVersion.AC1021, acCurDb.SecurityParameters);
+                acCurDb.SaveAs(TKInfo.SV + "\\" + Number + ".dwg", true, DwgVersion.AC1021, acCurDb.SecurityParameters);
                 doc.CloseAndDiscard();
             }
         }
@@ -537,7 +537,7 @@ namespace MireBex
                 dbtext3.SetDatabaseDefaults();
                 // The sheet number in parentheses is centred above the frame. The title is placed
                 // one more numberTextHeight + noteTextHeight higher.
-                dbtext3.TextString = "(" + Number.ToString() + ")";      //设置文字内容
+                dbtext3.TextString = "(" + Number + ")";      //设置文字内容
                 dbtext3.Position = new Point3d(x1, y1, 0);   //设置文字位置
                 dbtext3.Height = numberTextHeight;         //设置文字高度
                 dbtext3.Color = Color.FromColorIndex(ColorMethod.ByColor, 2);//设置多段线颜色
@@ -1238,7 +1238,7 @@ namespace MireBex
                 trans.AddNewlyCreatedDBObject(dbtext31, true); //将实体添加到数据库
 
                 // Saved before Commit. create saves the same path again later.
-                doc.Database.SaveAs(TKInfo.SV + "\\" + Number.ToString() + ".dwg", true, DwgVersion.AC1021, doc.Database.SecurityParameters);
+                doc.Database.SaveAs(TKInfo.SV + "\\" + Number + ".dwg", true, DwgVersion.AC1021, doc.Database.SecurityParameters);
                 trans.Commit(); //提交事物
             }
             catch (GrxCAD.Runtime.Exception ex) //异常处理结束

@@ -540,8 +540,7 @@ namespace MireBex
 				// Unlisted names, including gc123 and gc212, fall back to 2.5 × 2.0, type 2.
 				default: height = 2.5; width = 2.0; type = 2; break;
 			}
-			rebound rebound = new rebound(height, width, type);
-			return rebound;
+			return new rebound(height, width, type);
 		}
 
 		//移动图元

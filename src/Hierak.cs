@@ -58,8 +58,7 @@ namespace MireBex
 				// one is picked.
 				if (list.Contains("8110"))
 				{
-					int selectedIndex = list.IndexOf("8110");
-					comboBox_CrtLayer.SelectedIndex = selectedIndex;
+					comboBox_CrtLayer.SelectedIndex = list.IndexOf("8110");
 				}
 				transaction.Commit();
 			}
@@ -79,7 +78,7 @@ namespace MireBex
 			{
 				int gapValue;
 				// The interval must parse as an int; decimals are rejected.
-				if (!int.TryParse(textBox_Gap.Text.ToString(), out gapValue))
+				if (!int.TryParse(textBox_Gap.Text, out gapValue))
 				{
 					GrxCAD.ApplicationServices.Application.ShowAlertDialog("等高距须为整数");
 					return;

@@ -171,8 +171,8 @@ namespace MireBex
         /// </summary>
         private void button_ok_Click(object sender, EventArgs e)
         {
-            InsertDOM.dompath = textBox_dom.Text.ToString();
-            InsertDOM.dwgpath= textBox_dwg.Text.ToString();
+            InsertDOM.dompath = textBox_dom.Text;
+            InsertDOM.dwgpath= textBox_dwg.Text;
             InsertDOM insertDOM = new InsertDOM();
             insertDOM.InsertDOMToCAD();
             // The whole batch runs synchronously, so the form closes only after every drawing has

@@ -151,7 +151,7 @@ namespace MireBex
 
                         myBlockTableRecord.AppendEntity(ent);
                         myTrans.AddNewlyCreatedDBObject(ent, true);
-                        DrawOrderTable tab = (DrawOrderTable)myTrans.GetObject(myBlockTableRecord.DrawOrderTableId, OpenMode.ForWrite) as DrawOrderTable;
+                        DrawOrderTable tab = (DrawOrderTable)myTrans.GetObject(myBlockTableRecord.DrawOrderTableId, OpenMode.ForWrite);
                         idcoll_t.Add(ent.Id);
                         tab.MoveToBottom(idcoll_t);
                         myTrans.Commit();
@@ -431,7 +431,7 @@ namespace MireBex
 
                         myBlockTableRecord.AppendEntity(ent);
                         myTrans.AddNewlyCreatedDBObject(ent, true);
-                        DrawOrderTable tab = (DrawOrderTable)myTrans.GetObject(myBlockTableRecord.DrawOrderTableId, OpenMode.ForWrite) as DrawOrderTable;
+                        DrawOrderTable tab = (DrawOrderTable)myTrans.GetObject(myBlockTableRecord.DrawOrderTableId, OpenMode.ForWrite);
                         idcoll_t.Add(ent.Id);
                         tab.MoveToBottom(idcoll_t);
                         myTrans.Commit();

@@ -233,7 +233,7 @@ namespace MireBex
                                     // Each record is cast to Entity and read at once, so a
                                     // non-entity would raise a null reference here.
                                     Entity en = transaction.GetObject(objectId, OpenMode.ForRead) as Entity;
-                                    if (en.Layer == (string)lys[i])
+                                    if (en.Layer == lys[i])
                                     {
                                         en.UpgradeOpen();//提高以写的方式打开
                                         // An erase that fails is ignored so the rest of the

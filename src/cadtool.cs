@@ -120,7 +120,7 @@ namespace MireBex
             {
                 Application.ShowAlertDialog("请输入等高距");
             }
-            else if (!int.TryParse(textBox_Gap.Text.ToString(), out a))
+            else if (!int.TryParse(textBox_Gap.Text, out a))
             {
                 Application.ShowAlertDialog("等高距必须为整数");
             }
@@ -162,13 +162,11 @@ namespace MireBex
                 // the items being added in the same sorted order as the list.
                 if (name.Contains("8110"))
                 {
-                    int a1 = name.IndexOf("8110");
-                    comboBox_sqx.SelectedIndex = a1;
+                    comboBox_sqx.SelectedIndex = name.IndexOf("8110");
                 }
                 if (name.Contains("8120"))
                 {
-                    int a1 = name.IndexOf("8120");
-                    comboBox_jqx.SelectedIndex = a1;
+                    comboBox_jqx.SelectedIndex = name.IndexOf("8120");
                 }
                 TR.Commit();
             }
