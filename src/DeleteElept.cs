@@ -361,10 +361,10 @@ namespace MireBex {
         private static List<ObjectId> Idget(string ly) {
             Editor ed = GrxCAD.ApplicationServices.Application.DocumentManager.MdiActiveDocument.Editor;
             TypedValue[] ftva = new TypedValue[1];
-            ftva.SetValue(new TypedValue(8, ly), 0);
+            ftva.SetValue(new TypedValue((int)DxfCode.LayerName, ly), 0);
             SelectionFilter filter = new SelectionFilter(ftva);
             PromptSelectionResult result;
-            // DXF code 8 is the layer name, so every entity type on the layer is returned; with
+            // Only the layer name is filtered, so every entity type on the layer is returned; with
             // none found the status is not OK and the list stays empty.
             result = ed.SelectAll(filter);
             SelectionSet set = result.Value;

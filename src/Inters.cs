@@ -44,7 +44,7 @@ namespace MireBex
             Editor edt = Application.DocumentManager.MdiActiveDocument.Editor;
             // Group code 8 filters by layer name and group code 0 by entity type, so only
             // lightweight polylines on the two layers can be picked.
-            TypedValue[] filList = new TypedValue[2] { new TypedValue(8, idcode), new TypedValue(0, "LWPOLYLINE") };
+            TypedValue[] filList = new TypedValue[2] { new TypedValue((int)DxfCode.LayerName, idcode), new TypedValue((int)DxfCode.Start, "LWPOLYLINE") };
             SelectionFilter filter = new SelectionFilter(filList);
             PromptSelectionResult Results = edt.GetSelection(filter);
             if (Results.Status == PromptStatus.OK)
@@ -301,7 +301,7 @@ namespace MireBex
             Database db = doc.Database;
             Editor edt = Application.DocumentManager.MdiActiveDocument.Editor;
             string idcode = jqx + "," + sqx;
-            TypedValue[] filList = new TypedValue[2] { new TypedValue(8, idcode), new TypedValue(0, "LWPOLYLINE") };
+            TypedValue[] filList = new TypedValue[2] { new TypedValue((int)DxfCode.LayerName, idcode), new TypedValue((int)DxfCode.Start, "LWPOLYLINE") };
             SelectionFilter filter = new SelectionFilter(filList);
             PromptSelectionResult Results = edt.GetSelection(filter);
             #region 如果选中了线
@@ -455,7 +455,7 @@ namespace MireBex
             Editor edt = Application.DocumentManager.MdiActiveDocument.Editor;
             Point3dCollection myPoint3dCollection = new Point3dCollection();
             pll.GetStretchPoints(myPoint3dCollection);
-            TypedValue[] filList = new TypedValue[2] { new TypedValue(8, "8110,8120"), new TypedValue(0, "LWPOLYLINE") };
+            TypedValue[] filList = new TypedValue[2] { new TypedValue((int)DxfCode.LayerName, "8110,8120"), new TypedValue((int)DxfCode.Start, "LWPOLYLINE") };
             SelectionFilter filter = new SelectionFilter(filList);
             // Zooms to extents before the fence selection and back afterwards, so that parts of
             // the drawing off the screen are also covered.
