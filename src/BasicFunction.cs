@@ -50,8 +50,9 @@ namespace MireBex
         }
 
         /// <summary>
-        /// Prompts the user to pick lightweight polylines on one layer only. Returns null when the
-        /// prompt is cancelled or finds nothing, so callers must check for null before iterating.
+        /// Prompts the user to pick lightweight polylines on the given layer, or on any layer of a
+        /// comma list. Returns null when the prompt is cancelled or finds nothing, so callers must
+        /// check for null before iterating.
         /// </summary>
         public static ObjectId[] getHeight(string LayerName)
         {

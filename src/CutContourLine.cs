@@ -14,7 +14,7 @@ namespace MireBex
         /// <summary>
         /// Layer name of the intermediate contours. Only polylines on this layer are cut.
         /// </summary>
-        public static string sqxlayer;//水曲线图层
+        public static string sqxlayer;//首曲线图层
         /// <summary>
         /// Layer name of the index contours. These bound each band that gets checked.
         /// </summary>

@@ -537,7 +537,7 @@ namespace MireBex
 				case "gc323": height = 4.0; width = 1.1; type = 1; break;
 				case "gc325": height = 5.0; width = 0.7; type = 1; break;
 				case "gc326": height = 1.6; width = 1.6; type = 2; break;
-				// Unlisted names, including gc123 and gc212, fall back to 2.5 × 2.0, type 2.
+				// Unlisted names fall back to 2.5 × 2.0, type 2.
 				default: height = 2.5; width = 2.0; type = 2; break;
 			}
 			return new rebound(height, width, type);
