@@ -9,7 +9,7 @@ namespace GrxCAD.Colors
     [Serializable]
     public sealed class Color
     {
-        // The first seven index colours, the ones the plug-in uses, as RGB.
+        // Index colours 0 to 7, the ones the plug-in uses, as RGB.
         static readonly int[] Aci = { 0x000000, 0xFF0000, 0xFFFF00, 0x00FF00, 0x00FFFF, 0x0000FF, 0xFF00FF, 0xFFFFFF };
         readonly int rgb;
 
@@ -20,7 +20,6 @@ namespace GrxCAD.Colors
         public bool IsByLayer => ColorMethod == ColorMethod.ByLayer;
         public byte Red => (byte)(rgb >> 16);
         public byte Green => (byte)(rgb >> 8);
-        public byte Blue => (byte)rgb;
 
         internal static Color ByLayer => new Color(ColorMethod.ByLayer, 256, 0);
 

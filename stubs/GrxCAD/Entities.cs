@@ -291,8 +291,6 @@ namespace GrxCAD.DatabaseServices
         List<Vertex2d> vertices = new List<Vertex2d>();
         double elevation;
 
-        public Polyline2d() { }
-
         public Polyline2d(Poly2dType type, Point3dCollection vertices, double elevation, bool closed, double startWidth, double endWidth, DoubleCollection bulges)
         {
             for (int i = 0; i < vertices.Count; i++)

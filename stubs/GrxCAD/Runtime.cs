@@ -24,7 +24,6 @@ namespace GrxCAD.Runtime
     [Serializable]
     public class Exception : System.Exception
     {
-        public Exception(ErrorStatus status, string message = null) : base(message ?? status.ToString()) { ErrorStatus = status; }
-        public ErrorStatus ErrorStatus { get; }
+        public Exception(ErrorStatus status, string message = null) : base(message ?? status.ToString()) { }
     }
 }
