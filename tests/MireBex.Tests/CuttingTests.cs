@@ -79,7 +79,7 @@ namespace MireBex.Tests
     }
 
     /// <summary>Runs the Conn form as its command does (Flag set, scale 1:1000), and reads the polylines back.</summary>
-    static class Marked
+    static class ConnForm
     {
         public static Point3d[][] Lines() => ModelSpace().OfType<Polyline>()
             .Select(p => Enumerable.Range(0, p.NumberOfVertices).Select(p.GetPoint3dAt).ToArray())
@@ -101,15 +101,15 @@ namespace MireBex.Tests
         {
             NewDrawing("8110", "8120");
             Contour("8110", 100, 0, 0, 10, 0, 10, 10, 5, -5);
-            var before = Marked.Lines();
+            var before = ConnForm.Lines();
 
-            string output = Marked.Run("SelfIntersect");
+            string output = ConnForm.Run("SelfIntersect");
 
             var circle = Assert.Single(ModelSpace().OfType<Circle>());
             Assert.Equal(("线自相交点", 4.0), (circle.Layer, circle.Radius));
             Assert.True(circle.Center.Plan() == new Point2d(20 / 3.0, 0), circle.Center.ToString());
             Assert.Contains("有1个交点", output);
-            Assert.Equal(before, Marked.Lines());
+            Assert.Equal(before, ConnForm.Lines());
             Assert.Empty(ModelSpace().OfType<BlockReference>());
         }
 
@@ -119,7 +119,7 @@ namespace MireBex.Tests
             NewDrawing("8110", "8120");
             Contour("8110", 100, 0, 0, 10, 0, 10, 10, 5, -5, 0, -10).SetBulgeAt(3, 0.2);
 
-            string output = Marked.Run("SelfIntersect");
+            string output = ConnForm.Run("SelfIntersect");
 
             var circle = Assert.Single(ModelSpace().OfType<Circle>());
             Assert.True(circle.Center.Plan() == new Point2d(20 / 3.0, 0), circle.Center.ToString());
@@ -148,26 +148,27 @@ namespace MireBex.Tests
         public void ACrossingOfTwoContoursIsCircled()
         {
             NewDrawing("8110", "8120");
-            // B first: Inters shifts everything by B's start point and back.
+            // The 8120 contour first: Inters shifts everything by its start point and back.
             Contour("8120", 105, 10, -5, 10, 5);
             Contour("8110", 100, 0, 0, 20, 0);
-            var before = Marked.Lines();
+            var before = ConnForm.Lines();
 
-            string output = Marked.Run("EachIntersect");
+            string output = ConnForm.Run("EachIntersect");
 
             var circle = Assert.Single(ModelSpace().OfType<Circle>());
             Assert.Equal(("线相交点", 4.0), (circle.Layer, circle.Radius));
             Assert.True(circle.Center.Plan() == new Point2d(10, 0), circle.Center.ToString());
             Assert.Contains("有1个交点", output);
-            Assert.Equal(before, Marked.Lines());
+            Assert.Equal(before, ConnForm.Lines());
             Assert.Empty(ModelSpace().OfType<BlockReference>());
         }
     }
 
     public class CutdgxTests
     {
-        /// <summary>The drawing of JOBS.md job 22 with the intermediate contour C made by makeC,
-        /// cut through the form at 1:200, 8110, 8120, distance 5, ignored length 50, step 5.</summary>
+        /// <summary>Index contours at 10 (y=0) and 15 (y=50, down to y=2 from x 400 to 600) and the
+        /// intermediate contour C made by makeC, cut through the form at 1:200, 8110, 8120,
+        /// distance 5, ignored length 50, height difference 5.</summary>
         static void Cut(Func<Point3d[], Curve> makeC)
         {
             NewDrawing("8110", "8120");

@@ -1,6 +1,6 @@
 // The tests' one helper: builds drawings through the stand-in, reaches a form's private controls and
 // handlers by reflection, answers the modal dialogs (MessageBox, file and folder dialogs: forms under
-// Mono) that a job opens, and captures what a job writes or reads on the console.
+// Mono) that a command opens, and captures what a command writes or reads on the console.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -58,7 +58,7 @@ namespace MireBex.Tests
             return Add(new BlockReference(new Point3d(x, y, z), def), layer);
         }
 
-        /// <summary>The live entities of the active drawing's model space.</summary>
+        /// <summary>The live entities of a drawing's model space, by default the active one's.</summary>
         public static List<Entity> ModelSpace(Database db = null)
         {
             db = db ?? HostApplicationServices.WorkingDatabase;
@@ -95,13 +95,13 @@ namespace MireBex.Tests
             return form;
         }
 
-        const BindingFlags Any = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
+        const BindingFlags AnyInstance = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic;
 
         static FieldInfo Find(Type t, string name)
         {
             for (; t != null; t = t.BaseType)
             {
-                var f = t.GetField(name, Any | BindingFlags.DeclaredOnly);
+                var f = t.GetField(name, AnyInstance | BindingFlags.DeclaredOnly);
                 if (f != null) return f;
             }
             return null;
@@ -130,7 +130,7 @@ namespace MireBex.Tests
         /// what it throws is rethrown as it is.</summary>
         public static void Click(object form, string handler)
         {
-            var m = form.GetType().GetMethod(handler, Any) ?? throw new MissingMethodException(form.GetType().Name, handler);
+            var m = form.GetType().GetMethod(handler, AnyInstance) ?? throw new MissingMethodException(form.GetType().Name, handler);
             try { m.Invoke(form, new object[] { form, EventArgs.Empty }); }
             catch (TargetInvocationException e) { ExceptionDispatchInfo.Capture(e.InnerException).Throw(); }
         }
@@ -153,7 +153,7 @@ namespace MireBex.Tests
                         if (answer != null && owner is FileDialog fd)
                         {
                             Get<ComboBox>(fd, "fileNameComboBox").Text = answer;
-                            typeof(FileDialog).GetMethod("OnClickOpenSaveButton", Any).Invoke(fd, new object[] { fd, EventArgs.Empty });
+                            typeof(FileDialog).GetMethod("OnClickOpenSaveButton", AnyInstance).Invoke(fd, new object[] { fd, EventArgs.Empty });
                         }
                         else if (answer != null && owner is FolderBrowserDialog fb)
                         {
